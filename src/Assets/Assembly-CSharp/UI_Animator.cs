@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class UI_Animator : MonoBehaviour {
+
+	Animation animation;
+	public float time;//持续的队列时间都一样
+	private float temp;
+	
+	// Use this for initialization
+	void Start () {
+		animation = GetComponent<Animation>();
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		temp += Time.deltaTime;
+		if(temp >= time)
+		{
+			temp = 0;
+			animation.Play();
+		}
+	}
+}

@@ -37,6 +37,10 @@ public class UI_WeChat : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
+		UIEventListener.Get(close).onClick = OnClose;
+		UIEventListener.Get(ReceiveAReward).onClick = GetReceiveAReward;
+		UIEventListener.Get(GoImmediately).onClick = OnGoImmediately;
+		EventDelegate.Add(input.onChange, OnChange);
 	}
 
 	void OnClose(GameObject go)

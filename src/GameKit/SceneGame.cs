@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Melberex;
-using Melberex.MJPlayer;
 using Melberex.BoardUI;
 using Melberex.Majiang;
 
@@ -130,12 +128,12 @@ public class SceneGame : MonoBehaviour
     tiles.DualTile(playerID, tileID,callBack);
   }
 
-  public void RemoveHandTile(int playerID, int[] tilesID, GameEvent callBack)
+  public void RemoveHandTile(int playerID, int[] tilesID, GameEvent callBack = null)
   {
     tiles.RemoveHandTile(playerID, tilesID,callBack);
   }
 
-  public  void AddHandTile(int playerID, int[] tilesID, GameEvent callBack)
+  public  void AddHandTile(int playerID, int[] tilesID, GameEvent callBack = null)
   {
     tiles.AddHandTile(playerID, tilesID,callBack);
   }

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Melberex;
-using Melberex.MJPlayer;
 using UnityEngine;
 
 public class SoundManager : MonoBehaviour

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Melberex;
 
 public class TilesAssetManager : MonoBehaviour
 {

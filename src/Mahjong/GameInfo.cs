@@ -117,7 +117,7 @@ public class GameInfo
             playerInfos[i].id = i;
             if (i > 0)
             {
-                playerInfos[i].playerDecision = new TempPlayerDecision();
+                playerInfos[i].playerDecision = new AIPlayer();
             }
             else
             {

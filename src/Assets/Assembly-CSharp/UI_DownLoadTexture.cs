@@ -29,6 +29,7 @@ public class UI_DownLoadTexture : MonoBehaviour
     /// <param name="showTexture"></param>
     public void StartDownLoad(string pathName, string url, UITexture showTexture)
     {
+        StartCoroutine(DownLoad(Path.Combine(Application.persistentDataPath, pathName), url, showTexture));
     }
 
     private void LoadingDownLoad(string sspath, UITexture showTexture)

@@ -104,6 +104,7 @@ public class UI_Luckdraw : UIBase
         UIEventListener.Get(otherArea.gameObject).onClick = OnExit;
         UIEventListener.Get(escButton.gameObject).onClick = OnExit;
         UIEventListener.Get(freeVideo).onClick = ShowVideoAddCount;
+        EventDelegate.Add(roll.onFinished, DisplayLGD);
         
     }
 

@@ -239,7 +239,7 @@ public class UI_Sign : UIBase
         UI_GongXiHuoDe temp = UIMgr.Instance().OpenUi("UIGongXiHuoDe").GetComponent<UI_GongXiHuoDe>();
         temp.onClose = () =>
         {
-            if (!UIMgr.Instance().IsOpened("UI_Sign")
+            if (!UIMgr.Instance().IsOpened("UIGameSign")
                 && GameDefine.IsPopUpWeiChet 
                 && !UIMgr.Instance().IsOpened("UI_Room") 
                 && GameSave.IsOpenWeiXinGongZhongHao)

@@ -1,0 +1,273 @@
+using System;
+using System.Globalization;
+using UnityEngine;
+
+/// <summary>
+/// The player's saved data, kept in PlayerPrefs (one key per member; times as ticks). A key not yet written gives
+/// what a new player starts with.
+/// </summary>
+public class GameSave
+{
+    static GameSave instance;
+    public static GameSave Instance
+    {
+        get
+        {
+            if (instance == null)
+            {
+                instance = new GameSave();
+            }
+            return instance;
+        }
+    }
+
+    /// <summary>
+    /// The MEID bonus (GameDefine.BILLION20MEID) was given.
+    /// </summary>
+    public bool AddCoinForMEID
+    {
+        get { return GetBool("AddCoinForMEID", false); }
+        set { SetBool("AddCoinForMEID", value); }
+    }
+
+    /// <summary>
+    /// Gold. A new player starts with 30000: the figure the win-rate record counts as given to a beginner
+    /// (GameDefine.BEGINNER_WINRATE_POINT), enough for the low rooms (GameDefine.LowMin 1000 to LowMax 100000).
+    /// </summary>
+    public static long WinPoint
+    {
+        get { return GetLong("WinPoint", 30000L); }
+        set { SetLong("WinPoint", value); }
+    }
+
+    /// <summary>
+    /// Avatar index in GameDefine.PlAYER_ICON.
+    /// </summary>
+    public static int IconID
+    {
+        get { return GetInt("IconID", 0); }
+        set { SetInt("IconID", value); }
+    }
+
+    public static int Exp
+    {
+        get { return GetInt("Exp", 0); }
+        set { SetInt("Exp", value); }
+    }
+
+    /// <summary>
+    /// Penalty for leaving a round that runs.
+    /// </summary>
+    public static int NeedPay
+    {
+        get { return GetInt("NeedPay", 0); }
+        set { SetInt("NeedPay", value); }
+    }
+
+    /// <summary>
+    /// First recharge made / its gift taken.
+    /// </summary>
+    public static bool IsFirstPruchase
+    {
+        get { return GetBool("IsFirstPruchase", false); }
+        set { SetBool("IsFirstPruchase", value); }
+    }
+
+    public static bool IsFirstGetted
+    {
+        get { return GetBool("IsFirstGetted", false); }
+        set { SetBool("IsFirstGetted", value); }
+    }
+
+    /// <summary>
+    /// Free lucky draws. A new player has one, so the lobby's wheel badge shows and the wheel can be tried.
+    /// </summary>
+    public static int FreeLuckDraw
+    {
+        get { return GetInt("FreeLuckDraw", 1); }
+        set { SetInt("FreeLuckDraw", value); }
+    }
+
+    /// <summary>
+    /// Set once the first few losses after installing (always refunded) are used up; false on a new install.
+    /// </summary>
+    public static bool IsFirstInstall
+    {
+        get { return GetBool("IsFirstInstall", false); }
+        set { SetBool("IsFirstInstall", value); }
+    }
+
+    public static int FreeSingleCount
+    {
+        get { return GetInt("FreeSingleCount", 0); }
+        set { SetInt("FreeSingleCount", value); }
+    }
+
+    public static DateTime FreeSingleTime
+    {
+        get { return GetDate("FreeSingleTime"); }
+        set { SetDate("FreeSingleTime", value); }
+    }
+
+    public static float SingleAddition
+    {
+        get { return GetFloat("SingleAddition", 0f); }
+        set { SetFloat("SingleAddition", value); }
+    }
+
+    /// <summary>
+    /// Share reward: day of the first share and shares rewarded that day.
+    /// </summary>
+    public static DateTime GetFenXiangTime
+    {
+        get { return GetDate("GetFenXiangTime"); }
+        set { SetDate("GetFenXiangTime", value); }
+    }
+
+    public static int FenXiangCount
+    {
+        get { return GetInt("FenXiangCount", 0); }
+        set { SetInt("FenXiangCount", value); }
+    }
+
+    /// <summary>
+    /// Daily sign-in: last day signed, days signed in all, days of the 7-day row, extra rewards waiting.
+    /// </summary>
+    public static DateTime CheckTime
+    {
+        get { return GetDate("CheckTime"); }
+        set { SetDate("CheckTime", value); }
+    }
+
+    public static int CheckCount
+    {
+        get { return GetInt("CheckCount", 0); }
+        set { SetInt("CheckCount", value); }
+    }
+
+    public static int BtnCount
+    {
+        get { return GetInt("BtnCount", 0); }
+        set { SetInt("BtnCount", value); }
+    }
+
+    public static int ContinuousRewardCount
+    {
+        get { return GetInt("ContinuousRewardCount", 0); }
+        set { SetInt("ContinuousRewardCount", value); }
+    }
+
+    /// <summary>
+    /// Relief money: start of the 12-hour period and reliefs taken in it.
+    /// </summary>
+    public static DateTime RellieveDay
+    {
+        get { return GetDate("RellieveDay"); }
+        set { SetDate("RellieveDay", value); }
+    }
+
+    public static int RellieveTime
+    {
+        get { return GetInt("RellieveTime", 0); }
+        set { SetInt("RellieveTime", value); }
+    }
+
+    /// <summary>
+    /// The WeChat official-account screen is on: the lobby shows its button and it pops up once a day
+    /// until the week's reward is taken.
+    /// </summary>
+    public static bool IsOpenWeiXinGongZhongHao
+    {
+        get { return true; }
+    }
+
+    public static DateTime NowWeiXinTime
+    {
+        get { return GetDate("NowWeiXinTime"); }
+        set { SetDate("NowWeiXinTime", value); }
+    }
+
+    /// <summary>
+    /// Null until the lobby names the account.
+    /// </summary>
+    public static string WeiXinName
+    {
+        get { return PlayerPrefs.HasKey("WeiXinName") ? PlayerPrefs.GetString("WeiXinName") : null; }
+        set
+        {
+            PlayerPrefs.SetString("WeiXinName", value);
+            PlayerPrefs.Save();
+        }
+    }
+
+    /// <summary>
+    /// Week (counted from GameDefine.firstTime) of the WeChat reward, and whether it was taken.
+    /// </summary>
+    public static int NowWeekNumber
+    {
+        get { return GetInt("NowWeekNumber", 0); }
+        set { SetInt("NowWeekNumber", value); }
+    }
+
+    public static bool IsGetWeekWeal
+    {
+        get { return GetBool("IsGetWeekWeal", false); }
+        set { SetBool("IsGetWeekWeal", value); }
+    }
+
+    static int GetInt(string key, int defaultValue)
+    {
+        return PlayerPrefs.HasKey(key) ? PlayerPrefs.GetInt(key) : defaultValue;
+    }
+
+    static void SetInt(string key, int value)
+    {
+        PlayerPrefs.SetInt(key, value);
+        PlayerPrefs.Save();
+    }
+
+    static bool GetBool(string key, bool defaultValue)
+    {
+        return GetInt(key, defaultValue ? 1 : 0) == 1;
+    }
+
+    static void SetBool(string key, bool value)
+    {
+        SetInt(key, value ? 1 : 0);
+    }
+
+    static long GetLong(string key, long defaultValue)
+    {
+        return PlayerPrefs.HasKey(key) ? long.Parse(PlayerPrefs.GetString(key)) : defaultValue;
+    }
+
+    static void SetLong(string key, long value)
+    {
+        PlayerPrefs.SetString(key, value.ToString(CultureInfo.InvariantCulture));
+        PlayerPrefs.Save();
+    }
+
+    static float GetFloat(string key, float defaultValue)
+    {
+        return PlayerPrefs.HasKey(key) ? float.Parse(PlayerPrefs.GetString(key), CultureInfo.InvariantCulture) : defaultValue;
+    }
+
+    static void SetFloat(string key, float value)
+    {
+        PlayerPrefs.SetString(key, value.ToString("R", CultureInfo.InvariantCulture));
+        PlayerPrefs.Save();
+    }
+
+    /// <summary>
+    /// A time never written is DateTime.MinValue: long ago, so the daily sign-in, relief and rewards are due.
+    /// </summary>
+    static DateTime GetDate(string key)
+    {
+        return new DateTime(GetLong(key, DateTime.MinValue.Ticks));
+    }
+
+    static void SetDate(string key, DateTime value)
+    {
+        SetLong(key, value.Ticks);
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Voice dialect: the folders under Resources/Sound/ that SoundManager loads.
+/// </summary>
+public enum DialectVoiceType
+{
+  Default,
+  DongBei,
+  SiChuan,
+}

@@ -81,13 +81,12 @@ namespace Host
             for (int i = 0; i < luck.GH.Length; i++)
             {
                 luck.GH[i] = Tween<TweenAlpha>(t, "Luck/draw/GH" + i).gameObject;
-                luck.GH[i].AddComponent<UISprite>();
             }
 
-            // The lamps round the wheel blink: their Animation replays every second.
+            // The lamps round the wheel blink: their Animation replays every three seconds.
             luck.Deng = Host.Build.Path(t, "Luck/Deng");
             luck.Deng.AddComponent<Animation>();
-            luck.Deng.AddComponent<UI_Animator>().time = 1f;
+            luck.Deng.AddComponent<UI_Animator>().time = 3f;
         }
 
         // The shop (UI_Recharge.cs): one yuan<i> pack per configured pack, at most six.
@@ -200,12 +199,11 @@ namespace Host
             return go;
         }
 
-        // UI_WeChat.cs: the redeem-code input and its three buttons; WeChatEvents wires them as the prefab did.
+        // UI_WeChat.cs: the redeem-code input and its three buttons (UI_WeChat.Start wires them).
         static GameObject BuildWeChat()
         {
             GameObject go = Host.Build.Child(null, "UI_WeChat");
             Transform t = go.transform;
-            go.AddComponent<WeChatEvents>();
             UI_WeChat weChat = go.AddComponent<UI_WeChat>();
             weChat.tweener = Tween<TweenScale>(t, "Root");
             GameObject input = Host.Build.Button(t, "Root/Input");
@@ -294,17 +292,4 @@ namespace Host
         }
     }
 
-    // What the UI_WeChat prefab wired in the editor: its buttons send their messages (as NGUI's UIButtonMessage
-    // does) and the input's On Change calls OnChange. Placed before UI_WeChat, so it is wired before its OnEnable.
-    public class WeChatEvents : MonoBehaviour
-    {
-        void Awake()
-        {
-            UI_WeChat weChat = GetComponent<UI_WeChat>();
-            UIEventListener.Get(weChat.close).onClick = go => weChat.gameObject.SendMessage("OnClose", go);
-            UIEventListener.Get(weChat.ReceiveAReward).onClick = go => weChat.gameObject.SendMessage("GetReceiveAReward", go);
-            UIEventListener.Get(weChat.GoImmediately).onClick = go => weChat.gameObject.SendMessage("OnGoImmediately", go);
-            EventDelegate.Add(weChat.input.onChange, weChat.OnChange);
-        }
-    }
 }

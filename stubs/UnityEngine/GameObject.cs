@@ -128,8 +128,16 @@ namespace UnityEngine
             return GetComponentInChildren<T>(false);
         }
 
+        // The object's own component is found even when the object is inactive, as in Unity.
         public T GetComponentInChildren<T>(bool includeInactive)
         {
+            foreach (Component c in components)
+            {
+                if (c is T)
+                {
+                    return (T)(object)c;
+                }
+            }
             T[] found = GetComponentsInChildren<T>(includeInactive);
             return found.Length > 0 ? found[0] : default(T);
         }

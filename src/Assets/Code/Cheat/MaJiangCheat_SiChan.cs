@@ -154,7 +154,7 @@ class MaJiangCheat_SiChan : AMaJiangCheat
                             {
                                 foreach (var kt in TilesAssetManager.Instance.SameTile[TileTool.GetTile(jt)])
                                 {
-                                    if (!playerGetTiles[it].Contains(kt.ID))
+                                    if (tileTemp.Contains(kt.ID))
                                     {
                                         result = kt;
                                     }

@@ -1,0 +1,126 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The gold a win, a kong and a drawn game move, through the play states of a round (PlayTileStateMachine) joined to
+// the table's UIGame. The round starts on an empty wall, so it goes straight to the drawn-game state (TilePlayState_LiuJu);
+// the tests set the hands and enter the win and kong states as the draw and discard states do.
+public class RoundRuleTests
+{
+    const int Bet = 800; // GameDefine.LowNormal, the first room's bet
+
+    static PlayTileStateMachine Round(GameModel model, out GameInfo info)
+    {
+        Hands.AtTable();
+        UIGame ui = GameObject.Find("UIMgr/UIGame").GetComponent<UIGame>();
+        info = new GameInfo(model, 0);
+        info.NewRound();
+        ui.NewRound();
+        info.tileWallArray = new int[0];
+        for (int i = 0; i < 4; i++)
+        {
+            info.playerInfos[i].WinPoint = 100000;
+        }
+        return new PlayTileStateMachine(ui, info);
+    }
+
+    static void Deal(PlayerInfo player, string hand, TileType blank = TileType.None)
+    {
+        player.tilesHand.Clear();
+        player.tilesHand.AddRange(Hands.Ids(hand));
+        player.blankTileType = blank;
+    }
+
+    static Dictionary<int, long> Change(params long[] byPlayer)
+    {
+        Dictionary<int, long> change = new Dictionary<int, long>();
+        for (int i = 0; i < byPlayer.Length; i++)
+        {
+            if (byPlayer[i] != 0)
+            {
+                change.Add(i, byPlayer[i]);
+            }
+        }
+        return change;
+    }
+
+    static Dictionary<int, long> Last(GameInfo info)
+    {
+        return info.Action.Last().GetPointChange().Where(p => p.Value != 0).ToDictionary(p => p.Key, p => p.Value);
+    }
+
+    // 血流: a concealed kong (2 bets from each), one discard two players win on (each winner's own fan, all paid by
+    // the discarder), then a self-drawn win (the fan's price from each of the other three).
+    [Fact]
+    public void KongDiscardWinAndSelfDrawnWinMoveTheirPrice()
+    {
+        GameInfo info;
+        PlayTileStateMachine round = Round(GameModel.XueLiu, out info);
+        info.tileWallArray = new int[108];
+        info.tileIndex = 60;
+
+        Deal(info.playerInfos[1], "9999m123p456p578s");
+        int[] nines = info.playerInfos[1].tilesHand.Take(4).ToArray();
+        round.ChangePlayerRight(1);
+        TilePlayState_Gang.TilePlayState_AnGang(nines).EnterState(null, round);
+        Assert.Equal(Change(-2 * Bet, 6 * Bet, -2 * Bet, -2 * Bet), Last(info));
+        Assert.Equal(nines, info.playerInfos[1].tilesShow.Single());
+        Assert.Equal(9, info.playerInfos[1].tilesHand.Count);
+
+        // Player 2 waits on 9p for seven pairs (2 fan), player 3 on 6p/9p for a plain hand (0 fan); player 0 discards 9p.
+        Deal(info.playerInfos[2], "11m33m55m77p22s44s9p");
+        Deal(info.playerInfos[3], "123m456m789s99s78p");
+        int discard = Hands.Faces(TileType.Tong, 9)[1];
+        round.ChangePlayerRight(0);
+        TilePlayState_Hu.Hu_DianPao(new[] { 2, 3 }, discard).EnterState(null, round);
+        Assert.Equal(Change(-2 * Bet - Bet / 2, 0, 2 * Bet, Bet / 2), Last(info));
+        Assert.Equal(PlayTile_Win_type.QiDui, ((PlayerGameAction_Hu)info.Action.Last()).TilesPowers[2].Win_Type);
+
+        // Player 2 draws the last tile of a one-suit hand (2 fan): 2 bets from each other player.
+        Deal(info.playerInfos[2], "123p345p567p789p99p");
+        round.ChangePlayerRight(2);
+        TilePlayState_Hu.Hu_ZiMo(2, info.playerInfos[2].tilesHand.Last()).EnterState(null, round);
+        Assert.Equal(Change(-2 * Bet, -2 * Bet, 6 * Bet, -2 * Bet), Last(info));
+        Assert.True(info.playerInfos[2].win);
+
+        long[] expected = { 100000 - 6 * Bet - Bet / 2, 100000 + 4 * Bet, 100000 + 6 * Bet, 100000 - 4 * Bet + Bet / 2 };
+        Assert.Equal(expected, info.playerInfos.Select(p => p.WinPoint).ToArray());
+    }
+
+    // A drawn game (血战, player 3 has won): player 2 made a concealed kong but is not waiting, so its price goes back
+    // (退税) and he pays the waiting player 0 for his best hand (查大叫); player 1 still holds his blank suit and pays
+    // 4 fan to each other player still in (查花猪). The marks show over the players.
+    [Fact]
+    public void DrawnGameRefundsKongsAndChecksBlankSuitAndWaitingHands()
+    {
+        GameInfo info;
+        PlayTileStateMachine round = Round(GameModel.XueZhan, out info);
+        bool done = false;
+        round.onFinish = () => done = true;
+
+        Deal(info.playerInfos[0], "11m33m55m77m22s44s9s", TileType.Tong);
+        Deal(info.playerInfos[1], "1m4m1589p1235679s", TileType.Wan);
+        Deal(info.playerInfos[2], "1245789p134679s", TileType.Wan);
+        info.playerInfos[3].win = true;
+        Assert.Empty(XueLiuRule.Instance().GetHuList(info.playerInfos[2].tilesHand.ToArray()));
+        info.Action.Add(PlayerGameAction_Gang.Gang(Change(-2 * Bet, -2 * Bet, 6 * Bet, -2 * Bet), PlayerGameAction_Gang.GangType.AnGang));
+
+        for (int frame = 0; frame < 1000 && !done; frame++)
+        {
+            round.Update();
+        }
+
+        Assert.True(done);
+        IPlayerGameAction[] actions = info.Action.Skip(1).ToArray();
+        Assert.Equal(new[] { typeof(PlayerGameAction_TuiShui), typeof(PlayerGameAction_ChaHuaZhu), typeof(PlayerGameAction_ChaDaJiao) }, actions.Select(a => a.GetType()));
+        Assert.Equal(Change(2 * Bet, 2 * Bet, -6 * Bet, 2 * Bet), actions[0].GetPointChange().Where(p => p.Value != 0).ToDictionary(p => p.Key, p => p.Value));
+        Assert.Equal(Change(8 * Bet, -16 * Bet, 8 * Bet), actions[1].GetPointChange());
+        Assert.Equal(Change(2 * Bet, 0, -2 * Bet), actions[2].GetPointChange());
+
+        UIGame ui = round.UI;
+        Assert.Equal(new[] { false, false, true, false }, ui.UITuiShui.Select(s => s.gameObject.activeSelf));
+        Assert.Equal(new[] { false, true, false, false }, ui.UIHuaZhu.Select(s => s.gameObject.activeSelf));
+        Assert.Equal(new[] { false, false, true, false }, ui.UIDaJiao.Select(s => s.gameObject.activeSelf));
+    }
+}

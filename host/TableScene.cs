@@ -74,13 +74,13 @@ namespace Host
             ui.btn_peng = Button<UIButton>(playTile, "Btn_peng");
             ui.btn_hu = Button<UIButton>(playTile, "Btn_hu");
             ui.btn_gang = Button<UIButton>(playTile, "Btn_gang");
-            Button<UIButton>(playTile, "Btn_ting");
+            Transform ting = Button<UIButton>(playTile, "Btn_ting").transform;
             ui.btn_cancl = Button<UIButton>(playTile, "Btn_cancl");
             decision.ButtonChi = ui.btn_chi.transform;
             decision.ButtonPeng = ui.btn_peng.transform;
             decision.ButtonHu = ui.btn_hu.transform;
             decision.ButtonGang = ui.btn_gang.transform;
-            decision.ButtonTing = playTile.Find("Btn_ting");
+            decision.ButtonTing = ting;
             decision.ButtonCancel = ui.btn_cancl.transform;
             ui.btn_ChooseTiles = Button<UIButton>(t, "Btn_ChooseTiles");
             decision.listenToTingPai = Build.Button(t, "ListenToTingPai");
@@ -101,6 +101,7 @@ namespace Host
             GameObject tingHint = Build.Path(t, "TingHint");
             tingHint.AddComponent<UI_ShowTing>();
             Build.Child<UISprite>(tingHint.transform, "Item").spriteName = "ting";
+            tingHint.SetActive(false);
 
             // The choice between several kongs (UI_ShowChoose): one item per kong, one sprite per tile.
             GameObject showChoose = Build.Path(t, "ShowChoose");
@@ -128,9 +129,9 @@ namespace Host
 
             Transform dices = Build.Child<Dices>(g, "Dices").transform;
             Transform direction = Build.Child<PlayerDirection>(g, "PlayerDirection").transform;
-            foreach (PlayerDirection.Direction d in new[] { PlayerDirection.Direction.East, PlayerDirection.Direction.South, PlayerDirection.Direction.West, PlayerDirection.Direction.North })
+            foreach (string light in new[] { "East", "South", "West", "North" })
             {
-                Build.Child(direction, d.ToString());
+                Build.Child(direction, light);
             }
             SceneEffect effect = Build.Child<SceneEffect>(g, "SceneEffect");
             foreach (SceneEffect.Type type in System.Enum.GetValues(typeof(SceneEffect.Type)))
@@ -221,16 +222,19 @@ namespace Host
             Build.Child<UILabel>(info, "LabelWinTime");
             Transform scroll = Build.Child<UIScrollView>(info, "Scroll View").transform;
             Transform container = Build.Child<UIGrid>(scroll, "Container").transform;
-            Transform line = Build.Child<UISprite>(container, "Item").transform;
-            line.GetComponent<UISprite>().spriteName = "hengx2";
-            Build.Child<UILabel>(line, "LabelPlayer");
-            Build.Child<UILabel>(line, "LabelPoint");
-            Build.Child<UILabel>(line, "LabelAction");
+            // A line's background sprite is on the line itself: the screen takes it from each fresh, still inactive copy.
+            UISprite line = Build.Child<UISprite>(container, "Item");
+            line.spriteName = "hengx2";
+            Build.Child<UILabel>(line.transform, "LabelPlayer");
+            Build.Child<UILabel>(line.transform, "LabelPoint");
+            Build.Child<UILabel>(line.transform, "LabelAction");
 
             result.winBackGround = Build.Child(t, "Win");
             result.winPoint = Build.Child<UILabel>(result.winBackGround.transform, "Point");
             result.loseBackGround = Build.Child(t, "Lose");
             result.losePoint = Build.Child<UILabel>(result.loseBackGround.transform, "Point");
+            result.winBackGround.SetActive(false);
+            result.loseBackGround.SetActive(false);
             result.fanXingBig = Build.Child<UILabel>(t, "FanXingBig");
             result.uiEffect = Build.Child(t, "Effect");
             result.levelBackGround = Build.Child<UISprite>(t, "LevelBackGround");
@@ -239,6 +243,7 @@ namespace Host
             result.headInfo = Build.Child<UISprite>(result.fenxiangInfo.transform, "Head").gameObject;
 
             result.computer = Build.Child(t, "Computer");
+            result.computer.SetActive(false);
             result.computerHeadInfo = new List<GameObject>();
             for (int i = 1; i < 4; i++)
             {

@@ -127,4 +127,21 @@ public class LobbyRuleTests
         Assert.Equal(2, won.Count);
         Assert.Equal(0, GameSave.FreeLuckDraw);
     }
+
+    [Fact]
+    public void UnfinishedOrderIsMadeGoodOnlyForItsOwnOrder()
+    {
+        Play.Boot(LobbyTests.Saves(() => PlayerPrefs.SetString("UnCompletePay", "gold_pack_6")));
+        Play.Do("click UILobby/Btn_Left/Btn_Shop", "click UIRecharge/Container/Esc");
+
+        // The Android side answers with another order: a toast, nothing given, the order still open.
+        AndroidSDK.Instance.ReplenishmentCallBack("gold_pack_1");
+        Assert.Equal(30000, GameSave.WinPoint);
+        Assert.Equal("gold_pack_6", AndroidSDK.Instance.UnCompletePay);
+
+        AndroidSDK.Instance.ReplenishmentCallBack("gold_pack_6");
+        Play.Do("wait 1");
+        Assert.Equal(30000 + 60000 + 12000, GameSave.WinPoint);
+        Assert.Equal(string.Empty, AndroidSDK.Instance.UnCompletePay);
+    }
 }

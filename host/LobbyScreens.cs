@@ -26,6 +26,7 @@ namespace Host
             Register(BuildChoosePlayerIcon);
             Register(BuildHelp);
             Register(BuildBlock);
+            Register(BuildGiveAssistance);
         }
 
         // The daily sign-in (UI_Sign.cs): seven day cells, the cumulative-day label.
@@ -235,6 +236,14 @@ namespace Host
         {
             Transform t = Popup("UIGameHelp", "Close");
             t.gameObject.AddComponent<UI_SetHelp>();
+            return t.gameObject;
+        }
+
+        // UI_GiveAssistance.cs: the relief pop-up (a UI_Popups); Show fills Root/Label and Root/LabelNum.
+        static GameObject BuildGiveAssistance()
+        {
+            Transform t = Popup("UI_GiveAssistance", "Close");
+            t.gameObject.AddComponent<UI_GiveAssistance>();
             return t.gameObject;
         }
 

@@ -19,7 +19,7 @@ namespace Host
             Console.OutputEncoding = System.Text.Encoding.UTF8;
             Session.Boot(seed);
             string line;
-            while ((line = Console.ReadLine()) != null)
+            while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
             {
                 if (line.Trim().Length == 0)
                 {

@@ -2,7 +2,8 @@
 // ad, billing and sign-in SDK is not rebuilt: each call on it is logged as "[Android] name(args)" and answered as a
 // device with no ads and no payments would, through SendMessage to the object named AndroidSDK at the start of the
 // next frame, as Unity's UnitySendMessage does: Pay -> PayCallBack("") (unpaid), ShowVideoAd ->
-// OnVideoAdCallBack("0"), ShowInterstitialAd -> OnInterstitialAdClick("0"); other calls get no answer.
+// OnVideoAdCallBack("0"), ShowInterstitialAd -> OnInterstitialAdClick("0"), AppQuit (the back key's exit) ->
+// AppQuit(""); other calls get no answer.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -36,6 +37,9 @@ namespace UnityEngine
                     break;
                 case "ShowInterstitialAd":
                     answers.Add(new KeyValuePair<string, string>("OnInterstitialAdClick", "0"));
+                    break;
+                case "AppQuit":
+                    answers.Add(new KeyValuePair<string, string>("AppQuit", ""));
                     break;
             }
         }

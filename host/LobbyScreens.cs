@@ -156,7 +156,7 @@ namespace Host
             Host.Build.Path<UILabel>(t, "GongXi/Items/Item/Label");
             Host.Build.Path(t, "GongXi/Items/Item").SetActive(false);
 
-            go.AddComponent<AudioSource>().clip = Clip("GongXiHuoDe");
+            go.AddComponent<AudioSource>().clip = Host.Build.Clip("GongXiHuoDe");
             go.AddComponent<UI_Sound>();
 
             UI_RainEffect rain = Host.Build.Child<UI_RainEffect>(t, "Rain");
@@ -291,13 +291,6 @@ namespace Host
             tween.duration = 0.3f;
             tween.enabled = false;
             return tween;
-        }
-
-        static AudioClip Clip(string name)
-        {
-            AudioClip clip = new AudioClip();
-            clip.name = name;
-            return clip;
         }
     }
 

@@ -25,9 +25,7 @@ namespace Host
             soundManager.audioSource = sound.AddComponent<AudioSource>();
             foreach (string clip in new[] { "music_Lobby", "music_Game", "huZiMo", "huDianPao" })
             {
-                AudioClip audioClip = new AudioClip();
-                audioClip.name = clip;
-                Build.Set(soundManager, clip, audioClip);
+                Build.Set(soundManager, clip, Build.Clip(clip));
             }
 
             GameObject root = Build.Child(null, "UI Root");

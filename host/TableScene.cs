@@ -211,8 +211,8 @@ namespace Host
             UI_GameResult result = go.AddComponent<UI_GameResult>();
             go.AddComponent<AudioSource>();
             Transform t = go.transform;
-            result.win_audio = Clip("win");
-            result.lose_audio = Clip("lose");
+            result.win_audio = Build.Clip("win");
+            result.lose_audio = Build.Clip("lose");
 
             UILabel titleBig = Build.Child<UILabel>(t, "TitleBig");
             Tween<TweenScale>(titleBig.gameObject);
@@ -321,13 +321,6 @@ namespace Host
             tween.duration = 0.5f;
             tween.enabled = false;
             return tween;
-        }
-
-        static AudioClip Clip(string name)
-        {
-            AudioClip clip = new AudioClip();
-            clip.name = name;
-            return clip;
         }
     }
 }

@@ -50,7 +50,7 @@ namespace Host
         static void BuildSetting(Transform uiMgr)
         {
             Transform t = NewScreen<UI_SettingSwich>(uiMgr, "UIGameSetting").transform;
-            Tween<TweenScale>(t, "Container");
+            Host.Build.Tween<TweenScale>(Host.Build.Path(t, "Container"));
             string[] names = { "Music", "Sound", "Shake", "Localism", "ClickOnPlay", "EnlargeBrand" };
             for (int i = 0; i < names.Length; i++)
             {
@@ -64,7 +64,7 @@ namespace Host
         {
             UI_Luckdraw luck = NewScreen<UI_Luckdraw>(uiMgr, "UILuckdraw");
             Transform t = luck.transform;
-            Tween<TweenScale>(t, "Luck");
+            Host.Build.Tween<TweenScale>(Host.Build.Path(t, "Luck"));
             GameObject free = Host.Build.Button(t, "Luck/draw/free");
             for (int i = 1; i <= 8; i++)
             {
@@ -73,15 +73,13 @@ namespace Host
             }
             Host.Build.Path<UILabel>(t, "Luck/TiShi/chance/ChiShu");
 
-            // The wheel's turn ends in DisplayLGD (wired in the editor: On Finished of the tween).
             luck.roll = free.AddComponent<TweenRotation>();
             luck.roll.enabled = false;
-            EventDelegate.Add(luck.roll.onFinished, luck.DisplayLGD);
 
             luck.GH = new GameObject[2];
             for (int i = 0; i < luck.GH.Length; i++)
             {
-                luck.GH[i] = Tween<TweenAlpha>(t, "Luck/draw/GH" + i).gameObject;
+                luck.GH[i] = Host.Build.Tween<TweenAlpha>(Host.Build.Path(t, "Luck/draw/GH" + i)).gameObject;
             }
 
             // The lamps round the wheel blink: their Animation replays every three seconds.
@@ -95,7 +93,7 @@ namespace Host
         {
             UIRecharge shop = NewScreen<UIRecharge>(uiMgr, "UIRecharge");
             Transform t = shop.transform;
-            Tween<TweenScale>(t, "Container");
+            Host.Build.Tween<TweenScale>(Host.Build.Path(t, "Container"));
             Host.Build.Button(t, "Container/Esc");
             for (int i = 0; i < Mathf.Min(shop.configs.Length, 6); i++)
             {
@@ -110,7 +108,7 @@ namespace Host
         static void BuildFirstrecharge(Transform uiMgr)
         {
             Transform t = NewScreen<UI_Firstrecharge>(uiMgr, "UI_Firstrecharge").transform;
-            Tween<TweenScale>(t, "Firstrecharge");
+            Host.Build.Tween<TweenScale>(Host.Build.Path(t, "Firstrecharge"));
             Host.Build.Button(t, "Firstrecharge/Back");
             Host.Build.Button(t, "Firstrecharge/Btn_Go");
             Host.Build.Path<UILabel>(t, "Firstrecharge/Btn_Go/Label");
@@ -120,7 +118,7 @@ namespace Host
         static void BuildWeal(Transform uiMgr)
         {
             Transform t = NewScreen<UI_Weal>(uiMgr, "UI_Weal").transform;
-            Tween<TweenScale>(t, "Weal");
+            Host.Build.Tween<TweenScale>(Host.Build.Path(t, "Weal"));
             Host.Build.Button(t, "Weal/Back");
             foreach (string weal in new[] { "Relief1", "Firstrecharge2", "FreeGold3" })
             {
@@ -146,11 +144,11 @@ namespace Host
             GameObject go = Host.Build.Child(null, "UIGongXiHuoDe");
             Transform t = go.transform;
             UI_GongXiHuoDe gongXi = go.AddComponent<UI_GongXiHuoDe>();
-            gongXi.headInfo = Tween<TweenScale>(t, "GongXi/Head");
-            gongXi.goldInfo = Tween<TweenScale>(t, "GongXi/GoldInfo");
-            Tween<TweenPosition>(t, "GongXi/GoldInfo/Money");
+            gongXi.headInfo = Host.Build.Tween<TweenScale>(Host.Build.Path(t, "GongXi/Head"));
+            gongXi.goldInfo = Host.Build.Tween<TweenScale>(Host.Build.Path(t, "GongXi/GoldInfo"));
+            Host.Build.Tween<TweenPosition>(Host.Build.Path(t, "GongXi/GoldInfo/Money"));
             gongXi.showMoney = Host.Build.Path<UILabel>(t, "GongXi/GoldInfo/Money/ShowMoney");
-            gongXi.btn_GXHD = Tween<TweenScale>(t, "GongXi/Btn");
+            gongXi.btn_GXHD = Host.Build.Tween<TweenScale>(Host.Build.Path(t, "GongXi/Btn"));
             gongXi.btn = Host.Build.Button(t, "GongXi/Btn").transform;
             Host.Build.Path<UIGrid>(t, "GongXi/Items");
             Host.Build.Path<UILabel>(t, "GongXi/Items/Item/Label");
@@ -176,7 +174,7 @@ namespace Host
         {
             GameObject go = Host.Build.Child(null, "UI_PopUp");
             Transform t = go.transform;
-            Tween<TweenScale>(t, "PopUp");
+            Host.Build.Tween<TweenScale>(Host.Build.Path(t, "PopUp"));
             Host.Build.Button(t, "PopUp/Btn_Ensure");
             Host.Build.Path<UILabel>(t, "PopUp/Label");
             go.AddComponent<UI_PopUp>();
@@ -189,7 +187,7 @@ namespace Host
             GameObject go = Host.Build.Child(null, "UI_Message");
             Transform t = go.transform;
             Host.Build.Path<UILabel>(t, "FlowMessages/Label");
-            TweenAlpha fade = Tween<TweenAlpha>(t, "FlowMessages/Label");
+            TweenAlpha fade = Host.Build.Tween<TweenAlpha>(Host.Build.Path(t, "FlowMessages/Label"));
             fade.duration = 2f;
             fade.to = 0f;
             foreach (string dir in new[] { "Up", "Down", "Left", "Right" })
@@ -206,7 +204,7 @@ namespace Host
             GameObject go = Host.Build.Child(null, "UI_WeChat");
             Transform t = go.transform;
             UI_WeChat weChat = go.AddComponent<UI_WeChat>();
-            weChat.tweener = Tween<TweenScale>(t, "Root");
+            weChat.tweener = Host.Build.Tween<TweenScale>(Host.Build.Path(t, "Root"));
             GameObject input = Host.Build.Button(t, "Root/Input");
             weChat.input = input.AddComponent<UIInput>();
             weChat.inputLabel = Host.Build.Child<UILabel>(input.transform, "Label");
@@ -260,7 +258,7 @@ namespace Host
         {
             Transform t = Host.Build.Child(null, name).transform;
             Host.Build.Button(t, "Block");
-            Tween<TweenScale>(t, "Root");
+            Host.Build.Tween<TweenScale>(Host.Build.Path(t, "Root"));
             foreach (string button in buttons)
             {
                 Host.Build.Button(t, "Root/Grid/" + button);
@@ -282,15 +280,6 @@ namespace Host
             T screen = go.AddComponent<T>();
             Data.Apply(screen);
             return screen;
-        }
-
-        // Tween T at the path, short and stopped until the code plays it.
-        static T Tween<T>(Transform root, string path) where T : UITweener
-        {
-            T tween = Host.Build.Path<T>(root, path);
-            tween.duration = 0.3f;
-            tween.enabled = false;
-            return tween;
         }
     }
 

@@ -10,9 +10,9 @@ namespace Host
         {
             GameObject go = Build.Child(null, "Loading");
             Loading loading = go.AddComponent<Loading>();
-            loading.door_left = Tween<TweenScale>(go.transform, "door_left");
-            loading.door_right = Tween<TweenScale>(go.transform, "door_right");
-            loading.backGround = Tween<TweenScale>(go.transform, "backGround");
+            loading.door_left = Build.Tween<TweenScale>(Build.Child(go.transform, "door_left"));
+            loading.door_right = Build.Tween<TweenScale>(Build.Child(go.transform, "door_right"));
+            loading.backGround = Build.Tween<TweenScale>(Build.Child(go.transform, "backGround"));
         }
 
         // Scene 1: the services, the UI root with every screen under UIMgr, and the 3-D table.
@@ -48,6 +48,9 @@ namespace Host
                 }
             }
 
+            // NGUI's UIRoot scale: a UI unit is a pixel of the screen's height.
+            root.transform.localScale = Vector3.one * (2f / Screen.height);
+
             TableScene.BuildTable();
 
             // Added after UIMgr, so that its Start (which registers the screens) runs first.
@@ -61,7 +64,7 @@ namespace Host
             UILobby lobby = go.AddComponent<UILobby>();
             Transform t = go.transform;
 
-            Tween<TweenTransform>(t, "Btn_Left");
+            Build.Tween<TweenTransform>(Build.Child(t, "Btn_Left"));
             Build.Button(t, "Btn_Left/Btn_Shop");
             lobby.btn_Firstrecharge = Build.Button(t, "Btn_Left/Btn_Firstrecharge");
             lobby.btn_Firstrecharge.AddComponent<TweenScale>();
@@ -71,11 +74,11 @@ namespace Host
             lobby.TEST = Build.Child(t, "TEST");
             lobby.TEST.SetActive(false);
 
-            Tween<TweenTransform>(t, "Start");
+            Build.Tween<TweenTransform>(Build.Child(t, "Start"));
             Build.Button(t, "Start/Btn_xuezhan");
             Build.Button(t, "Start/Btn_xueliu");
 
-            Tween<TweenTransform>(t, "HUD");
+            Build.Tween<TweenTransform>(Build.Child(t, "HUD"));
             Build.Button(t, "HUD/Btn_Setting");
             foreach (string pulsing in new[] { "HUD/Btn_Sign", "HUD/Btn_Turn" })
             {
@@ -95,7 +98,7 @@ namespace Host
             Build.Path<UISlider>(t, "HUD/Info/PlayerCase/level/Experience");
             Build.Path<UILabel>(t, "HUD/Info/PlayerCase/level/Experience/Label");
 
-            lobby.gril_gameObject = Tween<TweenTransform>(Build.Path(t, "BG").transform, "TextureGirl").gameObject;
+            lobby.gril_gameObject = Build.Tween<TweenTransform>(Build.Child(Build.Path(t, "BG").transform, "TextureGirl")).gameObject;
         }
 
         // The room choice (UI_Room.cs): six rooms with bet and gold range, the mode picture, back.
@@ -103,31 +106,16 @@ namespace Host
         {
             GameObject go = Build.Child(uiMgr, "UI_Room");
             UI_Room room = go.AddComponent<UI_Room>();
-            Transform left = Tween<TweenTransform>(go.transform, "Left").transform;
+            Transform left = Build.Tween<TweenTransform>(Build.Child(go.transform, "Left")).transform;
             Build.Button(left, "Btn_Back");
             room.model = Build.Child<UISprite>(left, "Model");
-            Transform rooms = Build.Path(Tween<TweenTransform>(go.transform, "Right").transform, "RoomRoot").transform;
+            Transform rooms = Build.Path(Build.Tween<TweenTransform>(Build.Child(go.transform, "Right")).transform, "RoomRoot").transform;
             foreach (string name in new[] { "Initial1", "Intermediate2", "Senior3", "InitialChangeTree4", "IntermediateChangeTree5", "SeniorChangeTree6" })
             {
                 Transform r = Build.Button(rooms, name).transform;
                 Build.Child<UILabel>(r, "Lesser_value");
                 Build.Path<UILabel>(r, "Glod/Label");
             }
-        }
-
-        // A child holding tween T, short and stopped until the code plays it. A panel's slide ends are not in the
-        // project: its TweenTransform goes from and to the panel itself, so the panel stays in place.
-        static T Tween<T>(Transform parent, string name) where T : UITweener
-        {
-            T tween = Build.Child<T>(parent, name);
-            tween.duration = 0.5f;
-            tween.enabled = false;
-            TweenTransform slide = tween as TweenTransform;
-            if (slide != null)
-            {
-                slide.from = slide.to = slide.transform;
-            }
-            return tween;
         }
     }
 }

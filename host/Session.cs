@@ -163,18 +163,29 @@ namespace Host
         }
 
         // The active object at PATH, as GameObject.Find finds its first part; the rest is walked without making
-        // placeholders, so a mistyped path changes nothing.
+        // placeholders, so a mistyped path changes nothing. A later part "NAME#N" is the N-th active child so named.
         static GameObject Find(string path)
         {
             string[] parts = path.Split('/');
             GameObject go = parts[0].Length > 0 ? GameObject.Find(parts[0]) : null;
             for (int i = 1; i < parts.Length && go != null; i++)
             {
+                string name = parts[i];
+                int place;
+                int mark = name.LastIndexOf('#');
+                if (mark > 0 && int.TryParse(name.Substring(mark + 1), out place))
+                {
+                    name = name.Substring(0, mark);
+                }
+                else
+                {
+                    place = 1;
+                }
                 Transform next = null;
                 for (int c = 0; c < go.transform.childCount && next == null; c++)
                 {
                     Transform child = go.transform.GetChild(c);
-                    if (child.name == parts[i] && child.gameObject.activeInHierarchy)
+                    if (child.name == name && child.gameObject.activeInHierarchy && --place == 0)
                     {
                         next = child;
                     }

@@ -7,7 +7,7 @@ using Melberex.Majiang;
 
 namespace Host
 {
-    // The table's part of scene 1 (scene.md §2 "In-game UI", "3-D table", §4): the in-game screen `UIGame`, the 3-D
+    // The table's part of scene 1: the in-game screen `UIGame`, the 3-D
     // table `Game` with its four seats, four walls and the 108-tile set, and the popups the table opens.
     public static class TableScene
     {
@@ -33,7 +33,7 @@ namespace Host
                 {
                     UISprite sprite = Build.Child<UISprite>(player, mark);
                     sprite.spriteName = mark.Substring(2);
-                    Tween<TweenAlpha>(sprite.gameObject);
+                    Build.Tween<TweenAlpha>(sprite.gameObject);
                     sprite.gameObject.AddComponent<UI_tweenDeleg>();
                 }
                 GameObject info = Build.Path(player, "Icons/Info");
@@ -45,9 +45,9 @@ namespace Host
             Build.Path<UILabel>(t, "Common/Left/LabelBei");
             ui.labelTime = Build.Path<UILabel>(t, "Common/Time");
             ui.labelTileCount = Build.Path<UILabel>(t, "Common/TileCount");
-            Tween<TweenAlpha>(Build.Path(t, "Common/ContainerOther/Btn_Other"));
+            Build.Tween<TweenAlpha>(Build.Path(t, "Common/ContainerOther/Btn_Other"));
             ui.btn_Menu = Button<UIButton>(t, "Common/ContainerOther/Btn_Other/Button");
-            Tween<TweenAlpha>(Build.Path(t, "Common/ContainerOther/Pad"));
+            Build.Tween<TweenAlpha>(Build.Path(t, "Common/ContainerOther/Pad"));
             Build.Button(t, "Common/ContainerOther/Pad/Btn_Back");
             ui.btn_Exit = Button<UIButton>(t, "Common/ContainerOther/Pad/Btn_Exit");
             ui.btn_Setting = Button<UISprite>(t, "Common/ContainerOther/Pad/Btn_Setting");
@@ -214,10 +214,10 @@ namespace Host
             result.win_audio = Build.Clip("win");
             result.lose_audio = Build.Clip("lose");
 
-            UILabel titleBig = Build.Child<UILabel>(t, "TitleBig");
-            Tween<TweenScale>(titleBig.gameObject);
-            Transform info = Tween<TweenPosition>(Build.Child(t, "Info")).transform;
-            GameObject titleSmall = Tween<TweenScale>(Build.Child(info, "TitleSmall")).gameObject;
+            result.fanXingBig = Build.Child<UILabel>(t, "TitleBig");
+            Build.Tween<TweenScale>(result.fanXingBig.gameObject);
+            Transform info = Build.Tween<TweenPosition>(Build.Child(t, "Info")).transform;
+            GameObject titleSmall = Build.Tween<TweenScale>(Build.Child(info, "TitleSmall")).gameObject;
             result.fanXingSmall = Build.Child<UILabel>(titleSmall.transform, "FanXing");
             Build.Child<UILabel>(info, "LabelWinTime");
             Transform scroll = Build.Child<UIScrollView>(info, "Scroll View").transform;
@@ -235,7 +235,6 @@ namespace Host
             result.losePoint = Build.Child<UILabel>(result.loseBackGround.transform, "Point");
             result.winBackGround.SetActive(false);
             result.loseBackGround.SetActive(false);
-            result.fanXingBig = Build.Child<UILabel>(t, "FanXingBig");
             result.uiEffect = Build.Child(t, "Effect");
             result.levelBackGround = Build.Child<UISprite>(t, "LevelBackGround");
             result.verticalBackGround = Build.Child<UISprite>(t, "VerticalBackGround");
@@ -248,7 +247,7 @@ namespace Host
             for (int i = 1; i < 4; i++)
             {
                 GameObject head = Build.Child(result.computer.transform, "Computer" + i);
-                Tween<TweenPosition>(head);
+                Build.Tween<TweenPosition>(head);
                 UI_ComputerResultInfo computer = head.AddComponent<UI_ComputerResultInfo>();
                 computer.info = Build.Child<UISprite>(head.transform, "Icon");
                 computer.winLabel = Build.Child<UILabel>(head.transform, "Win");
@@ -258,7 +257,7 @@ namespace Host
             }
 
             Transform grid = Build.Child<UIGrid>(t, "Grid").transform;
-            Transform buttons = Tween<TweenScale>(Build.Child(grid, "Buttons")).transform;
+            Transform buttons = Build.Tween<TweenScale>(Build.Child(grid, "Buttons")).transform;
             Build.Button(buttons, "ButtonReplay");
             result.btn_BuKouGold = Build.Button(buttons, "ButtonBuKouGold");
             result.btn_JinbBi = Build.Button(buttons, "ButtonMoreGold");
@@ -312,15 +311,6 @@ namespace Host
         static T Button<T>(Transform parent, string path) where T : Component
         {
             return Build.Button(parent, path).AddComponent<T>();
-        }
-
-        // Tween T on go, short and stopped until the code plays it.
-        static T Tween<T>(GameObject go) where T : UITweener
-        {
-            T tween = go.AddComponent<T>();
-            tween.duration = 0.5f;
-            tween.enabled = false;
-            return tween;
         }
     }
 }

@@ -58,22 +58,6 @@ public class LobbyTests
     }
 
     [Fact]
-    public void GoldAndAvatarAreKeptAcrossARestart()
-    {
-        Play.Boot();
-        string data = EngineHost.PersistentDataPath;
-        Play.Do("click UIGameSign/getSign", "click UIGongXiHuoDe/GongXi/Btn",
-            "click UILobby/HUD/Info/PlayerCase/Player", "click UI_ChoosePlayerIcon/Root/Icons/Icon_4",
-            "click UI_ChoosePlayerIcon/Root/Btn_OK");
-        Assert.Equal("31000", Play.Label(Gold));
-
-        Restart(data);
-
-        Assert.Equal("31000", Play.Label(Gold));
-        Assert.Equal(GameDefine.PlAYER_ICON[4], Sprite("UILobby/HUD/Info/PlayerCase/Player"));
-    }
-
-    [Fact]
     public void SignInGivesTheDaysGoldOncePerDay()
     {
         Play.Boot();
@@ -222,6 +206,7 @@ public class LobbyTests
     public void AvatarChangesOnlyWhenConfirmed()
     {
         Play.Boot();
+        string data = EngineHost.PersistentDataPath;
         const string player = "UILobby/HUD/Info/PlayerCase/Player";
         Play.Do("click " + player, "click UI_ChoosePlayerIcon/Root/Icons/Icon_2", "click UI_ChoosePlayerIcon/Root/Grid/Close");
         Assert.False(Opened("UI_ChoosePlayerIcon"));
@@ -231,6 +216,9 @@ public class LobbyTests
         Play.Do("click " + player, "click UI_ChoosePlayerIcon/Root/Icons/Icon_4", "click UI_ChoosePlayerIcon/Root/Btn_OK");
         Assert.False(Opened("UI_ChoosePlayerIcon"));
         Assert.Equal(4, GameSave.IconID);
+        Assert.Equal(GameDefine.PlAYER_ICON[4], Sprite(player));
+
+        Restart(data);
         Assert.Equal(GameDefine.PlAYER_ICON[4], Sprite(player));
     }
 

@@ -90,7 +90,8 @@ public class RoundRuleTests
 
     // A drawn game (血战, player 3 has won): player 2 made a concealed kong but is not waiting, so its price goes back
     // (退税) and he pays the waiting player 0 for his best hand (查大叫); player 1 still holds his blank suit and pays
-    // 4 fan to each other player still in (查花猪). The marks show over the players.
+    // 4 fan to each other player still in (查花猪), and his blank-suit tile taken as the pair gets him nothing from 查大叫.
+    // The marks show over the players.
     [Fact]
     public void DrawnGameRefundsKongsAndChecksBlankSuitAndWaitingHands()
     {
@@ -100,7 +101,7 @@ public class RoundRuleTests
         round.onFinish = () => done = true;
 
         Deal(info.playerInfos[0], "11m33m55m77m22s44s9s", TileType.Tong);
-        Deal(info.playerInfos[1], "1m4m1589p1235679s", TileType.Wan);
+        Deal(info.playerInfos[1], "123456789p123s7m", TileType.Wan);
         Deal(info.playerInfos[2], "1245789p134679s", TileType.Wan);
         info.playerInfos[3].win = true;
         Assert.Empty(XueLiuRule.Instance().GetHuList(info.playerInfos[2].tilesHand.ToArray()));

@@ -10,6 +10,12 @@ static class Hands
     public static void AtTable()
     {
         Play.Boot();
+        ToTable();
+    }
+
+    // From the lobby, picks the first room and waits at the table.
+    public static void ToTable()
+    {
         Play.Do("click UIMgr/UILobby/Start/Btn_xuezhan", "wait 1", "click UIMgr/UI_Room/Right/RoomRoot/Initial1", "wait 1");
     }
 
@@ -52,7 +58,7 @@ public class RuleTests
 {
     static XueLiuRule Rule { get { return XueLiuRule.Instance(); } }
 
-    // Issue 2: the winning-hand rule on hands taken from the tile set the table builds.
+    // The winning-hand rule on hands taken from the tile set the table builds.
     [Fact]
     public void WinningHandsOnTheTableTileSet()
     {

@@ -34,36 +34,6 @@ public class ServiceTests
         return Regex.Matches(log, @"\[Android\] (\w+)").Select(m => m.Groups[1].Value).ToArray();
     }
 
-    static void ToTable()
-    {
-        Play.Do("click UILobby/Start/Btn_xuezhan", "wait 1", "click UI_Room/Right/RoomRoot/Initial1", "wait 1");
-    }
-
-    // A round at the first room's table played as a player plays it: blank suit 万; every win, kong or pong offered is
-    // taken, else a 万 (or the last tile) is discarded with two taps; until the result screen opens.
-    static void PlayRound()
-    {
-        Play.Do("click UIGame/Btn_StartGame", "wait 10", "click UIGame/ChooseBlank/Btn_wan", "wait 2");
-        Transform buttons = GameObject.Find("UIGame").transform.Find("PlayTile");
-        Transform hold = GameObject.Find("Game").GetComponentInChildren<TilesManager>().players[0].tileRootHold.transform;
-        for (int i = 0; i < 300 && !UIMgr.Instance().IsOpened("UI_GameResult"); i++)
-        {
-            string take = new[] { "Btn_hu", "Btn_gang", "Btn_peng" }.FirstOrDefault(b => buttons.Find(b).gameObject.activeInHierarchy);
-            Tile[] tiles = hold.GetComponentsInChildren<Tile>();
-            if (take != null)
-            {
-                Play.Do("click UIGame/PlayTile/" + take, "click UIGame/ShowChoose/Item(Clone)");
-            }
-            else if (tiles.Length % 3 == 2)
-            {
-                Tile tile = tiles.LastOrDefault(t => t.Type == TileType.Wan) ?? tiles.Last();
-                Play.Do("tile " + tile.ID, "tile " + tile.ID);
-            }
-            Play.Do("wait 2");
-        }
-        Assert.True(UIMgr.Instance().IsOpened("UI_GameResult"));
-    }
-
     // Job 19: lobby music, the reward pop-up's own sound (UI_Sound), table music; with a female avatar every voice of
     // the player's seat is a female (_g_) Sichuan clip, each found; each win voice comes with its win sound; the
     // result screen's sound.
@@ -78,15 +48,19 @@ public class ServiceTests
         Play.Do("click UIGongXiHuoDe/GongXi/Btn", "click UI_WeChat/Root/Close", "click UILobby/HUD/Info/PlayerCase/Player",
             "click UI_ChoosePlayerIcon/Root/Icons/Icon_3", "click UI_ChoosePlayerIcon/Root/Btn_OK");
 
-        string log = Logged(() => { ToTable(); PlayRound(); });
+        string log = Logged(() => { Hands.ToTable(); TableTests.Deal(); TableTests.PlayRound(); });
 
         Assert.Equal("music_Game", music.clip.name);
         string[] voices = Regex.Matches(log, @"Player0 plays once (\S+)").Select(m => m.Groups[1].Value).ToArray();
         Assert.NotEmpty(voices);
         Assert.All(voices, v => Assert.StartsWith("sc_g_", v));
         Assert.DoesNotContain("without a clip", log);
-        Assert.Equal(Regex.Matches(log, @"once \S+_hu\r?\n").Count, Regex.Matches(log, "once huDianPao").Count);
-        Assert.Equal(Regex.Matches(log, @"once \S+_zimo\r?\n").Count, Regex.Matches(log, "once huZiMo").Count);
+        // This round has a win on a discard (the player's) and a self-drawn one.
+        Assert.Contains("Player0 plays once sc_g_hu", log);
+        Assert.Single(Regex.Matches(log, @"once \S+_hu\r?\n"));
+        Assert.Single(Regex.Matches(log, "once huDianPao"));
+        Assert.Single(Regex.Matches(log, @"once \S+_zimo\r?\n"));
+        Assert.Single(Regex.Matches(log, "once huZiMo"));
         Assert.Matches("UI_GameResult plays (win|lose)", log);
     }
 
@@ -95,8 +69,7 @@ public class ServiceTests
     [Fact]
     public void EveryTileAndActionHasAVoiceByGenderAndDialect()
     {
-        Play.Boot();
-        ToTable();
+        Hands.AtTable();
         string[] actions = { "zimo", "hu", "chi", "peng", "gang", "angang", "ting" }; // SoundManager.Action in order
         foreach (bool dialect in new[] { true, false })
         {
@@ -127,7 +100,7 @@ public class ServiceTests
     public void AndroidSdkFromStartToQuit()
     {
         Assert.Equal(new[] { "Login", "LobbyEnter", "DestroyBannerAd" }, AndroidCalls(Logged(() => Play.Boot())));
-        ToTable();
+        Hands.ToTable();
         string log = Logged(() => Play.Do("click UIGame/Btn_StartGame", "wait 1",
             "click UIGame/Common/ContainerOther/Pad/Btn_Setting", "click UIGameSetting/escButton"));
         Assert.Equal(new[] { "ShowBannerAd", "DestroyBannerAd", "ShowBannerAd" }, AndroidCalls(log));
@@ -135,7 +108,7 @@ public class ServiceTests
         Assert.Equal(new[] { "ShowVideoAd" }, AndroidCalls(Logged(() => Play.Do("click UIGame/Btn_FreeGold", "wait 1"))));
         Assert.Equal(gold, GameSave.WinPoint);
 
-        Assert.Contains("Rate", AndroidCalls(Logged(PlayRound)));
+        Assert.Contains("Rate", AndroidCalls(Logged(() => TableTests.PlayRound())));
 
         Assert.False(EngineHost.QuitRequested);
         Play.Do("key Escape", "wait 1");
@@ -207,7 +180,7 @@ public class ServiceTests
         Assert.False(PlayerPrefs.HasKey("WinPoint"));
 
         GameSave.WinPoint = 50000;
-        ToTable();
+        Hands.ToTable();
         Play.Do("key Space");
         Assert.Equal(50000, GameSave.WinPoint);
         Play.Do("key Home");
@@ -218,8 +191,8 @@ public class ServiceTests
         Assert.False(PlayerPrefs.HasKey("WinPoint"));
     }
 
-    // Job 22: the reward pop-up's gold rain (at most `max` coins, born above the screen and born there again once
-    // fallen below it), the lucky-draw lamps replayed every `time` seconds, the relief pop-up UI_GiveAssistance, and
+    // Job 22: the reward pop-up's gold rain (at most `max` coins, born above the screen, falling, and born there again
+    // once fallen below it), the lucky-draw lamps replayed every `time` seconds, the relief pop-up UI_GiveAssistance, and
     // ChangeAtlas's context-menu action (every label of its object takes the font, then the component goes).
     [Fact]
     public void ComponentsScenesPlaceWorkOnTheirScreens()
@@ -228,13 +201,24 @@ public class ServiceTests
         Play.Do("click UIGameSign/getSign", "wait 3");
         UI_RainEffect rain = GameObject.Find("UIGongXiHuoDe/Rain").GetComponent<UI_RainEffect>();
         Transform[] coins = Enumerable.Range(0, rain.transform.childCount).Select(i => rain.transform.GetChild(i)).ToArray();
-        float top = Screen.height * 0.5f + 100f;
         Assert.Equal(rain.max, coins.Length);
-        Assert.All(coins, c => Assert.Equal(top, c.localPosition.y));
-        Assert.All(coins, c => Assert.InRange(Mathf.Abs(c.localPosition.x), 0f, Screen.width * rain.weight * 0.5f));
-        coins[1].localPosition = new Vector3(0f, -Screen.height, 0f); // fallen below the screen
-        Play.Do("wait 1");
-        Assert.Equal(top, coins[1].localPosition.y);
+        float[] lowest = coins.Select(c => c.localPosition.y).ToArray();
+        int[] reborn = new int[coins.Length];
+        for (int frame = 0; frame < 90; frame++)
+        {
+            float[] before = coins.Select(c => c.localPosition.y).ToArray();
+            EngineHost.Step();
+            for (int i = 0; i < coins.Length; i++)
+            {
+                float y = coins[i].localPosition.y;
+                Assert.InRange(y, float.MinValue, Screen.height * 0.5f + 100f);
+                Assert.InRange(Mathf.Abs(coins[i].localPosition.x), 0f, Screen.width * rain.weight * 0.5f);
+                lowest[i] = Mathf.Min(lowest[i], y);
+                reborn[i] += y > before[i] ? 1 : 0;
+            }
+        }
+        Assert.All(lowest, y => Assert.True(y < -Screen.height * 0.5f - 100f));
+        Assert.All(reborn, n => Assert.True(n > 0));
         Assert.Equal(rain.max, rain.transform.childCount);
 
         Play.Do("click UIGongXiHuoDe/GongXi/Btn", "click UI_WeChat/Root/Close", "click UILobby/HUD/Btn_Turn");

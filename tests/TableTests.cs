@@ -25,7 +25,7 @@ public class TableTests
     }
 
     // Presses start and waits for the deal.
-    static void Deal()
+    internal static void Deal()
     {
         Play.Do("click UIGame/Btn_StartGame", "wait 8");
     }
@@ -92,7 +92,7 @@ public class TableTests
     }
 
     // Plays until the result screen opens; returns what the player pressed and saw.
-    static List<string> PlayRound(bool weak = false)
+    internal static List<string> PlayRound(bool weak = false)
     {
         List<string> seen = new List<string>();
         for (int step = 0; step < 400 && !Shown("UI_GameResult"); step++)
@@ -111,12 +111,14 @@ public class TableTests
         return sprite == "InGame_wan" ? TileType.Wan : sprite == "InGame_tong" ? TileType.Tong : sprite == "InGame_tiao" ? TileType.Tiao : TileType.None;
     }
 
-    // Job 10: the rooms show their bets and gold ranges; a room the gold is too little for says so, and its quick
-    // start opens the room the gold fits.
+    // Job 10: the room screen's back button leads to the lobby; the rooms show their bets and gold ranges; a room the
+    // gold is too little for says so, and its quick start opens the room the gold fits.
     [Fact]
     public void RoomChoiceShowsBetsAndOpensTheTableTheGoldFits()
     {
         Play.Boot();
+        Play.Do("click UILobby/Start/Btn_xueliu", "wait 1", "click UI_Room/Left/Btn_Back", "wait 1");
+        Assert.False(Shown("UI_Room"));
         Play.Do("click UILobby/Start/Btn_xueliu", "wait 1");
         Assert.Equal("800", Play.Label(Room + "Initial1/Lesser_value"));
         Assert.Equal("1000-10万", Play.Label(Room + "Initial1/Glod/Label"));
@@ -200,6 +202,7 @@ public class TableTests
         Assert.Contains("uIHuaZhu 0", seen);
         Assert.Contains("uIDaJiao 1", seen);
         Assert.Equal("流局", Play.Label("UI_GameResult/Info/TitleSmall/FanXing"));
+        Assert.False(Shown("UI_GameResult/TitleBig"));
         Assert.Equal(new[] { "被查花猪" }, Labels(Lines, "LabelAction"));
         Assert.Equal(new[] { "多家" }, Labels(Lines, "LabelPlayer"));
         Assert.Equal(new[] { "-19200" }, Labels(Lines, "LabelPoint"));

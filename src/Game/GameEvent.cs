@@ -1,5 +1,5 @@
 /// <summary>
-/// The game's callbacks: done, done with a value, and a question answered with a result.
+/// 游戏回调
 /// </summary>
 public delegate void GameEvent();
 

@@ -1,5 +1,5 @@
 /// <summary>
-/// A state of a StateMachine: entered, updated and left by the machine, which asks it for the next state.
+/// 状态机的状态
 /// </summary>
 public interface IState
 {

@@ -1,5 +1,5 @@
 /// <summary>
-/// Voice dialect: the folders under Resources/Sound/ that SoundManager loads.
+/// 方言语音类型
 /// </summary>
 public enum DialectVoiceType
 {

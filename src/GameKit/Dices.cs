@@ -3,12 +3,12 @@ using UnityEngine;
 namespace Melberex.Majiang
 {
   /// <summary>
-  /// The two dice: StartRoll gives their total at once, they spin for a while, then onFinish is called.
+  /// 骰子
   /// </summary>
   public class Dices : MonoBehaviour
   {
     /// <summary>
-    /// Seconds the dice roll.
+    /// 掷骰时间
     /// </summary>
     public float rollTime = 0.8f;
     public GameEvent onFinish;

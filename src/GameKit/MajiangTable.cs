@@ -2,12 +2,12 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// The automatic table: at a new round its walls (its children) rise from under the table, then it calls back.
+/// 自动麻将桌
 /// </summary>
 public class MajiangTable : MonoBehaviour
 {
   /// <summary>
-  /// Seconds the new wall takes to rise, and how deep under the table it starts.
+  /// 牌墙升起的时间和深度
   /// </summary>
   public float riseTime = 0.5f;
   public float depth = 0.07f;

@@ -3,8 +3,7 @@ using UnityEngine;
 namespace Melberex.BoardUI
 {
   /// <summary>
-  /// The compass in the table's centre: the dealer's seat is East; the light of the seat whose turn it is
-  /// (a child named after its Direction) is on while isPlaying.
+  /// 桌面中央的方位指示
   /// </summary>
   public class PlayerDirection : MonoBehaviour
   {
@@ -23,7 +22,6 @@ namespace Melberex.BoardUI
 
     public Direction State
     {
-      get { return state; }
       set
       {
         state = value;
@@ -33,7 +31,6 @@ namespace Melberex.BoardUI
 
     public bool isPlaying
     {
-      get { return playing; }
       set
       {
         playing = value;
@@ -47,7 +44,7 @@ namespace Melberex.BoardUI
     }
 
     /// <summary>
-    /// Seats follow the dealer in the order of play: East, South, West, North.
+    /// 从庄家起按东南西北排
     /// </summary>
     public void SetPlayer(int playerID)
     {

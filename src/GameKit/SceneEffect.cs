@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The table's effects: each is a child object named after its Type, shown at a place or over a seat.
+/// 桌面特效
 /// </summary>
 public class SceneEffect : MonoBehaviour
 {
@@ -17,7 +17,7 @@ public class SceneEffect : MonoBehaviour
   }
 
   /// <summary>
-  /// Where a seat's effects show, one per seat.
+  /// 每个玩家的特效位置
   /// </summary>
   public Transform[] playerEffectRoot;
 

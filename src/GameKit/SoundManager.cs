@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Melberex;
 using UnityEngine;
 
 public class SoundManager : MonoBehaviour

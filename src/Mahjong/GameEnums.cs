@@ -1,5 +1,5 @@
 /// <summary>
-/// Game mode: 血战 (a winner stops playing), 血流 (play goes on after a win), each also with 换三张.
+/// 游戏模式:血战,血流,换三张
 /// </summary>
 public enum GameModel
 {
@@ -11,7 +11,7 @@ public enum GameModel
 }
 
 /// <summary>
-/// Room tier: 初级, 中级, 高级.
+/// 场次:初级,中级,高级
 /// </summary>
 public enum GameLevel
 {
@@ -22,7 +22,7 @@ public enum GameLevel
 }
 
 /// <summary>
-/// A seat's gender (voice and hand). GENDER_MAN/GENDER_WOMAN (avatar names) are the same values as Male/Female (voice sets).
+/// 玩家性别
 /// </summary>
 public enum PlayerGender
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// A seat's decision maker (the local player or the computer): the play states ask it, it answers through the channel it is given.
+/// 玩家决策(本地玩家或电脑)
 /// </summary>
 public interface IGamePlayerDecision
 {
@@ -23,7 +23,7 @@ public interface IGamePlayerDecision
 }
 
 /// <summary>
-/// The answer channel of a play state.
+/// 设置玩家决策
 /// </summary>
 public interface IGameSetDecision
 {
@@ -43,7 +43,7 @@ public interface IGameSetDecision
 }
 
 /// <summary>
-/// The answer channel of the blank-suit choice (定缺).
+/// 设置定缺
 /// </summary>
 public interface IGameSetDecisionBlankType
 {
@@ -51,7 +51,7 @@ public interface IGameSetDecisionBlankType
 }
 
 /// <summary>
-/// The answer channel of the three-tile swap (换三张).
+/// 设置换三张
 /// </summary>
 public interface ISetPlayerChooseTiles
 {
@@ -59,7 +59,7 @@ public interface ISetPlayerChooseTiles
 }
 
 /// <summary>
-/// A decision maker that chooses the three tiles to swap.
+/// 选择换三张的牌
 /// </summary>
 public interface IGetPlayerChooseTiles
 {

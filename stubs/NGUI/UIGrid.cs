@@ -1,17 +1,14 @@
-// Stand-in for NGUI's UIGrid: Reposition lays out the active children, in child order, in rows of maxPerLine
-// (0: one row) cells of cellWidth by cellHeight, from the top left.
+// Stand-in for NGUI's UIGrid: Reposition lays out the active children, in child order, in one row of cells
+// cellWidth wide, from the left.
 using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-    public int maxPerLine = 0;
     public float cellWidth = 200f;
-    public float cellHeight = 200f;
 
     public void Reposition()
     {
         int x = 0;
-        int y = 0;
         for (int i = 0; i < transform.childCount; i++)
         {
             Transform child = transform.GetChild(i);
@@ -19,12 +16,7 @@ public class UIGrid : MonoBehaviour
             {
                 continue;
             }
-            child.localPosition = new Vector3(cellWidth * x, cellHeight * -y, child.localPosition.z);
-            if (++x >= maxPerLine && maxPerLine > 0)
-            {
-                x = 0;
-                ++y;
-            }
+            child.localPosition = new Vector3(cellWidth * x++, 0f, child.localPosition.z);
         }
     }
 }

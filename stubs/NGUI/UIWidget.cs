@@ -1,4 +1,4 @@
-// Stand-in for NGUI's widgets: UIWidget (color, alpha, size) and the kinds the scripts use, UIBasicSprite,
+// Stand-in for NGUI's widgets: UIWidget (alpha, size) and the kinds the scripts use, UIBasicSprite,
 // UISprite, UILabel and UITexture. Nothing is drawn; they hold the state a renderer would show.
 using UnityEngine;
 
@@ -7,12 +7,6 @@ public class UIWidget : MonoBehaviour
     [SerializeField] protected Color mColor = Color.white;
     [SerializeField] protected int mWidth = 100;
     [SerializeField] protected int mHeight = 100;
-
-    public Color color
-    {
-        get { return mColor; }
-        set { mColor = value; }
-    }
 
     public float alpha
     {

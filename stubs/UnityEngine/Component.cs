@@ -64,16 +64,6 @@ namespace UnityEngine
         {
             return owner.GetComponentInParent<T>();
         }
-
-        public void SendMessage(string methodName)
-        {
-            owner.SendMessage(methodName);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            owner.SendMessage(methodName, value);
-        }
     }
 
     public class Behaviour : Component

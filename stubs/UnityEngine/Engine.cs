@@ -1,6 +1,6 @@
 // Stand-in for the inside of Unity's player loop: the live objects, the messages sent to scripts (found by reflection
 // on any access level, the most-derived one), the lifecycle Awake -> OnEnable -> Start -> Update -> OnDisable, the
-// placeholders for null serialized fields (DESIGN.md), destruction, and one frame (EngineHost.Step).
+// placeholders for null serialized fields (a blank child holding the component), destruction, and one frame (EngineHost.Step).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -356,6 +356,17 @@ namespace UnityEngine
                 if (b.live && b.started && !b.destroyed)
                 {
                     Message(b, "Update");
+                }
+            }
+
+            foreach (GameObject go in objects)
+            {
+                foreach (Component c in go.components)
+                {
+                    if (c is Rigidbody && !go.destroyed && go.activeInHierarchy)
+                    {
+                        ((Rigidbody)c).Fall(Time.deltaTime);
+                    }
                 }
             }
 

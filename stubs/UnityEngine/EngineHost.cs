@@ -1,5 +1,5 @@
-// Not a Unity type: what Unity's player loop and the device do, driven by the host example and the tests
-// (DESIGN.md "The engine stand-in", the contract in the brief).
+// Not a Unity type: what Unity's player loop and the device do (scenes, resources, frames, input, pause, quit),
+// driven by the host example and the tests.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's GameObject: active state, layer, components, Find and SendMessage.
-// A blank object (made in place of prefab content that is not written, see DESIGN.md) gets the component a script
+// A blank object (made in place of prefab content that is not written) gets the component a script
 // asks for with GetComponent<T>().
 using System;
 using System.Collections.Generic;

@@ -45,11 +45,6 @@ namespace UnityEngine
             return !(a == b);
         }
 
-        public static implicit operator bool(Object o)
-        {
-            return (object)o != null && !o.destroyed;
-        }
-
         public override bool Equals(object other)
         {
             return ReferenceEquals(this, other);
@@ -73,11 +68,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             return (T)Clone(original, parent);
-        }
-
-        public static Object Instantiate(Object original)
-        {
-            return Clone(original, null);
         }
 
         // Destroyed at the end of the current frame, as Unity does.

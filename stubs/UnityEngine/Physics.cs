@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's camera and physics: Camera (an orthographic mapping between screen and world),
 // Ray, RaycastHit, Physics.Raycast (hits the object the host put under the pointer this frame, see
-// EngineHost.PointerDown), Collider, BoxCollider and Rigidbody, which only hold their state.
+// EngineHost.PointerDown), Collider and BoxCollider, which only hold their state, and Rigidbody, which falls under
+// gravity each frame while its object is active.
 namespace UnityEngine
 {
     public class Camera : Behaviour
@@ -92,6 +93,14 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
+        static readonly Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+
         public Vector3 velocity { get; set; }
+
+        internal void Fall(float seconds)
+        {
+            velocity += gravity * seconds;
+            transform.position += velocity * seconds;
+        }
     }
 }

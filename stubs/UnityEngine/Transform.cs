@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's Transform: the hierarchy, Find by path (a missing part of the path is made as blank
-// children, see DESIGN.md), and local position/rotation/scale composed through the parents into world values.
+// children: the prefab content that is not written), and local position/rotation/scale composed through the parents into world values.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -50,12 +50,6 @@ namespace UnityEngine
         {
             get { return parentTransform == null ? localRot : parentTransform.rotation * localRot; }
             set { localRot = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
-        }
-
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
         }
 
         public Vector3 lossyScale
@@ -172,7 +166,7 @@ namespace UnityEngine
             return children[index];
         }
 
-        // The part of the path that is not there is made as blank active children (see DESIGN.md).
+        // The part of the path that is not there is made as blank active children, in place of unwritten prefab content.
         public Transform Find(string n)
         {
             Transform t = this;

@@ -49,11 +49,6 @@ namespace UnityEngine
             });
         }
 
-        public bool isDone
-        {
-            get { return done; }
-        }
-
         // null on success.
         public string error
         {

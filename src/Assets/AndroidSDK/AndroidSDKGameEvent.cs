@@ -1,5 +1,5 @@
 /// <summary>
-/// Answers of the Android SDK: payment result (string), ad and rating results (bool).
+/// 安卓SDK回调
 /// </summary>
 public delegate void AndroidSDKGameEvent<T>(T arg);
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The music player the SDK resumes after an ad: SoundManager's background music.
+/// 广告后恢复背景音乐
 /// </summary>
 class AudioMgr
 {
@@ -13,7 +13,7 @@ class AudioMgr
     }
 
     /// <summary>
-    /// Plays again the music SoundManager set last (lobby or table); index 1 is the background music.
+    /// 重新播放背景音乐
     /// </summary>
     public void PlayBgm(int index)
     {

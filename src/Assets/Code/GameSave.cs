@@ -3,8 +3,7 @@ using System.Globalization;
 using UnityEngine;
 
 /// <summary>
-/// The player's saved data, kept in PlayerPrefs (one key per member; times as ticks). A key not yet written gives
-/// what a new player starts with.
+/// 玩家存档,存于PlayerPrefs
 /// </summary>
 public class GameSave
 {
@@ -22,7 +21,7 @@ public class GameSave
     }
 
     /// <summary>
-    /// The MEID bonus (GameDefine.BILLION20MEID) was given.
+    /// 是否已领MEID奖励
     /// </summary>
     public bool AddCoinForMEID
     {
@@ -31,8 +30,7 @@ public class GameSave
     }
 
     /// <summary>
-    /// Gold. A new player starts with 30000: the figure the win-rate record counts as given to a beginner
-    /// (GameDefine.BEGINNER_WINRATE_POINT), enough for the low rooms (GameDefine.LowMin 1000 to LowMax 100000).
+    /// 金币
     /// </summary>
     public static long WinPoint
     {
@@ -41,7 +39,7 @@ public class GameSave
     }
 
     /// <summary>
-    /// Avatar index in GameDefine.PlAYER_ICON.
+    /// 头像ID
     /// </summary>
     public static int IconID
     {
@@ -56,7 +54,7 @@ public class GameSave
     }
 
     /// <summary>
-    /// Penalty for leaving a round that runs.
+    /// 中途退出需扣的金币
     /// </summary>
     public static int NeedPay
     {
@@ -65,7 +63,7 @@ public class GameSave
     }
 
     /// <summary>
-    /// First recharge made / its gift taken.
+    /// 是否首充
     /// </summary>
     public static bool IsFirstPruchase
     {
@@ -80,7 +78,7 @@ public class GameSave
     }
 
     /// <summary>
-    /// Free lucky draws. A new player has one, so the lobby's wheel badge shows and the wheel can be tried.
+    /// 免费抽奖次数
     /// </summary>
     public static int FreeLuckDraw
     {
@@ -89,7 +87,7 @@ public class GameSave
     }
 
     /// <summary>
-    /// Set once the first few losses after installing (always refunded) are used up; false on a new install.
+    /// 首装输分返还是否已用完
     /// </summary>
     public static bool IsFirstInstall
     {
@@ -116,7 +114,7 @@ public class GameSave
     }
 
     /// <summary>
-    /// Share reward: day of the first share and shares rewarded that day.
+    /// 分享时间
     /// </summary>
     public static DateTime GetFenXiangTime
     {
@@ -131,7 +129,7 @@ public class GameSave
     }
 
     /// <summary>
-    /// Daily sign-in: last day signed, days signed in all, days of the 7-day row, extra rewards waiting.
+    /// 签到时间
     /// </summary>
     public static DateTime CheckTime
     {
@@ -158,7 +156,7 @@ public class GameSave
     }
 
     /// <summary>
-    /// Relief money: start of the 12-hour period and reliefs taken in it.
+    /// 领救济金时间
     /// </summary>
     public static DateTime RellieveDay
     {
@@ -173,8 +171,7 @@ public class GameSave
     }
 
     /// <summary>
-    /// The WeChat official-account screen is on: the lobby shows its button and it pops up once a day
-    /// until the week's reward is taken.
+    /// 是否开启微信公众号
     /// </summary>
     public static bool IsOpenWeiXinGongZhongHao
     {
@@ -188,7 +185,7 @@ public class GameSave
     }
 
     /// <summary>
-    /// Null until the lobby names the account.
+    /// 微信公众号名称
     /// </summary>
     public static string WeiXinName
     {
@@ -201,7 +198,7 @@ public class GameSave
     }
 
     /// <summary>
-    /// Week (counted from GameDefine.firstTime) of the WeChat reward, and whether it was taken.
+    /// 公众号福利周数
     /// </summary>
     public static int NowWeekNumber
     {
@@ -259,7 +256,7 @@ public class GameSave
     }
 
     /// <summary>
-    /// A time never written is DateTime.MinValue: long ago, so the daily sign-in, relief and rewards are due.
+    /// 未存时为DateTime.MinValue
     /// </summary>
     static DateTime GetDate(string key)
     {

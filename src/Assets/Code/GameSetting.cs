@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The player's switches, kept in PlayerPrefs.
+/// 玩家设置,存于PlayerPrefs
 /// </summary>
 public class GameSetting : IGameSetting
 {
@@ -11,8 +11,7 @@ public class GameSetting : IGameSetting
     const int CLICK_ON_PLAY = 4;
 
     /// <summary>
-    /// Switches 0 music, 1 sound effects, 2 vibration, 3 dialect voice, 4 one-tap discard, 5 large tiles, as a new player
-    /// finds them: music, sound effects, vibration and dialect voice on; one-tap discard and large tiles off.
+    /// 默认值:0音乐 1音效 2震动 3方言 4单击出牌 5大牌
     /// </summary>
     static readonly bool[] DEFAULTS = { true, true, true, true, false, false };
 
@@ -59,11 +58,10 @@ public class GameSetting : IGameSetting
     public bool ClickOnplay { get { return Get(CLICK_ON_PLAY); } }
 
     /// <summary>
-    /// Relief (救济) offered; the weal screen turns it off when the player takes relief through a video.
+    /// 是否提供救济
     /// </summary>
     public bool IsJiuji
     {
-        get { return !PlayerPrefs.HasKey("IsJiuji") || PlayerPrefs.GetInt("IsJiuji") == 1; }
         set
         {
             PlayerPrefs.SetInt("IsJiuji", value ? 1 : 0);

@@ -1,10 +1,10 @@
 /// <summary>
-/// The player's switches: 0 music, 1 sound effects, 2 vibration, 3 dialect voice, 4 one-tap discard, 5 large tiles.
+/// 玩家设置:0音乐 1音效 2震动 3方言 4单击出牌 5大牌
 /// </summary>
 public interface IGameSetting
 {
     /// <summary>
-    /// Get gives a copy; set keeps all six.
+    /// 获取的是副本
     /// </summary>
     bool[] SettingBool { get; set; }
 

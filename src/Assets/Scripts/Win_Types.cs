@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// Counts the fan of a winning hand (DoubleTypeTool).
+/// 计算胡牌番数
 /// </summary>
 public interface ITilesPower
 {
@@ -9,7 +9,7 @@ public interface ITilesPower
 }
 
 /// <summary>
-/// Pattern of a winning hand.
+/// 牌型
 /// </summary>
 public enum HuType
 {
@@ -23,7 +23,7 @@ public enum HuType
 }
 
 /// <summary>
-/// How the winning tile came: self-drawn, self-drawn after a kong, after another's kong, robbing a kong.
+/// 胡牌方式
 /// </summary>
 public enum PlayTile_Player_behavior
 {
@@ -34,7 +34,7 @@ public enum PlayTile_Player_behavior
 }
 
 /// <summary>
-/// Special moment of a self-drawn win.
+/// 自摸的特殊时机
 /// </summary>
 public enum PlayTile_Special_Timing
 {
@@ -45,7 +45,7 @@ public enum PlayTile_Special_Timing
 }
 
 /// <summary>
-/// Special title shown with a win.
+/// 胡牌特殊名称
 /// </summary>
 public enum PlayTile_Special_Title
 {
@@ -59,7 +59,7 @@ public enum PlayTile_Special_Title
 }
 
 /// <summary>
-/// Name of a winning hand.
+/// 胡牌名称
 /// </summary>
 public enum PlayTile_Win_type
 {

@@ -2,8 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// A seat's hand. Actions are queued and played one after another: MajiangRoot (where a carried tile hangs) moves
-/// through the waypoints, waits at each, and the action's callbacks are called on the way; then the hand draws back.
+/// 手的动画
 /// </summary>
 public class HandAnimaiton : MonoBehaviour
 {
@@ -25,7 +24,7 @@ public class HandAnimaiton : MonoBehaviour
             public float wait;
 
             /// <summary>
-            /// Reach a transform (where it is when the hand gets there).
+            /// 移到物体位置
             /// </summary>
             public ActionWayPoint(Transform target, float wait)
             {
@@ -34,7 +33,7 @@ public class HandAnimaiton : MonoBehaviour
             }
 
             /// <summary>
-            /// Reach a point given in the hand's own space.
+            /// 移到本地坐标
             /// </summary>
             public ActionWayPoint(Vector3 localPosition, float wait)
             {
@@ -48,7 +47,6 @@ public class HandAnimaiton : MonoBehaviour
             }
         }
 
-        public ActionType type;
         public List<ActionWayPoint> waypoints;
         public GameEvent onGrab;
         public GameEvent onArrive;
@@ -59,7 +57,7 @@ public class HandAnimaiton : MonoBehaviour
     public Transform MajiangRoot;
 
     /// <summary>
-    /// Seconds to move from one waypoint to the next.
+    /// 每段移动时间
     /// </summary>
     public float moveTime = 0.2f;
 
@@ -72,7 +70,7 @@ public class HandAnimaiton : MonoBehaviour
     Vector3 home;
 
     /// <summary>
-    /// Shows the male or the female hand (children "Male" and "Female").
+    /// 显示男手或女手
     /// </summary>
     public PlayerGender PlayerGender
     {
@@ -99,12 +97,11 @@ public class HandAnimaiton : MonoBehaviour
     }
 
     /// <summary>
-    /// onGrab is called at the first waypoint, onArrive at the last, onFinish after the wait there.
+    /// 依次调用onGrab,onArrive,onFinish
     /// </summary>
     public void AddAction(ActionType type, List<Action.ActionWayPoint> waypoints, GameEvent onGrab, GameEvent onArrive, GameEvent onFinish)
     {
         Action action = new Action();
-        action.type = type;
         action.waypoints = waypoints;
         action.onGrab = onGrab;
         action.onArrive = onArrive;

@@ -1,6 +1,5 @@
 /// <summary>
-/// A tile's suit: Wan, Tong and Tiao are the Sichuan suits; Feng, SanYuan and Hua the honours and flowers
-/// (SoundManager's default voices); None is no blank suit chosen.
+/// 牌的花色
 /// </summary>
 public enum TileType
 {

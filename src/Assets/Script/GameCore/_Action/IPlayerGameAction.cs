@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// A line of the round's log: who gained or lost how much gold, and its label for a player.
+/// 牌局记录:金币变化及显示文字
 /// </summary>
 public interface IPlayerGameAction
 {

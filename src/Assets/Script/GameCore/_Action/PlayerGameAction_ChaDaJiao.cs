@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// 查大叫: at a drawn game the players who are not ready pay the ready ones.
+/// 查大叫
 /// </summary>
 public class PlayerGameAction_ChaDaJiao : IPlayerGameAction
 {

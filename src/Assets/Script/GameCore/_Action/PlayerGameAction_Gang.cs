@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// A kong and the gold it moved.
+/// 杠
 /// </summary>
 public class PlayerGameAction_Gang : IPlayerGameAction
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// A win (one winner self-drawn, or one or more on a discard) with each winner's fan and the gold it moved.
+/// 胡牌
 /// </summary>
 public class PlayerGameAction_Hu : IPlayerGameAction
 {
@@ -26,9 +26,6 @@ public class PlayerGameAction_Hu : IPlayerGameAction
         return change;
     }
 
-    /// <summary>
-    /// The result screen adds the winner's hand and fan after this label.
-    /// </summary>
     public string ToString(int playerID)
     {
         bool ziMo = false;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// 退税: at a drawn game a player who is not ready gives back the gold his kongs won.
+/// 退税
 /// </summary>
 public class PlayerGameAction_TuiShui : IPlayerGameAction
 {

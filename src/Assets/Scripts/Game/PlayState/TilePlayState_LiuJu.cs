@@ -149,7 +149,7 @@ public class TilePlayState_LiuJu : ATilePlayState_Base
         }
         for (int i = 0; i < 4; i++)
         {
-            if (StateMachine.gameInfo.playerInfos[i].WinPoint > 0 && (!StateMachine.gameInfo.playerInfos[i].win) && (!trueLose.Contains(i)))
+            if (StateMachine.gameInfo.playerInfos[i].WinPoint > 0 && (!StateMachine.gameInfo.playerInfos[i].win) && (!trueLose.Contains(i)) && (!loserHuaZhu.Contains(i)))
             {
                 int currentID = i;
                 huList = StateMachine.gameInfo.rule.GetHuList(StateMachine.gameInfo.playerInfos[i].tilesHand.ToArray());

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// The rule that tells which pong, kong and win a hand can make (XueLiuRule).
+/// 碰杠胡规则
 /// </summary>
 public interface ITileRuleLogic
 {

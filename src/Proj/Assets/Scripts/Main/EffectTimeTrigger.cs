@@ -1,12 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// An effect that lasts a given time (the opening effect UI_Effect_kaiju): Play starts it, OnFinish is called once when it ends.
+/// 定时特效
 /// </summary>
 public class EffectTimeTrigger : MonoBehaviour
 {
     /// <summary>
-    /// Length of the effect, seconds.
+    /// 特效时长
     /// </summary>
     public float time = 1f;
 

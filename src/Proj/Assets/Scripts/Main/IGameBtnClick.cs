@@ -1,5 +1,5 @@
 /// <summary>
-/// The table's buttons that the game state answers (UIGame's exit button).
+/// 牌桌按钮点击
 /// </summary>
 public interface IGameBtnClick
 {

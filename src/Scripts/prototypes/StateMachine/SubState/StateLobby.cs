@@ -94,6 +94,7 @@ public class StateLobby : IState
         }
         room = UIMgr.Instance().OpenUi("UI_Room");
         room.GetComponent<UI_Room>().Startgame = new UI_Room.StartGame(StartTheGame);
+        room.GetComponent<UI_Room>().Back = () => BackUILobby(uiControl.GetComponent<UILobby>());
     }
     public void OpenWinXin()
     {

@@ -11,6 +11,7 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> objects = new List<GameObject>();          // creation order
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>(); // creation order
+        internal static readonly List<Rigidbody> bodies = new List<Rigidbody>();
         internal static readonly List<MonoBehaviour> pendingStart = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<Object> pendingDestroy = new List<Object>();
@@ -359,14 +360,12 @@ namespace UnityEngine
                 }
             }
 
-            foreach (GameObject go in objects)
+            bodies.RemoveAll(b => b.destroyed);
+            foreach (Rigidbody body in bodies)
             {
-                foreach (Component c in go.components)
+                if (body.gameObject.activeInHierarchy)
                 {
-                    if (c is Rigidbody && !go.destroyed && go.activeInHierarchy)
-                    {
-                        ((Rigidbody)c).Fall(Time.deltaTime);
-                    }
+                    body.Fall(Time.deltaTime);
                 }
             }
 
@@ -407,6 +406,7 @@ namespace UnityEngine
             }
             objects.Clear();
             behaviours.Clear();
+            bodies.Clear();
             pendingStart.Clear();
             coroutines.Clear();
             pendingDestroy.Clear();

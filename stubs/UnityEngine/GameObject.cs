@@ -75,6 +75,10 @@ namespace UnityEngine
             {
                 Engine.behaviours.Add((MonoBehaviour)c);
             }
+            if (c is Rigidbody)
+            {
+                Engine.bodies.Add((Rigidbody)c);
+            }
         }
 
         public T AddComponent<T>() where T : Component

@@ -124,4 +124,52 @@ public class RoundRuleTests
         Assert.Equal(new[] { false, true, false, false }, ui.UIHuaZhu.Select(s => s.gameObject.activeSelf));
         Assert.Equal(new[] { false, false, true, false }, ui.UIDaJiao.Select(s => s.gameObject.activeSelf));
     }
+
+    // 血战: player 2 draws the wall's last tile (海底捞月) and wins while players 1 and 3 have won: the round ends once.
+    [Fact]
+    public void SelfDrawnWinOnTheLastTileEndsTheRoundOnce()
+    {
+        GameInfo info;
+        PlayTileStateMachine round = Round(GameModel.XueZhan, out info);
+        int finished = 0;
+        round.onFinish = () => finished++;
+        info.playerInfos[1].win = info.playerInfos[3].win = true;
+
+        Deal(info.playerInfos[2], "123p345p567p789p99p");
+        round.ChangePlayerRight(2);
+        TilePlayState_Hu.Hu_ZiMo(2, info.playerInfos[2].tilesHand.Last()).EnterState(null, round);
+        Assert.Equal(PlayTile_Special_Title.HaiDiLaoYue, ((PlayerGameAction_Hu)info.Action.Last()).TilesPowers[2].Special_Title);
+        Play.Do("wait 5");
+        Assert.Equal(1, finished);
+    }
+
+    // A drawn game with two players not waiting: player 3's kong goes back only up to the gold he has left (退税), and
+    // player 0 is paid for the best tile he waits on (6m with its 根, 3 fan, over 4m, 2 fan), taken once for each of the
+    // two (查大叫: 6 fan from each).
+    [Fact]
+    public void DrawnGamePaysTheBestWaitingTileAndRefundsOnlyTheGoldLeft()
+    {
+        GameInfo info;
+        PlayTileStateMachine round = Round(GameModel.XueZhan, out info);
+        bool done = false;
+        round.onFinish = () => done = true;
+
+        Deal(info.playerInfos[0], "111m44m5m666m77m89m");
+        Deal(info.playerInfos[1], "13579p13579s258m");
+        Deal(info.playerInfos[2], "2468p2468s13579m");
+        Deal(info.playerInfos[3], "13579m2468p1357s");
+        info.Action.Add(PlayerGameAction_Gang.Gang(Change(-2 * Bet, -2 * Bet, -2 * Bet, 6 * Bet), PlayerGameAction_Gang.GangType.AnGang));
+        info.playerInfos[3].WinPoint = 1000;
+
+        for (int frame = 0; frame < 1000 && !done; frame++)
+        {
+            round.Update();
+        }
+
+        Assert.True(done);
+        IPlayerGameAction[] actions = info.Action.Skip(1).ToArray();
+        Assert.Equal(new[] { typeof(PlayerGameAction_TuiShui), typeof(PlayerGameAction_ChaDaJiao) }, actions.Select(a => a.GetType()));
+        Assert.Equal(Change(2 * Bet, 2 * Bet, 2 * Bet, -1000), actions[0].GetPointChange());
+        Assert.Equal(Change(64 * Bet, -32 * Bet, -32 * Bet), actions[1].GetPointChange());
+    }
 }

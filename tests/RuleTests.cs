@@ -72,6 +72,8 @@ public class RuleTests
         Assert.True(Rule.HuDianPao(plain.Take(13).ToArray(), plain[13]));
 
         Assert.True(Rule.HuZiMo(Hands.Ids("11m33m55m77p99p22s44s")));
+        // 111m 234m 345m 345m: neither all sequences first nor all triplets first takes it apart
+        Assert.True(Rule.HuZiMo(Hands.Ids("111m234m345m345m99p")));
 
         int[] waiting = Hands.Ids("123m456m789m55p33s");
         int[] expected = Hands.Faces(TileType.Tong, 5).Concat(Hands.Faces(TileType.Tiao, 3)).Except(waiting).OrderBy(id => id).ToArray();
@@ -125,6 +127,9 @@ public class RuleTests
         TilesPowerCalculation pongs = fan.GetPower_All(Hands.Ids("111m222p777s33s").ToList(), new List<int[]> { Hands.Ids("999p") }, none, PlayTile_Special_Timing.None, 0, 0);
         Assert.Equal(PlayTile_Win_type.DuiDuiHu, pongs.Win_Type);
         Assert.Equal(1, pongs.Power);
+        TilesPowerCalculation concealedPongs = fan.GetPower_All(Hands.Ids("111m222p777s999p33s").ToList(), noMelds, none, PlayTile_Special_Timing.None, 0, 0);
+        Assert.Equal(PlayTile_Win_type.DuiDuiHu, concealedPongs.Win_Type);
+        Assert.Equal(1, concealedPongs.Power);
 
         TilesPowerCalculation pairs = fan.GetPower_All(Hands.Ids("11m33m55m77p99p22s44s").ToList(), noMelds, none, PlayTile_Special_Timing.None, 0, 0);
         Assert.Equal(PlayTile_Win_type.QiDui, pairs.Win_Type);
@@ -171,6 +176,23 @@ public class RuleTests
                     Assert.Equal(all, info.tileWallArray.OrderBy(id => id).ToArray());
                 }
             }
+        }
+        // Every seat favoured, each keeping to the suit it holds most of: a suit runs out.
+        EverySeatFavoured cheat = new EverySeatFavoured(new GameInfo(GameModel.XueZhanChange3, 0));
+        for (int round = 0; round < 30; round++)
+        {
+            Assert.Equal(all, cheat.Wall().OrderBy(id => id).ToArray());
+        }
+    }
+
+    class EverySeatFavoured : MaJiangCheat_SiChan
+    {
+        public EverySeatFavoured(GameInfo info) : base(info) { }
+
+        public int[] Wall()
+        {
+            Dictionary<int, GameEvent<float, bool>> seats = Enumerable.Range(0, 4).ToDictionary(i => i, i => new GameEvent<float, bool>(change => change < 1));
+            return CreatGameStartTilesWall(0, seats, Enumerable.Range(0, 108).ToArray(), 13);
         }
     }
 

@@ -196,7 +196,7 @@ public class TableTests
     [Fact]
     public void DrawnGameShowsItsMarksAndLines()
     {
-        Enter("xueliu", "Initial1", 2);
+        Enter("xueliu", "Initial1", 10);
         Deal();
         List<string> seen = PlayRound(true);
         Assert.Contains("uIHuaZhu 0", seen);

@@ -106,7 +106,7 @@ public class GameInfo
         rule = XueLiuRule.Instance();
         winType = DoubleTypeTool.GetDoubleType();
         //玩家数据
-        eastPlayer = UnityEngine.Random.Range(0, 3);//初始庄家位置随机
+        eastPlayer = UnityEngine.Random.Range(0, 4);//初始庄家位置随机
         mDeclarerPlayerID = eastPlayer;//定缺起始位置为庄家
         playerInfos = new PlayerInfo[4];
         betLevel = gameBetLevel;
@@ -241,7 +241,7 @@ public class GameInfo
             {
                 Debug.Log("winponit++++++++++" + UnityEngine.Random.Range(winPoint, maxPoint - Bet * 6));
                 playerInfos[i].WinPoint = UnityEngine.Random.Range(winPoint, maxPoint - Bet * 6);
-                int rd = UnityEngine.Random.Range(0, icons.Count - 1);
+                int rd = UnityEngine.Random.Range(0, icons.Count);
                 playerInfos[i].IconID = icons[rd];
                 icons.RemoveAt(rd);
             }

@@ -191,7 +191,7 @@ internal class DoubleTypeTool : ITilesPower
 
     private bool RemoveShun(List<int> cList)
     {
-        if (cList.Count <= 0)
+        if (cList.Count == 2)
         {
             return true;
         }
@@ -325,7 +325,7 @@ internal class DoubleTypeTool : ITilesPower
         {
             powerCalculation.style = HuType.ShiBaLuoHan;
         }
-        else if (JudgeDownCount(downlist))
+        else if (JudgeDownCount(downlist) || JudgeDoubleDouble(uplist, downlist))
         {
             if (JudgeDoubleDouble(uplist, downlist))
             {

@@ -132,7 +132,7 @@ public class AIPlayer:IGamePlayerDecision,IGetPlayerChooseTiles
         foreach (CardInf ci in ulockCardList)
         {
             if (findList[findIndex].type == ci.type
-                           && findList[findIndex].num + 1 == ci.num && findList[findIndex].ID != ci.ID)
+                           && findList[findIndex].num == ci.num && card.ID != ci.ID)
             {
                 findIndex++;
                 findList[findIndex] = ci;
@@ -208,12 +208,15 @@ public class AIPlayer:IGamePlayerDecision,IGetPlayerChooseTiles
             {
                 outCount = 4 + FindCountOfOutCardFromTable(ci.type, ci.num + 2) + FindCountOfOutCarFromPlayerShoW(ci.type, ci.num + 2);
             }
-            if (ci.num % 9 == 8)
+            else if (ci.num % 9 == 8)
             {
                 outCount = 4 + FindCountOfOutCardFromTable(ci.type, ci.num - 1) + FindCountOfOutCarFromPlayerShoW(ci.type, ci.num - 1);
             }
-            outCount = FindCountOfOutCardFromTable(ci.type, ci.num + 2) + FindCountOfOutCarFromPlayerShoW(ci.type, ci.num + 2)
-                + FindCountOfOutCardFromTable(ci.type, ci.num - 1) + FindCountOfOutCarFromPlayerShoW(ci.type, ci.num - 1);
+            else
+            {
+                outCount = FindCountOfOutCardFromTable(ci.type, ci.num + 2) + FindCountOfOutCarFromPlayerShoW(ci.type, ci.num + 2)
+                    + FindCountOfOutCardFromTable(ci.type, ci.num - 1) + FindCountOfOutCarFromPlayerShoW(ci.type, ci.num - 1);
+            }
         }
         else
         {
@@ -221,11 +224,14 @@ public class AIPlayer:IGamePlayerDecision,IGetPlayerChooseTiles
             {
                 outCount = 4 + (4 - FincCountOfOutCardFromLeft(ci.type, ci.num + 2));
             }
-            if (ci.num % 9 == 8)
+            else if (ci.num % 9 == 8)
             {
                 outCount = 4 + (4 - FincCountOfOutCardFromLeft(ci.type, ci.num - 1));
             }
-            outCount = 4 - FincCountOfOutCardFromLeft(ci.type, ci.num - 1) + 4 - FincCountOfOutCardFromLeft(ci.type, ci.num + 2);
+            else
+            {
+                outCount = 4 - FincCountOfOutCardFromLeft(ci.type, ci.num - 1) + 4 - FincCountOfOutCardFromLeft(ci.type, ci.num + 2);
+            }
         }
 
         SetNearCardOutLvWithOutCount(outCount, ci);

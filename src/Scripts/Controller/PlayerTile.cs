@@ -34,6 +34,7 @@ public class PlayerTile : MonoBehaviour
         tileRootShow.Init();
         tileRootGoal.Init();
         dealTiles = null;
+        dualTile = null;
         tileRootHold.mBlankType = null;
         if (wait != null)
             StopCoroutine(wait);
@@ -159,6 +160,8 @@ public class PlayerTile : MonoBehaviour
             if (tiles[i].transform.parent == tileRootHold.transform)
                 tiles[i].transform.parent = TilesAssetManager.Instance.root;
         RepositionTile();
+        if (callBack != null)
+            callBack();
     }
 
     internal void AddHandTile(List<Tile> tiles, GameEvent callBack)
@@ -176,6 +179,8 @@ public class PlayerTile : MonoBehaviour
         {
             for (int i = 0; i < tiles.Count; i++)
                 tiles[i].transform.localPosition = new Vector3(tiles[i].transform.localPosition.x, tiles[i].transform.localPosition.y, -0.035f);
+            if (callBack != null)
+                callBack();
         });
         wait = Wait(1f, ge);
         StartCoroutine(wait);

@@ -161,7 +161,7 @@ class MaJiangCheat_SiChan : AMaJiangCheat
                                 }
                             }
                         }
-                        if (result == null)
+                        if (result == null && sameType[best].Count > 0)
                         {
                             result = sameType[best][UnityEngine.Random.Range(0, sameType[best].Count)];
                         }

@@ -682,6 +682,7 @@ public partial class LocalPlayerDecision : MonoBehaviour, IGamePlayerDecision, I
                 ShowChoose.onChoose = (choseTiles) =>
                 {
                     setDecision.SetPlayerGang(playerInfo.id, choseTiles, true);
+                    chooseDiscard = false;
                     InitPlayTile();
                 };
             }

@@ -180,10 +180,11 @@ public class TilePlayState_Hu:ATilePlayState_Base
                 behavior.Add(PlayTile_Player_behavior.ZiMoGangKai);
                 UIControl.Effect.GangShangKaiHua();
 
-                //播放自摸杠上开花动作
-                SceneControl.HuGangShangKaiHua(playerIDs[0], tileID, HuRespond);
+                //播放自摸杠上开花动作,海底捞月已播放
+                if (timing != PlayTile_Special_Timing.HaiDiLao)
+                    SceneControl.HuGangShangKaiHua(playerIDs[0], tileID, HuRespond);
             }
-            else
+            else if (timing != PlayTile_Special_Timing.HaiDiLao)
             {   //播放自摸动作
                 SceneControl.HuZhiMoTile(winID, tileID, HuRespond);
             }

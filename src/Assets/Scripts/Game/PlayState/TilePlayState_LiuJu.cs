@@ -170,7 +170,7 @@ public class TilePlayState_LiuJu : ATilePlayState_Base
                         handsh.Add(h);
                         //得到最大能力分
                               TilesPowerCalculation power = StateMachine.gameInfo.winType.GetPower_All(handsh, show, behavior, timing, mingGangCount, anGangCount);
-                          if (maxpower == null || power.Power > maxpower.Power)
+                          if (maxpower == null || power.Power * loserID.Count > maxpower.Power)
                             {
                                   power.AddPower(power.Power*(loserID.Count-1));
                                   maxpower = power;

@@ -214,6 +214,11 @@ class XueLiuRule : ITileRuleLogic
         RemoveAllDDD(iList);
         RemoveAllABC(iList);
         if (iList.Count == 0) { return true; }
+        // 最小的牌组成顺子或刻子后递归
+        iList = new List<int>(cardList);
+        if (RemoveABC_EX(iList) && DangQianDuiIsHU(iList)) { return true; }
+        iList = new List<int>(cardList);
+        if (RemovDDD_EX(iList) && DangQianDuiIsHU(iList)) { return true; }
         return false;
     }
 

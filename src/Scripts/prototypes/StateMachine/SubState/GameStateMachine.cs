@@ -16,7 +16,7 @@ public class GameStateMachine : StateMachine
         {
             if (scene == null)
             {
-                scene = ui.scene.GetComponent<SceneGame>();
+                scene = UI.scene.GetComponent<SceneGame>();
             }
             return scene;
         } 

@@ -43,7 +43,7 @@ public class PlayTileStateMachine : StateMachine
     public bool IsLoser(int playerID)
     {
         //当玩家失败时取消碰杠选项
-        if(PlayerID==0&&gameInfo.playerInfos[playerID].WinPoint<=0)
+        if(playerID==0&&gameInfo.playerInfos[playerID].WinPoint<=0)
         {
             UI.transform.Find("TingTile").gameObject.SetActive(false);
             if (playerID== 0)
@@ -312,7 +312,7 @@ public class PlayTileStateMachine : StateMachine
             }
             else
             {
-                CostPlayerWinPoint(key, -winner[key]);
+                realCountPoint[key] = -CostPlayerWinPoint(key, -winner[key]);
             }
         }
 

@@ -13,7 +13,13 @@ namespace Host
             {
                 if (args[i] == "--seed" && i + 1 < args.Length)
                 {
-                    seed = int.Parse(args[++i]);
+                    int value;
+                    if (!int.TryParse(args[++i], out value))
+                    {
+                        Console.Error.WriteLine("usage: --seed N (N a whole number)");
+                        return 2;
+                    }
+                    seed = value;
                 }
             }
             Console.OutputEncoding = System.Text.Encoding.UTF8;

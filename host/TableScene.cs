@@ -222,7 +222,7 @@ namespace Host
             Build.Child<UILabel>(info, "LabelWinTime");
             Transform scroll = Build.Child<UIScrollView>(info, "Scroll View").transform;
             Transform container = Build.Child<UIGrid>(scroll, "Container").transform;
-            // A line's background sprite is on the line itself: the screen takes it from each fresh, still inactive copy.
+            // A line's background sprite is on the line itself: the screen takes it from each line it fills, still inactive.
             UISprite line = Build.Child<UISprite>(container, "Item");
             line.spriteName = "hengx2";
             Build.Child<UILabel>(line.transform, "LabelPlayer");

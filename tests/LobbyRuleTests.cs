@@ -48,6 +48,7 @@ public class LobbyRuleTests
 
         Play.Do("click UIGongXiHuoDe/GongXi/Btn", "click UILobby/HUD/Btn_Sign", "click UIGameSign/getReward");
         Assert.Equal(37000, GameSave.WinPoint);
+        Assert.Equal("2000", Play.Label(Reward));
         Assert.Equal(0, GameSave.ContinuousRewardCount);
         Assert.Equal("37000", Play.Label("UILobby/HUD/Info/Gold/GoldCount"));
 

@@ -55,6 +55,11 @@ public class LobbyTests
         AudioSource music = SoundManager.Instance.GetComponent<AudioSource>();
         Assert.True(music.isPlaying);
         Assert.Equal("music_Lobby", music.clip.name);
+
+        // The last level's experience reached: the top level, out of the last level's experience.
+        Play.Boot(Saves(() => GameSave.Exp = 300000));
+        Assert.Equal("19", Play.Label("UILobby/HUD/Info/PlayerCase/level/Lv/Label"));
+        Assert.Equal("300000/300000", Play.Label("UILobby/HUD/Info/PlayerCase/level/Experience/Label"));
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -192,8 +193,9 @@ public class ServiceTests
     }
 
     // Job 22: the reward pop-up's gold rain (at most `max` coins, born above the screen, falling, and born there again
-    // once fallen below it), the lucky-draw lamps replayed every `time` seconds, the relief pop-up UI_GiveAssistance, and
-    // ChangeAtlas's context-menu action (every label of its object takes the font, then the component goes).
+    // once fallen below it), the lucky-draw lamps replayed every `time` seconds, the relief pop-up UI_GiveAssistance,
+    // ChangeAtlas's context-menu action (every label of its object takes the font, then the component goes) and
+    // TilesAssetManager's (each group lists the tiles of its suit held as children, and no other).
     [Fact]
     public void ComponentsScenesPlaceWorkOnTheirScreens()
     {
@@ -237,6 +239,17 @@ public class ServiceTests
         typeof(ChangeAtlas).GetMethod("Change", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(change, null);
         Assert.All(lobby.GetComponentsInChildren<UILabel>(true), l => Assert.Same(font, l.trueTypeFont));
         Assert.Empty(lobby.GetComponents<ChangeAtlas>());
+
+        GameObject set = new GameObject("Set");
+        set.SetActive(false);
+        TilesAssetManager.TilesGroup wan = new TilesAssetManager.TilesGroup { tileAssets = new List<Tile> { new GameObject("Gone").AddComponent<Tile>() } };
+        Host.Build.Set(wan, "mtype", TileType.Wan);
+        TilesAssetManager asset = set.AddComponent<TilesAssetManager>();
+        Host.Build.Set(asset, "tilesGroup", new[] { wan });
+        Tile kept = Host.Build.Child<Tile>(set.transform, "Tile");
+        Host.Build.Set(kept, "type", TileType.Wan);
+        typeof(TilesAssetManager).GetMethod("EditInitAsset", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(asset, null);
+        Assert.Equal(new[] { kept }, wan.tileAssets);
     }
 
     // UI_DownLoadTexture.StartDownLoad with a server on the loopback address: the picture is saved under

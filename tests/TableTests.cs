@@ -126,6 +126,8 @@ public class TableTests
         Assert.Equal("5万-75万", Play.Label(Room + "Intermediate2/Glod/Label"));
         Assert.Equal("50万以上", Play.Label(Room + "SeniorChangeTree6/Glod/Label"));
 
+        // A 换三张 room the gold is too little for, left for the shop and back: the next room chosen is a plain one.
+        Play.Do("click " + Room + "IntermediateChangeTree5", "wait 1", "click UI_Warning/Root/Grid/Close", "click UIRecharge/Container/Esc");
         Play.Do("click " + Room + "Intermediate2", "wait 1");
         Assert.Equal("您当前金币不足50000,\n无法进入该房间", Play.Label("UI_Warning/Root/Label"));
         Assert.False(UIMgr.Instance().IsOpened("UIGame"));
@@ -208,6 +210,15 @@ public class TableTests
         Assert.Equal(new[] { "-19200" }, Labels(Lines, "LabelPoint"));
         Assert.Equal("-19200", Play.Label("UI_GameResult/Lose/Point"));
         Assert.Equal(30000 - 800 - 19200, GameSave.WinPoint);
+
+        // A mark shown again, as the next drawn game shows it, fades in and then out before it hides.
+        UI_tweenDeleg mark = UIMgr.Instance().GetUI("UIGame").GetComponent<UIGame>().UIHuaZhu[0].GetComponent<UI_tweenDeleg>();
+        mark.gameObject.SetActive(true);
+        mark.TweenDelegate();
+        Play.Do("wait 0.7");
+        Assert.True(mark.gameObject.activeSelf);
+        Play.Do("wait 0.5");
+        Assert.False(mark.gameObject.activeSelf);
     }
 
     // Job 14: a round won with a kong and a pong: the result screen shows the win, each line of the round and their
@@ -233,6 +244,11 @@ public class TableTests
         Deal();
         Assert.Equal(13, Hand().Count);
         Assert.Equal(30000 - 1600 + points.Sum(), GameSave.WinPoint);
+
+        // The next round lost: every line, those the won round showed too, takes the loss's background.
+        PlayRound(true);
+        Assert.NotNull(Play.Label("UI_GameResult/Lose/Point"));
+        Assert.All(GameObject.Find(Lines).GetComponentsInChildren<UISprite>(), line => Assert.Equal("hengx2_bule", line.spriteName));
     }
 
     // Job 15: while a discard is chosen, the tiles whose discard leaves the hand waiting are marked; a marked tile

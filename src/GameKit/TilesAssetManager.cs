@@ -141,8 +141,8 @@ public class TilesAssetManager : MonoBehaviour
       if (!Tiles.ContainsKey(tilesGroup[i].Type))
       {
         Tiles.Add(tilesGroup[i].Type, tilesGroup[i]);
-        tilesGroup[i].tileAssets.Clear();
       }
+      tilesGroup[i].tileAssets.Clear();
     }
     Tile[] allTiles = GetComponentsInChildren<Tile>(true);
     for (int i = 0; i < allTiles.Length; i++)

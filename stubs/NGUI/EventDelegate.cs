@@ -7,6 +7,9 @@ public class EventDelegate
 
     readonly Callback mCallback;
 
+    // Removed from its list once it has run.
+    public bool oneShot;
+
     public EventDelegate(Callback call)
     {
         mCallback = call;
@@ -41,6 +44,11 @@ public class EventDelegate
     // Adds the callback to the list unless it is there already; returns its delegate.
     public static EventDelegate Add(List<EventDelegate> list, Callback callback)
     {
+        return Add(list, callback, false);
+    }
+
+    public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
+    {
         foreach (EventDelegate ed in list)
         {
             if (ed != null && ed.Equals(callback))
@@ -49,6 +57,7 @@ public class EventDelegate
             }
         }
         EventDelegate added = new EventDelegate(callback);
+        added.oneShot = oneShot;
         list.Add(added);
         return added;
     }
@@ -60,7 +69,7 @@ public class EventDelegate
         list.Add(new EventDelegate(callback));
     }
 
-    // Runs every delegate of the list, in order.
+    // Runs every delegate of the list, in order; the one-shot ones leave it.
     public static void Execute(List<EventDelegate> list)
     {
         foreach (EventDelegate ed in list.ToArray())
@@ -68,6 +77,10 @@ public class EventDelegate
             if (ed != null)
             {
                 ed.Execute();
+                if (ed.oneShot)
+                {
+                    list.Remove(ed);
+                }
             }
         }
     }

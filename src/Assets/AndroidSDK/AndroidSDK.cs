@@ -160,7 +160,7 @@ public class AndroidSDK : MonoBehaviour
     {
         if (pause)
         {
-            RunTime += (DateTime.Now - start).Minutes;
+            RunTime += (int)(DateTime.Now - start).TotalMinutes;
             SetTiming(timing);
             //当游戏暂停的时候更新游戏累计时间
 
@@ -182,7 +182,7 @@ public class AndroidSDK : MonoBehaviour
     void OnApplicationQuit()
     {
         // 游戏程序退出之后
-        RunTime += (DateTime.Now - start).Minutes;
+        RunTime += (int)(DateTime.Now - start).TotalMinutes;
         SetTiming(timing);
     }
 
@@ -588,14 +588,22 @@ public class AndroidSDK : MonoBehaviour
             Debug.Log("可以评价");
             AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-            currentActivity.Call("Rate", RateTitleCN, RateTextCN, RateYesButCN, RateNoButCN, RateSuccButCN);
+            if (IsTranslate())
+            {
+                currentActivity.Call("Rate", RateTitleCN, RateTextCN, RateYesButCN, RateNoButCN, RateSuccButCN);
+            }
+            else
+            {
+                currentActivity.Call("Rate", RateTitleEN, RateTextEN, RateYesButEN, RateNoButEN, RateSuccButEN);
+            }
             if (callback != null)
             {
                 onRateSuccess = callback;
             }
         }
-        catch (Exception)
+        catch (Exception e)
         {
+            Debug.LogError(e);
         }
     }
 
@@ -627,7 +635,7 @@ public class AndroidSDK : MonoBehaviour
             case _time.housrs:
                 return ts4.Hours;
             case _time.minutes:
-                return ts4.Minutes;
+                return (int)ts4.TotalMinutes;
             case _time.seconds:
                 return ts4.Seconds;
             default:

@@ -153,7 +153,7 @@ public class UI_GameResult : MonoBehaviour
                 float bbbb = GameSave.WinPoint / 30000f;
                 float probability = (aaaa - bbbb) / 100f;
 
-                if (enoughGold <= bet * 2)
+                if (Mathf.Abs(enoughGold) <= bet * 2)
                 {
                     probability += 0.5f;
                 }
@@ -621,7 +621,7 @@ public class UI_GameResult : MonoBehaviour
         }
         Scroll.ResetPosition();
         transform.Find("TitleBig").GetComponent<TweenScale>().ResetToBeginning();
-        transform.Find("Info/TitleSmall").GetComponent<TweenScale>().PlayForward();
+        transform.Find("Info/TitleSmall").GetComponent<TweenScale>().ResetToBeginning();
         transform.Find("Info").GetComponent<TweenPosition>().ResetToBeginning();
         for (int i = 0; i < items.Count; i++)
         {
@@ -728,8 +728,8 @@ public class UI_GameResult : MonoBehaviour
             GameObject parent = TemplateItems.transform.parent.gameObject;
             item = Instantiate(TemplateItems, parent.transform);
             items.Add(item);
-            loseLevel.Add(item.GetComponentInChildren<UISprite>());
         }
+        loseLevel.Add(item.GetComponentInChildren<UISprite>());
         item.SetActive(true);
         Dictionary<int, long> changes = info.GetPointChange();
         if (changes[playerID] > 0)

@@ -71,7 +71,7 @@ public class GameStart : GameStateBase
                 }
                 else /*大于3次 */
                 {
-                    ShowADDRelieveMoney();
+                    AndroidSDK.Instance.CAll_ShowVideoAd(succ => { if (succ) ShowADDRelieveMoney(); }, 0);
                 }
             };
             ui_warning.onOK = () =>

@@ -185,7 +185,7 @@ public class UI_Luckdraw : UIBase
                 result = item.ItemName;
                
                 float a = 45 * item.Tag2;
-                Angles = UnityEngine.Random.Range(5, 6) * 360 + a;
+                Angles = UnityEngine.Random.Range(5, 7) * 360 + a;
                 roll.from = roll.transform.localEulerAngles;
                 roll.to = -Vector3.forward * Angles;
 

@@ -120,7 +120,7 @@ public class UI_Sign : UIBase
         SwitchBtnGetRewardColor(go.GetComponent<UISprite>(), false);
         GameSave.ContinuousRewardCount--;
         GameSave.WinPoint += 2000;
-        ShowReward(5000, string.Empty); //这里是假的
+        ShowReward(2000, string.Empty);
 
         AdditionalSignOnClick();
         Debug.Log("7天额外奖励的次数 " + GameSave.ContinuousRewardCount);

@@ -8,7 +8,7 @@ public class UI_tweenDeleg : MonoBehaviour {
         alpha.to = 1;
         alpha.tweenFactor = 0;
         alpha.Sample(0, false);
-        EventDelegate.Add(alpha.onFinished, TweenTurn);
+        EventDelegate.Add(alpha.onFinished, TweenTurn, true);
         alpha.PlayForward();
     }
 
@@ -19,7 +19,7 @@ public class UI_tweenDeleg : MonoBehaviour {
         alpha.to = 0;
         alpha.tweenFactor = 0;
         alpha.Sample(0, false);
-        EventDelegate.Add(alpha.onFinished, TweenFalse);
+        EventDelegate.Add(alpha.onFinished, TweenFalse, true);
         alpha.PlayForward();
     }
 

@@ -417,7 +417,8 @@ public class UILobby : UIBase
                 return i;
             }
         }
-        return 0;
+        lv.transform.Find("Lv/Label").GetComponent<UILabel>().text = configs.Length.ToString();
+        return configs.Length - 1;
     }
 
 
@@ -457,7 +458,7 @@ public class UILobby : UIBase
             left.ResetToBeginning();
             gril.PlayReverse();
             gril.ResetToBeginning();
-            right.onFinished.Add(new EventDelegate(OpenCollider));
+            right.AddOnFinished(OpenCollider);
         }
     }
 

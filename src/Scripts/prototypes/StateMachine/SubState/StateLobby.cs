@@ -128,6 +128,19 @@ public class StateLobby : IState
             }
             i -= 3;
         }
+        else if (i > 0)
+        {
+            if (playerSelect == GameModel.XueLiuChange3)
+            {
+                playerSelect = GameModel.XueLiu;
+                UI_GameResult.Model = GameModel.XueLiu;
+            }
+            else if (playerSelect == GameModel.XueZhanChange3)
+            {
+                playerSelect = GameModel.XueZhan;
+                UI_GameResult.Model = GameModel.XueZhan;
+            }
+        }
 
         switch (i)
         {
@@ -138,7 +151,7 @@ public class StateLobby : IState
                 if (GameSave.WinPoint >= GameDefine.HghMin)
                 {
                     j = 3;
-                    if(playerSelect==GameModel.XueZhanChange3)
+                    if(playerSelect==GameModel.XueZhanChange3 || playerSelect == GameModel.XueLiuChange3)
                     {
                         j += 3;
                     }
@@ -147,7 +160,7 @@ public class StateLobby : IState
                 else if (GameSave.WinPoint >= GameDefine.MidMin)
                 {
                     j = 2;
-                    if (playerSelect == GameModel.XueZhanChange3)
+                    if (playerSelect == GameModel.XueZhanChange3 || playerSelect == GameModel.XueLiuChange3)
                     {
                         j += 3;
                     }
@@ -156,7 +169,7 @@ public class StateLobby : IState
                 else if (GameSave.WinPoint >= GameDefine.LowMin)
                 {
                     j = 1;
-                    if (playerSelect == GameModel.XueZhanChange3)
+                    if (playerSelect == GameModel.XueZhanChange3 || playerSelect == GameModel.XueLiuChange3)
                     {
                         j += 3;
                     }

@@ -172,4 +172,23 @@ public class RoundRuleTests
         Assert.Equal(Change(2 * Bet, 2 * Bet, 2 * Bet, -1000), actions[0].GetPointChange());
         Assert.Equal(Change(64 * Bet, -32 * Bet, -32 * Bet), actions[1].GetPointChange());
     }
+
+    // Player 1 discards 1m, which player 0 (three 1m, waiting on 1m/4m) may win on, kong or pong: he declines the three
+    // at once with the cancel button, and the turn passes on.
+    [Fact]
+    public void DecliningAWinKongAndPongAtOncePassesTheTurn()
+    {
+        GameInfo info;
+        PlayTileStateMachine round = Round(GameModel.XueZhan, out info);
+        Deal(info.playerInfos[0], "111m23m456p789p55s");
+        Deal(info.playerInfos[2], "2468p2468s13579s");
+        Deal(info.playerInfos[3], "2468p2468s13579s");
+        round.ChangePlayerRight(1);
+        new TilePlayState_Discard(Hands.Faces(TileType.Wan, 1)[3]).EnterState(null, round);
+        Play.Do("wait 2");
+        Assert.NotNull(GameObject.Find("UIGame/PlayTile/Btn_hu"));
+        Assert.NotNull(GameObject.Find("UIGame/PlayTile/Btn_gang"));
+        Play.Do("click UIGame/PlayTile/Btn_cancl", "wait 1");
+        Assert.Equal(2, round.PlayerID);
+    }
 }

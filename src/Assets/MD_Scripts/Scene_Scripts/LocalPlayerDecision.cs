@@ -694,7 +694,7 @@ public partial class LocalPlayerDecision : MonoBehaviour, IGamePlayerDecision, I
             }
         };
 
-        UIEventListener.Get(ButtonCancel.gameObject).onClick = (obj) =>
+        UIEventListener.Get(ButtonCancel.gameObject).onClick += (obj) =>
         {
             setDecision.SetPlayerGang(playerInfo.id, null, false);
             InitPlayTile();

@@ -50,6 +50,19 @@ public class RoundRuleTests
         return info.Action.Last().GetPointChange().Where(p => p.Value != 0).ToDictionary(p => p.Key, p => p.Value);
     }
 
+    // Runs the drawn-game state to its end; returns the actions it added after the kong the test set first.
+    static IPlayerGameAction[] DrawnGame(PlayTileStateMachine round)
+    {
+        bool done = false;
+        round.onFinish = () => done = true;
+        for (int frame = 0; frame < 1000 && !done; frame++)
+        {
+            round.Update();
+        }
+        Assert.True(done);
+        return round.gameInfo.Action.Skip(1).ToArray();
+    }
+
     // 血流: a concealed kong (2 bets from each), one discard two players win on (each winner's own fan, all paid by
     // the discarder), then a self-drawn win (the fan's price from each of the other three).
     [Fact]
@@ -97,9 +110,6 @@ public class RoundRuleTests
     {
         GameInfo info;
         PlayTileStateMachine round = Round(GameModel.XueZhan, out info);
-        bool done = false;
-        round.onFinish = () => done = true;
-
         Deal(info.playerInfos[0], "11m33m55m77m22s44s9s", TileType.Tong);
         Deal(info.playerInfos[1], "123456789p123s7m", TileType.Wan);
         Deal(info.playerInfos[2], "1245789p134679s", TileType.Wan);
@@ -107,13 +117,7 @@ public class RoundRuleTests
         Assert.Empty(XueLiuRule.Instance().GetHuList(info.playerInfos[2].tilesHand.ToArray()));
         info.Action.Add(PlayerGameAction_Gang.Gang(Change(-2 * Bet, -2 * Bet, 6 * Bet, -2 * Bet), PlayerGameAction_Gang.GangType.AnGang));
 
-        for (int frame = 0; frame < 1000 && !done; frame++)
-        {
-            round.Update();
-        }
-
-        Assert.True(done);
-        IPlayerGameAction[] actions = info.Action.Skip(1).ToArray();
+        IPlayerGameAction[] actions = DrawnGame(round);
         Assert.Equal(new[] { typeof(PlayerGameAction_TuiShui), typeof(PlayerGameAction_ChaHuaZhu), typeof(PlayerGameAction_ChaDaJiao) }, actions.Select(a => a.GetType()));
         Assert.Equal(Change(2 * Bet, 2 * Bet, -6 * Bet, 2 * Bet), actions[0].GetPointChange().Where(p => p.Value != 0).ToDictionary(p => p.Key, p => p.Value));
         Assert.Equal(Change(8 * Bet, -16 * Bet, 8 * Bet), actions[1].GetPointChange());
@@ -151,9 +155,6 @@ public class RoundRuleTests
     {
         GameInfo info;
         PlayTileStateMachine round = Round(GameModel.XueZhan, out info);
-        bool done = false;
-        round.onFinish = () => done = true;
-
         Deal(info.playerInfos[0], "111m44m5m666m77m89m");
         Deal(info.playerInfos[1], "13579p13579s258m");
         Deal(info.playerInfos[2], "2468p2468s13579m");
@@ -161,13 +162,7 @@ public class RoundRuleTests
         info.Action.Add(PlayerGameAction_Gang.Gang(Change(-2 * Bet, -2 * Bet, -2 * Bet, 6 * Bet), PlayerGameAction_Gang.GangType.AnGang));
         info.playerInfos[3].WinPoint = 1000;
 
-        for (int frame = 0; frame < 1000 && !done; frame++)
-        {
-            round.Update();
-        }
-
-        Assert.True(done);
-        IPlayerGameAction[] actions = info.Action.Skip(1).ToArray();
+        IPlayerGameAction[] actions = DrawnGame(round);
         Assert.Equal(new[] { typeof(PlayerGameAction_TuiShui), typeof(PlayerGameAction_ChaDaJiao) }, actions.Select(a => a.GetType()));
         Assert.Equal(Change(2 * Bet, 2 * Bet, 2 * Bet, -1000), actions[0].GetPointChange());
         Assert.Equal(Change(64 * Bet, -32 * Bet, -32 * Bet), actions[1].GetPointChange());

@@ -35,7 +35,7 @@ public class ServiceTests
         return Regex.Matches(log, @"\[Android\] (\w+)").Select(m => m.Groups[1].Value).ToArray();
     }
 
-    // Job 19: lobby music, the reward pop-up's own sound (UI_Sound), table music; with a female avatar every voice of
+    // Lobby music, the reward pop-up's own sound (UI_Sound), table music; with a female avatar every voice of
     // the player's seat is a female (_g_) Sichuan clip, each found; each win voice comes with its win sound; the
     // result screen's sound.
     [Fact]
@@ -94,7 +94,7 @@ public class ServiceTests
         }
     }
 
-    // Job 20: sign-in at start and lobby entry; the banner hidden in the lobby, shown at the table, hidden in its
+    // Sign-in at start and lobby entry; the banner hidden in the lobby, shown at the table, hidden in its
     // settings and shown when they close; free gold by video answered not watched (no gold); the rate prompt on the
     // result screen; the back key quits.
     [Fact]
@@ -168,7 +168,7 @@ public class ServiceTests
         }
     }
 
-    // Job 21: Backspace anywhere, Space in the lobby and Home at the table wipe the saves; Home in the lobby and Space
+    // Backspace anywhere, Space in the lobby and Home at the table wipe the saves; Home in the lobby and Space
     // at the table do not.
     [Fact]
     public void KeysWipeTheSavesWhereTheCodeSays()
@@ -192,7 +192,7 @@ public class ServiceTests
         Assert.False(PlayerPrefs.HasKey("WinPoint"));
     }
 
-    // Job 22: the reward pop-up's gold rain (at most `max` coins, born above the screen, falling, and born there again
+    // The reward pop-up's gold rain (at most `max` coins, born above the screen, falling, and born there again
     // once fallen below it), the lucky-draw lamps replayed every `time` seconds, the relief pop-up UI_GiveAssistance,
     // ChangeAtlas's context-menu action (every label of its object takes the font, then the component goes) and
     // TilesAssetManager's (each group lists the tiles of its suit held as children, and no other).

@@ -111,7 +111,7 @@ public class TableTests
         return sprite == "InGame_wan" ? TileType.Wan : sprite == "InGame_tong" ? TileType.Tong : sprite == "InGame_tiao" ? TileType.Tiao : TileType.None;
     }
 
-    // Job 10: the room screen's back button leads to the lobby; the rooms show their bets and gold ranges; a room the
+    // The room screen's back button leads to the lobby; the rooms show their bets and gold ranges; a room the
     // gold is too little for says so, and its quick start opens the room the gold fits.
     [Fact]
     public void RoomChoiceShowsBetsAndOpensTheTableTheGoldFits()
@@ -140,7 +140,7 @@ public class TableTests
         Assert.True(Shown("UIGame/Btn_StartGame"));
     }
 
-    // Job 11: the start button plays the opening effect, then the ticket is paid and 13 tiles dealt to each seat;
+    // The start button plays the opening effect, then the ticket is paid and 13 tiles dealt to each seat;
     // after a round lost with the gold under 1000, the next start asks to take the relief money.
     [Fact]
     public void StartDealsThirteenTilesAndLowGoldAsksForRelief()
@@ -164,7 +164,7 @@ public class TableTests
         Assert.Equal("4000", Play.Label("UIGongXiHuoDe/GongXi/Items/Item/Label"));
     }
 
-    // Job 12: 血战 with 换三张: three tiles of one suit chosen and swapped for three of another player's, the suit
+    // 血战 with 换三张: three tiles of one suit chosen and swapped for three of another player's, the suit
     // given up shown on each panel, then the round played against the computer players to the result screen.
     [Fact]
     public void RoundWithTheSwapAndTheBlankSuitReachesTheResult()
@@ -193,7 +193,7 @@ public class TableTests
         PlayRound();
     }
 
-    // Job 13: a drawn game: the player who kept the suit it gave up is marked and pays every other waiting player
+    // A drawn game: the player who kept the suit it gave up is marked and pays every other waiting player
     // (查花猪), a player not waiting is marked too (查大叫); the result screen says so.
     [Fact]
     public void DrawnGameShowsItsMarksAndLines()
@@ -221,7 +221,7 @@ public class TableTests
         Assert.False(mark.gameObject.activeSelf);
     }
 
-    // Job 14: a round won with a kong and a pong: the result screen shows the win, each line of the round and their
+    // A round won with a kong and a pong: the result screen shows the win, each line of the round and their
     // sum; more gold asks for a video (not watched: nothing given); play again leads to the next game start.
     [Fact]
     public void ResultScreenShowsTheRoundAndPlaysAgain()
@@ -251,7 +251,7 @@ public class TableTests
         Assert.All(GameObject.Find(Lines).GetComponentsInChildren<UISprite>(), line => Assert.Equal("hengx2_bule", line.spriteName));
     }
 
-    // Job 15: while a discard is chosen, the tiles whose discard leaves the hand waiting are marked; a marked tile
+    // While a discard is chosen, the tiles whose discard leaves the hand waiting are marked; a marked tile
     // tapped once lists its winning tiles; once discarded, the bulb lists them with their fan and the count left.
     [Fact]
     public void WaitingHintsShowTheWinningTiles()
@@ -299,7 +299,7 @@ public class TableTests
             .Select(s => s.spriteName + " " + s.transform.parent.Find("LabelTile").GetComponent<UILabel>().text).OrderBy(f => f).ToList();
     }
 
-    // Job 16: exit while a round runs: the penalty warning, then the lobby, the ticket and a quarter of the gold left taken.
+    // Exit while a round runs: the penalty warning, then the lobby, the ticket and a quarter of the gold left taken.
     [Fact]
     public void LeavingMidRoundTakesThePenalty()
     {
@@ -315,7 +315,7 @@ public class TableTests
         Assert.Equal("21900", Play.Label("UILobby/HUD/Info/Gold/GoldCount"));
     }
 
-    // Job 17: the three computer players play a round (they draw, discard and take their turns without the player),
+    // The three computer players play a round (they draw, discard and take their turns without the player),
     // and the player's win record kept in PlayerPrefs, which the dealing cheat reads, holds the round's gold.
     [Fact]
     public void ComputerPlayersPlayAndTheWinRecordIsKept()

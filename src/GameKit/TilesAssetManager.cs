@@ -167,7 +167,7 @@ public class TilesAssetManager : MonoBehaviour
           for (int b = 0; b < tilesGroup[i].copyCount; b++)
           {
             GameObject _gameObj = GameObject.Instantiate(tilesGroup[i].tileAssets[a].gameObject, root);
-            _gameObj.transform.localScale = 1f * Vector3.one;
+            _gameObj.transform.localScale = GameDefine.TILE_SCALE * Vector3.one;
             Tile _tile = _gameObj.GetComponent<Tile>();
             allTiles.Add(_tile);
             _sameTiles.Add(_tile);

@@ -72,7 +72,7 @@ public class PlayerTile : MonoBehaviour
         for (int i = 0; i < tiles.Count; i++)
         {
             tiles[i].transform.parent = tileRootHold.transform;
-            tiles[i].transform.localPosition = ((tileRootHold.transform.childCount - 1) * Vector3.left * 0.049f) + Vector3.back * 0.035f / 2;
+            tiles[i].transform.localPosition = ((tileRootHold.transform.childCount - 1) * Vector3.left * GameDefine.TILE_SIZE_X) + Vector3.back * 0.035f / 2;
             tiles[i].transform.localEulerAngles = Vector3.right * 90;
         }
         dealTiles = tiles;
@@ -169,7 +169,7 @@ public class PlayerTile : MonoBehaviour
         for (int i = 0; i < tiles.Count; i++)
         {
             tiles[i].transform.parent = tileRootHold.transform;
-            tiles[i].transform.localPosition = -Vector3.forward * 0.07f * 4 / 5;
+            tiles[i].transform.localPosition = -Vector3.forward * GameDefine.TILE_SIZE_Z * 4 / 5;
             tiles[i].transform.localEulerAngles = Vector3.zero;
         }
         RepositionTile();
@@ -189,7 +189,7 @@ public class PlayerTile : MonoBehaviour
     internal void DualTile(Tile tile, GameEvent callBack)
     {
         tile.transform.parent = tileRootHold.transform;
-        tile.transform.localPosition = (tileRootHold.transform.childCount * Vector3.left * 0.049f) + Vector3.back * 0.07f * 1.5f;
+        tile.transform.localPosition = (tileRootHold.transform.childCount * Vector3.left * GameDefine.TILE_SIZE_X) + Vector3.back * GameDefine.TILE_SIZE_Z * 1.5f;
         tile.transform.localEulerAngles = Vector3.zero;
         dualTile = tile;
         timeCodeAnima = Time.time;
@@ -213,7 +213,7 @@ public class PlayerTile : MonoBehaviour
         if (dualTile != null)
         {
             float offset = (Time.time - timeCodeAnima) / time;
-            dualTile.transform.localPosition = new Vector3(dualTile.transform.localPosition.x, 0, -Mathf.Lerp((0.07f * 1.5f), 0.035f, offset));
+            dualTile.transform.localPosition = new Vector3(dualTile.transform.localPosition.x, 0, -Mathf.Lerp((GameDefine.TILE_SIZE_Z * 1.5f), 0.035f, offset));
         }
     }
 

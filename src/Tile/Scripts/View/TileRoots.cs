@@ -21,7 +21,7 @@ public class TileRootDiscard : ATileRoot
         var clolIndex = index % MaxPerLine;
         var lineIndex = (index - clolIndex) / MaxPerLine;
 
-        return transform.position + transform.forward * lineIndex * 0.07f - (transform.right * clolIndex * 0.049f);
+        return transform.position + transform.forward * lineIndex * GameDefine.TILE_SIZE_Z - (transform.right * clolIndex * GameDefine.TILE_SIZE_X);
     }
 
     internal override int GetLayer(Tile tile)
@@ -55,7 +55,7 @@ public class TileRootGoal : ATileRoot
         var lineIndex = (cellIndex - rowIndex) / MaxPerX;
         var heightIndex = (index - cellIndex) / (MaxPerX * MaxPerZ);
 
-        return transform.position + transform.forward * lineIndex * 0.07f + (transform.right * rowIndex * 0.049f) + (transform.up * heightIndex * 0.035f);
+        return transform.position + transform.forward * lineIndex * GameDefine.TILE_SIZE_Z + (transform.right * rowIndex * GameDefine.TILE_SIZE_X) + (transform.up * heightIndex * GameDefine.TILE_SIZE_Y);
     }
 
     internal override int GetLayer(Tile tile)
@@ -100,7 +100,7 @@ public class TileRootHold : ATileRoot
 
     public override Vector3 GetThePosition(int index)
     {
-        return transform.position - (transform.right * index * 0.049f);
+        return transform.position - (transform.right * index * GameDefine.TILE_SIZE_X);
     }
 
     public void Reposition(float useTime)
@@ -221,7 +221,7 @@ public class TileRootShow : ATileRoot
         for (int i = 0; i < tiles.Length; i++)
         {
             tiles[i].transform.parent = o.transform;
-            tiles[i].transform.localPosition = (Vector3.right * i * 0.049f) - Vector3.forward * 0.5f * 0.07f;
+            tiles[i].transform.localPosition = (Vector3.right * i * GameDefine.TILE_SIZE_X) - Vector3.forward * 0.5f * GameDefine.TILE_SIZE_Z;
             tiles[i].transform.localEulerAngles = Vector3.zero;
         }
         return o;
@@ -233,7 +233,7 @@ public class TileRootShow : ATileRoot
         for (int i = 0; i < tiles.Length; i++)
         {
             tiles[i].transform.parent = o.transform;
-            tiles[i].transform.localPosition = (Vector3.right * i * 0.049f) - Vector3.forward * 0.5f * 0.07f;
+            tiles[i].transform.localPosition = (Vector3.right * i * GameDefine.TILE_SIZE_X) - Vector3.forward * 0.5f * GameDefine.TILE_SIZE_Z;
             if (i < tiles.Length - 1)
                 tiles[i].transform.localEulerAngles = Vector3.forward * 180;
             else
@@ -245,7 +245,7 @@ public class TileRootShow : ATileRoot
     public Vector3 BuGang(int showIndex, Tile tile)
     {
         tile.transform.parent = transform.GetChild(showIndex);
-        tile.transform.localPosition = (Vector3.right * 0.0595f) - Vector3.forward * 3f / 2 * 0.049f;
+        tile.transform.localPosition = (Vector3.right * 0.0595f) - Vector3.forward * 3f / 2 * GameDefine.TILE_SIZE_X;
         tile.transform.localEulerAngles = Vector3.up * 90;
         return tile.transform.position;
     }
@@ -259,13 +259,13 @@ public class TileRootShow : ATileRoot
         {
             tiles[i].transform.parent = o.transform;
         }
-        tiles[0].transform.localPosition = (Vector3.right * 0) * 0.049f - Vector3.forward * 0.5f * 0.07f;
+        tiles[0].transform.localPosition = (Vector3.right * 0) * GameDefine.TILE_SIZE_X - Vector3.forward * 0.5f * GameDefine.TILE_SIZE_Z;
         tiles[0].transform.localEulerAngles = Vector3.zero * 90;
 
-        tiles[1].transform.localPosition = (Vector3.right * 0.0595f) - Vector3.forward * 0.5f * 0.049f;
+        tiles[1].transform.localPosition = (Vector3.right * 0.0595f) - Vector3.forward * 0.5f * GameDefine.TILE_SIZE_X;
         tiles[1].transform.localEulerAngles = Vector3.up * 90;
 
-        tiles[2].transform.localPosition = (Vector3.right * 0.119f) - Vector3.forward * 0.5f * 0.07f;
+        tiles[2].transform.localPosition = (Vector3.right * 0.119f) - Vector3.forward * 0.5f * GameDefine.TILE_SIZE_Z;
         tiles[2].transform.localEulerAngles = Vector3.zero;
         return o;
     }

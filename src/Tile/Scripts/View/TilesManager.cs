@@ -42,12 +42,12 @@ public class TilesManager : MonoBehaviour
         TilesTypeAsset.ResetAll();
         table.NewTile(callBack);
 
-        int[] perNum = new int[4];
-        int inNum = TilesTypeAsset.TilesCount / 4;
+        int[] perNum = new int[GameDefine.MAX_PLAYER];
+        int inNum = TilesTypeAsset.TilesCount / GameDefine.MAX_PLAYER;
 
         if (inNum % 2 != 0)
         {
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < GameDefine.MAX_PLAYER; i++)
             {
                 if (i % 2 != 0)
                     perNum[i] = inNum - 1;
@@ -57,7 +57,7 @@ public class TilesManager : MonoBehaviour
         }
         else
         {
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < GameDefine.MAX_PLAYER; i++)
             {
                 perNum[i] = inNum;
             }
@@ -82,7 +82,7 @@ public class TilesManager : MonoBehaviour
             float x = 0.5f - (indexFill % 2) * 0.5f - indexFill / 2 + (walChildCount - b) / 2;
             var trans = TilesTypeAsset.AllTiles[array[I]].transform;
             trans.parent = mTileWalls[walId];
-            trans.localPosition = new Vector3(0.049f * x, 0.035f * (1 - b + 0.5f), 0);
+            trans.localPosition = new Vector3(GameDefine.TILE_SIZE_X * x, GameDefine.TILE_SIZE_Y * (1 - b + 0.5f), 0);
             trans.localEulerAngles = Vector3.right * 180;
         }
     }

@@ -18,10 +18,10 @@ public class TileRootDiscard : ATileRoot
 
     public override Vector3 GetThePosition(int index)
     {
-        var clolIndex = index % MaxPerLine;
-        var lineIndex = (index - clolIndex) / MaxPerLine;
+        var columnIndex = index % MaxPerLine;
+        var lineIndex = (index - columnIndex) / MaxPerLine;
 
-        return transform.position + transform.forward * lineIndex * GameDefine.TILE_SIZE_Z - (transform.right * clolIndex * GameDefine.TILE_SIZE_X);
+        return transform.position + transform.forward * lineIndex * GameDefine.TILE_SIZE_Z - (transform.right * columnIndex * GameDefine.TILE_SIZE_X);
     }
 
     internal override int GetLayer(Tile tile)
@@ -111,11 +111,11 @@ public class TileRootHold : ATileRoot
 
     public void Sort()
     {
-        var tmp = TileTool.Sort(new Dictionary<TileType, List<int>>(), new List<Tile>(GetComponentsInChildren<Tile>()), mTypeSort);
-        for (int i = 0; i < tmp.Count; i++)
+        var sorted = TileTool.Sort(new Dictionary<TileType, List<int>>(), new List<Tile>(GetComponentsInChildren<Tile>()), mTypeSort);
+        for (int i = 0; i < sorted.Count; i++)
         {
-            tmp[i].transform.position = GetThePosition(i) + transform.forward * tmp[i].transform.localPosition.z;
-            tmp[i].gameObject.layer = GetLayer(tmp[i]);
+            sorted[i].transform.position = GetThePosition(i) + transform.forward * sorted[i].transform.localPosition.z;
+            sorted[i].gameObject.layer = GetLayer(sorted[i]);
         }
     }
 
@@ -216,30 +216,30 @@ public class TileRootShow : ATileRoot
 
     public GameObject MingGang(Tile[] tiles)
     {
-        GameObject o = new GameObject();
-        o.name = GANG;
+        GameObject meld = new GameObject();
+        meld.name = GANG;
         for (int i = 0; i < tiles.Length; i++)
         {
-            tiles[i].transform.parent = o.transform;
+            tiles[i].transform.parent = meld.transform;
             tiles[i].transform.localPosition = (Vector3.right * i * GameDefine.TILE_SIZE_X) - Vector3.forward * 0.5f * GameDefine.TILE_SIZE_Z;
             tiles[i].transform.localEulerAngles = Vector3.zero;
         }
-        return o;
+        return meld;
     }
     public GameObject AnGang(Tile[] tiles)
     {
-        GameObject o = new GameObject();
-        o.name = GANG;
+        GameObject meld = new GameObject();
+        meld.name = GANG;
         for (int i = 0; i < tiles.Length; i++)
         {
-            tiles[i].transform.parent = o.transform;
+            tiles[i].transform.parent = meld.transform;
             tiles[i].transform.localPosition = (Vector3.right * i * GameDefine.TILE_SIZE_X) - Vector3.forward * 0.5f * GameDefine.TILE_SIZE_Z;
             if (i < tiles.Length - 1)
                 tiles[i].transform.localEulerAngles = Vector3.forward * 180;
             else
                 tiles[i].transform.localEulerAngles = Vector3.zero;
         }
-        return o;
+        return meld;
     }
 
     public Vector3 BuGang(int showIndex, Tile tile)
@@ -252,12 +252,12 @@ public class TileRootShow : ATileRoot
 
     public GameObject Peng(Tile[] tiles)
     {
-        GameObject o = new GameObject();
-        o.name = PENG;
+        GameObject meld = new GameObject();
+        meld.name = PENG;
 
         for (int i = 0; i < tiles.Length; i++)
         {
-            tiles[i].transform.parent = o.transform;
+            tiles[i].transform.parent = meld.transform;
         }
         tiles[0].transform.localPosition = (Vector3.right * 0) * GameDefine.TILE_SIZE_X - Vector3.forward * 0.5f * GameDefine.TILE_SIZE_Z;
         tiles[0].transform.localEulerAngles = Vector3.zero * 90;
@@ -267,7 +267,7 @@ public class TileRootShow : ATileRoot
 
         tiles[2].transform.localPosition = (Vector3.right * 0.119f) - Vector3.forward * 0.5f * GameDefine.TILE_SIZE_Z;
         tiles[2].transform.localEulerAngles = Vector3.zero;
-        return o;
+        return meld;
     }
 
     public void Add(GameObject gobj)

@@ -37,64 +37,64 @@ public class TilesManager : MonoBehaviour
         }
     }
 
-    public void NewTiles(int[] array, int DeclarerPlayer, GameEvent callBack)
+    public void NewTiles(int[] tileIDs, int DeclarerPlayer, GameEvent callBack)
     {
         TilesTypeAsset.ResetAll();
         table.NewTile(callBack);
 
-        int[] perNum = new int[GameDefine.MAX_PLAYER];
-        int inNum = TilesTypeAsset.TilesCount / GameDefine.MAX_PLAYER;
+        int[] wallSizes = new int[GameDefine.MAX_PLAYER];
+        int tilesPerWall = TilesTypeAsset.TilesCount / GameDefine.MAX_PLAYER;
 
-        if (inNum % 2 != 0)
+        if (tilesPerWall % 2 != 0)
         {
             for (int i = 0; i < GameDefine.MAX_PLAYER; i++)
             {
                 if (i % 2 != 0)
-                    perNum[i] = inNum - 1;
+                    wallSizes[i] = tilesPerWall - 1;
                 else
-                    perNum[i] = inNum + 1;
+                    wallSizes[i] = tilesPerWall + 1;
             }
         }
         else
         {
             for (int i = 0; i < GameDefine.MAX_PLAYER; i++)
             {
-                perNum[i] = inNum;
+                wallSizes[i] = tilesPerWall;
             }
         }
 
 
-        int I = 0;
-        int walId = DeclarerPlayer;
-        int indexFill = perNum[walId] / 2;
-        for (; I < array.Length; I++)
+        int tileIndex = 0;
+        int wallID = DeclarerPlayer;
+        int stackCount = wallSizes[wallID] / 2;
+        for (; tileIndex < tileIDs.Length; tileIndex++)
         {
-            if (perNum[walId] <= mTileWalls[walId].childCount)
+            if (wallSizes[wallID] <= mTileWalls[wallID].childCount)
             {
-                walId--;
-                if (walId < 0)
-                    walId = 3;
+                wallID--;
+                if (wallID < 0)
+                    wallID = 3;
 
-                indexFill = perNum[walId] / 2;
+                stackCount = wallSizes[wallID] / 2;
             }
-            int walChildCount = mTileWalls[walId].childCount;
-            int b = walChildCount % 2;
-            float x = 0.5f - (indexFill % 2) * 0.5f - indexFill / 2 + (walChildCount - b) / 2;
-            var trans = TilesTypeAsset.AllTiles[array[I]].transform;
-            trans.parent = mTileWalls[walId];
-            trans.localPosition = new Vector3(GameDefine.TILE_SIZE_X * x, GameDefine.TILE_SIZE_Y * (1 - b + 0.5f), 0);
-            trans.localEulerAngles = Vector3.right * 180;
+            int wallChildCount = mTileWalls[wallID].childCount;
+            int lowerLayer = wallChildCount % 2;
+            float x = 0.5f - (stackCount % 2) * 0.5f - stackCount / 2 + (wallChildCount - lowerLayer) / 2;
+            var tileTransform = TilesTypeAsset.AllTiles[tileIDs[tileIndex]].transform;
+            tileTransform.parent = mTileWalls[wallID];
+            tileTransform.localPosition = new Vector3(GameDefine.TILE_SIZE_X * x, GameDefine.TILE_SIZE_Y * (1 - lowerLayer + 0.5f), 0);
+            tileTransform.localEulerAngles = Vector3.right * 180;
         }
     }
 
     public void DealTiles(int playerID, int[] tilesID, GameEvent callBack)
     {
-        var temp = new List<Tile>();
+        var tiles = new List<Tile>();
         for (int i = 0; i < tilesID.Length; i++)
         {
-            temp.Add(TilesTypeAsset.AllTiles[(tilesID[i])]);
+            tiles.Add(TilesTypeAsset.AllTiles[(tilesID[i])]);
         }
-        players[playerID].DealTiles(temp, callBack);
+        players[playerID].DealTiles(tiles, callBack);
     }
 
     internal void DualTile(int playerID, int tileID, GameEvent callBack)

@@ -23,7 +23,7 @@ public class PlayerTile : MonoBehaviour
         }
     }
     List<Tile> dealTiles = null;
-    float timeCodeAnima;
+    float animationStartTime;
     Tile dualTile = null;
     System.Collections.IEnumerator wait;
     AudioSource audioSource;
@@ -76,8 +76,8 @@ public class PlayerTile : MonoBehaviour
             tiles[i].transform.localEulerAngles = Vector3.right * 90;
         }
         dealTiles = tiles;
-        timeCodeAnima = Time.time;
-        GameEvent g = new GameEvent(() =>
+        animationStartTime = Time.time;
+        GameEvent onDealt = new GameEvent(() =>
             {
                 if (dealTiles != null)
                 {
@@ -91,7 +91,7 @@ public class PlayerTile : MonoBehaviour
                 callBack();
             });
 
-        wait = Wait(0.22f, g);
+        wait = Wait(0.22f, onDealt);
         StartCoroutine(wait);
     }
 
@@ -99,7 +99,7 @@ public class PlayerTile : MonoBehaviour
     {
         if (dealTiles != null)
         {
-            float offset = (Time.time - timeCodeAnima) / time;
+            float offset = (Time.time - animationStartTime) / time;
             for (int i = 0; i < dealTiles.Count; i++)
             {
                 dealTiles[i].transform.localPosition = new Vector3(dealTiles[i].transform.localPosition.x, 0, -Mathf.Lerp((0.07f * 0.5f) / 2, 0.035f, offset));
@@ -117,19 +117,19 @@ public class PlayerTile : MonoBehaviour
         audioSource.PlayOneShot(SoundManager.Instance.GetAciton(DialectVoiceType.SiChuan, PlayerGender, SoundManager.Action.HuDianPao));
         var waypoints = new List<HandAnimaiton.Action.ActionWayPoint>();
         waypoints.Add(new HandAnimaiton.Action.ActionWayPoint(hand.transform.InverseTransformPoint(tileRootGoal.NextOnePosition), 0));
-        GameEvent ge = new GameEvent(() =>
+        GameEvent onGrab = new GameEvent(() =>
             {
                 tile.transform.parent = hand.MajiangRoot;
                 tile.transform.localEulerAngles = Vector3.right * 90;
                 tile.transform.localPosition = Vector3.zero;
             });
-        GameEvent ge2 = new GameEvent(() =>
+        GameEvent onFinish = new GameEvent(() =>
             {
                 tileRootGoal.AddTile(tile);
                 wait = Wait(1f, callBack);
                 StartCoroutine(wait);
             });
-        hand.AddAction(HandAnimaiton.ActionType.Win, waypoints, ge, ge2);
+        hand.AddAction(HandAnimaiton.ActionType.Win, waypoints, onGrab, onFinish);
 
     }
 
@@ -139,19 +139,19 @@ public class PlayerTile : MonoBehaviour
         audioSource.PlayOneShot(SoundManager.Instance.GetAciton(DialectVoiceType.SiChuan, PlayerGender, SoundManager.Action.HuZiMo));
         var waypoints = new List<HandAnimaiton.Action.ActionWayPoint>();
         waypoints.Add(new HandAnimaiton.Action.ActionWayPoint(hand.transform.InverseTransformPoint(tileRootGoal.NextOnePosition), 0));
-        GameEvent ge = new GameEvent(() =>
+        GameEvent onGrab = new GameEvent(() =>
             {
                 tile.transform.parent = hand.MajiangRoot;
                 tile.transform.localEulerAngles = Vector3.right * 90;
                 tile.transform.localPosition = Vector3.zero;
             });
-        GameEvent ge2 = new GameEvent(() =>
+        GameEvent onFinish = new GameEvent(() =>
             {
                 tileRootGoal.AddTile(tile);
                 wait = Wait(1f, call);
                 StartCoroutine(wait);
             });
-        hand.AddAction(HandAnimaiton.ActionType.Win, waypoints, ge, ge2);
+        hand.AddAction(HandAnimaiton.ActionType.Win, waypoints, onGrab, onFinish);
     }
 
     internal void RemoveHandTile(List<Tile> tiles, GameEvent callBack)
@@ -175,14 +175,14 @@ public class PlayerTile : MonoBehaviour
         RepositionTile();
 
 
-        GameEvent ge = new GameEvent(() =>
+        GameEvent onAdded = new GameEvent(() =>
         {
             for (int i = 0; i < tiles.Count; i++)
                 tiles[i].transform.localPosition = new Vector3(tiles[i].transform.localPosition.x, tiles[i].transform.localPosition.y, -0.035f);
             if (callBack != null)
                 callBack();
         });
-        wait = Wait(1f, ge);
+        wait = Wait(1f, onAdded);
         StartCoroutine(wait);
     }
 
@@ -192,9 +192,9 @@ public class PlayerTile : MonoBehaviour
         tile.transform.localPosition = (tileRootHold.transform.childCount * Vector3.left * GameDefine.TILE_SIZE_X) + Vector3.back * GameDefine.TILE_SIZE_Z * 1.5f;
         tile.transform.localEulerAngles = Vector3.zero;
         dualTile = tile;
-        timeCodeAnima = Time.time;
+        animationStartTime = Time.time;
 
-        GameEvent ge = new GameEvent(() =>
+        GameEvent onDrawn = new GameEvent(() =>
             {
                 if (dualTile != null)
                 {
@@ -204,7 +204,7 @@ public class PlayerTile : MonoBehaviour
                 callBack();
             });
 
-        wait = Wait(0.22f, ge);
+        wait = Wait(0.22f, onDrawn);
         StartCoroutine(wait);
     }
 
@@ -212,7 +212,7 @@ public class PlayerTile : MonoBehaviour
     {
         if (dualTile != null)
         {
-            float offset = (Time.time - timeCodeAnima) / time;
+            float offset = (Time.time - animationStartTime) / time;
             dualTile.transform.localPosition = new Vector3(dualTile.transform.localPosition.x, 0, -Mathf.Lerp((GameDefine.TILE_SIZE_Z * 1.5f), 0.035f, offset));
         }
     }
@@ -222,30 +222,30 @@ public class PlayerTile : MonoBehaviour
         tileRootHold.Sort();
     }
 
-    internal void Peng(Tile[] tile, GameEvent callBack)
+    internal void Peng(Tile[] tiles, GameEvent callBack)
     {
         audioSource.PlayOneShot(SoundManager.Instance.GetAciton(DialectVoiceType.SiChuan, PlayerGender, SoundManager.Action.Peng));
         var waypoints = new List<HandAnimaiton.Action.ActionWayPoint>();
         var position = tileRootShow.NextOnePosition;
         waypoints.Add(new HandAnimaiton.Action.ActionWayPoint(hand.transform.InverseTransformPoint(position), 0));
-        var obj = tileRootShow.Peng(tile);
+        var meld = tileRootShow.Peng(tiles);
         RepositionTile();
-        GameEvent ge = new GameEvent(() =>
+        GameEvent onGrab = new GameEvent(() =>
         {
-            obj.transform.parent = hand.MajiangRoot;
-            obj.transform.localEulerAngles = Vector3.right * 90;
-            obj.transform.localPosition = Vector3.zero;
+            meld.transform.parent = hand.MajiangRoot;
+            meld.transform.localEulerAngles = Vector3.right * 90;
+            meld.transform.localPosition = Vector3.zero;
         });
-        GameEvent g = new GameEvent(() =>
+        GameEvent onArrive = new GameEvent(() =>
         {
-            SceneEffect.Show(global::SceneEffect.Type.ChiPeng, obj.transform.position);
+            SceneEffect.Show(global::SceneEffect.Type.ChiPeng, meld.transform.position);
         });
-        GameEvent ge2 = new GameEvent(() =>
+        GameEvent onFinish = new GameEvent(() =>
         {
-            tileRootShow.Add(obj);
+            tileRootShow.Add(meld);
             callBack();
         });
-        hand.AddAction(HandAnimaiton.ActionType.ChiPengGang, waypoints, ge, g, ge2);
+        hand.AddAction(HandAnimaiton.ActionType.ChiPengGang, waypoints, onGrab, onArrive, onFinish);
     }
 
     internal void BuGang(int showIndex, Tile tile, GameEvent callBack)
@@ -256,58 +256,58 @@ public class PlayerTile : MonoBehaviour
         SceneEffect.Show(global::SceneEffect.Type.ChiPeng, position);
         waypoints.Add(new HandAnimaiton.Action.ActionWayPoint(hand.transform.InverseTransformPoint(position), 0));
         RepositionTile();
-        GameEvent ge2 = new GameEvent(() =>
+        GameEvent onFinish = new GameEvent(() =>
         {
             callBack();
         });
-        hand.AddAction(HandAnimaiton.ActionType.BuGang, waypoints, null, null, ge2);
+        hand.AddAction(HandAnimaiton.ActionType.BuGang, waypoints, null, null, onFinish);
     }
-    internal void MingGang(Tile[] tile, GameEvent callBack)
+    internal void MingGang(Tile[] tiles, GameEvent callBack)
     {
         audioSource.PlayOneShot(SoundManager.Instance.GetAciton(DialectVoiceType.SiChuan, PlayerGender, SoundManager.Action.MingGang));
         var waypoints = new List<HandAnimaiton.Action.ActionWayPoint>();
         var position = tileRootShow.NextOnePosition;
         waypoints.Add(new HandAnimaiton.Action.ActionWayPoint(hand.transform.InverseTransformPoint(position), 0));
-        var obj = tileRootShow.MingGang(tile);
+        var meld = tileRootShow.MingGang(tiles);
         RepositionTile();
-        GameEvent ge = new GameEvent(() =>
+        GameEvent onGrab = new GameEvent(() =>
         {
-            obj.transform.parent = hand.MajiangRoot;
-            obj.transform.localEulerAngles = Vector3.right * 90;
-            obj.transform.localPosition = Vector3.zero;
+            meld.transform.parent = hand.MajiangRoot;
+            meld.transform.localEulerAngles = Vector3.right * 90;
+            meld.transform.localPosition = Vector3.zero;
         });
-        GameEvent ge2 = new GameEvent(() =>
+        GameEvent onFinish = new GameEvent(() =>
         {
             SceneEffect.Show(global::SceneEffect.Type.ChiPeng, hand.MajiangRoot.position);
-            tileRootShow.Add(obj);
+            tileRootShow.Add(meld);
             callBack();
 
         });
-        hand.AddAction(HandAnimaiton.ActionType.ChiPengGang, waypoints, ge, null, ge2);
+        hand.AddAction(HandAnimaiton.ActionType.ChiPengGang, waypoints, onGrab, null, onFinish);
     }
-    internal void AnGang(Tile[] tile, GameEvent callBack)
+    internal void AnGang(Tile[] tiles, GameEvent callBack)
     {
         audioSource.PlayOneShot(SoundManager.Instance.GetAciton(DialectVoiceType.SiChuan, PlayerGender, SoundManager.Action.AnGang));
         var waypoints = new List<HandAnimaiton.Action.ActionWayPoint>();
         var position = tileRootShow.NextOnePosition;
         waypoints.Add(new HandAnimaiton.Action.ActionWayPoint(hand.transform.InverseTransformPoint(position), 0));
-        var obj = tileRootShow.AnGang(tile);
+        var meld = tileRootShow.AnGang(tiles);
         RepositionTile();
-        GameEvent ge = new GameEvent(() =>
+        GameEvent onGrab = new GameEvent(() =>
         {
-            obj.transform.parent = hand.MajiangRoot;
-            obj.transform.localEulerAngles = Vector3.right * 90;
-            obj.transform.localPosition = Vector3.zero;
+            meld.transform.parent = hand.MajiangRoot;
+            meld.transform.localEulerAngles = Vector3.right * 90;
+            meld.transform.localPosition = Vector3.zero;
         });
-        GameEvent ge2 = new GameEvent(() =>
+        GameEvent onFinish = new GameEvent(() =>
         {
             SceneEffect.Show(global::SceneEffect.Type.ChiPeng, hand.MajiangRoot.position);
-            tileRootShow.Add(obj);
+            tileRootShow.Add(meld);
             callBack();
 
         });
 
-        hand.AddAction(HandAnimaiton.ActionType.ChiPengGang, waypoints, ge, null, ge2);
+        hand.AddAction(HandAnimaiton.ActionType.ChiPengGang, waypoints, onGrab, null, onFinish);
     }
 
     internal void DiscardTile(Tile tile, GameEvent callBack, GameEvent effect)
@@ -315,20 +315,20 @@ public class PlayerTile : MonoBehaviour
         audioSource.PlayOneShot(SoundManager.Instance.GetTile(DialectVoiceType.SiChuan, PlayerGender, tile));
         var waypoints = new List<HandAnimaiton.Action.ActionWayPoint>();
         waypoints.Add(new HandAnimaiton.Action.ActionWayPoint(hand.transform.InverseTransformPoint(tileRootDiscard.NextOnePosition), 0));
-        GameEvent ge = new GameEvent(() =>
+        GameEvent onGrab = new GameEvent(() =>
         {
             tile.transform.parent = hand.MajiangRoot;
             tile.transform.localEulerAngles = Vector3.right * 90;
             tile.transform.localPosition = Vector3.zero;
         });
-        GameEvent ge2 = new GameEvent(() =>
+        GameEvent onFinish = new GameEvent(() =>
         {
             tileRootDiscard.AddTile(tile);
             effect();
             RepositionTile();
             callBack();
         });
-        hand.AddAction(HandAnimaiton.ActionType.Discard, waypoints, ge, ge2);
+        hand.AddAction(HandAnimaiton.ActionType.Discard, waypoints, onGrab, onFinish);
     }
     #endregion
     System.Collections.IEnumerator Wait(float waitTime, GameEvent callBack)

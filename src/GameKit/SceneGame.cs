@@ -51,7 +51,7 @@ public class SceneGame : MonoBehaviour
 
   public void SetPlayerGender(int playerID, PlayerGender playerGender)
   {
-    this.tiles.players[playerID].PlayerGender = playerGender;
+    tiles.players[playerID].PlayerGender = playerGender;
   }
 
   internal void SetEast(int eastPlayer)
@@ -59,7 +59,7 @@ public class SceneGame : MonoBehaviour
     playerDirection.SetEast(eastPlayer);
   }
 
- public void InitNewRound(int[] array, int DeclarerPlayer, GameEvent callback)
+ public void InitNewRound(int[] tileIDs, int DeclarerPlayer, GameEvent callback)
   {
     Debug.Log("新一局   庄家:"+ DeclarerPlayer);
     playerDirection.State = PlayerDirection.Direction.None;
@@ -73,14 +73,14 @@ public class SceneGame : MonoBehaviour
             () =>
             {
               playerDirection.SetPlayer(DeclarerPlayer);
-              List<int> resultArray = new List<int>(array);
-              int step = dices.StartRoll() * 2;
-              List<int> allStartArray = resultArray.GetRange(resultArray.Count - step, step);
-              resultArray.RemoveRange(resultArray.Count - step, step);
-              resultArray.InsertRange(0, allStartArray);
+              List<int> wallTiles = new List<int>(tileIDs);
+              int cutCount = dices.StartRoll() * 2;
+              List<int> cutTiles = wallTiles.GetRange(wallTiles.Count - cutCount, cutCount);
+              wallTiles.RemoveRange(wallTiles.Count - cutCount, cutCount);
+              wallTiles.InsertRange(0, cutTiles);
               bool diceDone = false;
               bool tileDone = false;
-              tiles.NewTiles(resultArray.ToArray(), DeclarerPlayer, new GameEvent(
+              tiles.NewTiles(wallTiles.ToArray(), DeclarerPlayer, new GameEvent(
                     () =>
                     {
                       tileDone = true;
@@ -142,14 +142,14 @@ public class SceneGame : MonoBehaviour
  //打牌
  public void DiscardTile(int playerID, int tileID, GameEvent callBack)
   {
-    GameEvent spaceSpecial = new GameEvent(
+    GameEvent showIndicator = new GameEvent(
       () =>
       {
         sceneEffect.Show(SceneEffect.Type.ZhiShi,
                   tiles.TilesTypeAsset.AllTiles[tileID].transform.position);
       }
       );
-    tiles.DiscardTile(playerID, tileID,callBack, spaceSpecial);
+    tiles.DiscardTile(playerID, tileID,callBack, showIndicator);
   }
   //吃
   public void ChiTile(int playerID, int[] TileID, GameEvent callBack)

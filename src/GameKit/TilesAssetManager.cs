@@ -211,8 +211,8 @@ public class TilesAssetManager : MonoBehaviour
 
   public bool IsHighlighting(Tile tile)
   {
-    bool isN = tile.GetComponentInParent<TileRootHold>() == null&& tile.GetComponentInParent< MajiangTable>()==null;
-    if (isN)//牌不是在牌堆里才生效
+    bool notInHandOrWall = tile.GetComponentInParent<TileRootHold>() == null&& tile.GetComponentInParent< MajiangTable>()==null;
+    if (notInHandOrWall)//牌不是在牌堆里才生效
     {
       if (highLighting != null && highLighting.Contains(tile))
       {

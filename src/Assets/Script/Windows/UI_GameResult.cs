@@ -149,9 +149,9 @@ public class UI_GameResult : MonoBehaviour
             }
             else
             {
-                float aaaa = Mathf.Abs(enoughGold) / 500f;
-                float bbbb = GameSave.WinPoint / 30000f;
-                float probability = (aaaa - bbbb) / 100f;
+                float lossShare = Mathf.Abs(enoughGold) / 500f;
+                float wealthShare = GameSave.WinPoint / 30000f;
+                float probability = (lossShare - wealthShare) / 100f;
 
                 if (Mathf.Abs(enoughGold) <= bet * 2)
                 {
@@ -492,8 +492,8 @@ public class UI_GameResult : MonoBehaviour
 
     private void ComputerTweenPosition()
     {
-        TweenPosition[] tps = computer.transform.GetComponentsInChildren<TweenPosition>(true);
-        foreach (var item in tps)
+        TweenPosition[] tweens = computer.transform.GetComponentsInChildren<TweenPosition>(true);
+        foreach (var item in tweens)
         {
             item.ResetToBeginning();
             item.PlayForward();
@@ -741,13 +741,13 @@ public class UI_GameResult : MonoBehaviour
         {
             int other = -1;
             int count = 0;
-            foreach (var item1 in changes.Keys)
+            foreach (var seat in changes.Keys)
             {
-                if (item1 != playerID)
+                if (seat != playerID)
                 {
-                    if (changes[item1] > 0)
+                    if (changes[seat] > 0)
                     {
-                        other = item1;
+                        other = seat;
                         count++;
                     }
                 }
@@ -792,11 +792,11 @@ public class UI_GameResult : MonoBehaviour
         string str = info.ToString(playerID);
         if (info is PlayerGameAction_Hu)
         {
-            PlayerGameAction_Hu info1 = (PlayerGameAction_Hu)info;
-            if (info1.TilesPowers.ContainsKey(playerID))
+            PlayerGameAction_Hu huAction = (PlayerGameAction_Hu)info;
+            if (huAction.TilesPowers.ContainsKey(playerID))
             {
-                str += " " + info1.TilesPowers[playerID].Special_Title_String + info1.TilesPowers[playerID].Win_Type_String + " " +
-                    info1.TilesPowers[playerID].Power + "番";
+                str += " " + huAction.TilesPowers[playerID].Special_Title_String + huAction.TilesPowers[playerID].Win_Type_String + " " +
+                    huAction.TilesPowers[playerID].Power + "番";
             }
         }
         item.transform.Find("LabelAction").GetComponent<UILabel>().text = str;
@@ -851,7 +851,7 @@ public class UI_GameResult : MonoBehaviour
     private void SendNumberEvent(long point)
     {
         Dictionary<string, string> eventDic = new Dictionary<string, string>();
-        string str1 = string.Empty;
+        string levelString = string.Empty;
         string pointString = string.Empty;
         string eventName = string.Empty;
         switch (Model)
@@ -884,19 +884,19 @@ public class UI_GameResult : MonoBehaviour
         {
             case GameLevel.Low:
                 eventName += "AgeLow";
-                str1 = "初级场";
+                levelString = "初级场";
                 break;
             case GameLevel.Mid:
                 eventName += "AgeMid";
-                str1 = "中级场";
+                levelString = "中级场";
                 break;
             case GameLevel.Hgh:
                 eventName += "AgeHgh";
-                str1 = "高级场";
+                levelString = "高级场";
                 break;
         }
 
-        eventDic.Add(str1, pointString);
+        eventDic.Add(levelString, pointString);
         Umeng.Analytics.Event(eventName, eventDic);
     }
 

@@ -504,7 +504,7 @@ public class UI_GameResult : MonoBehaviour
     {
         List<WinOrLoseInfo> winOrLoseInfo = new List<WinOrLoseInfo>();
         int index = 0;
-        for (int i = 1; i < 4; i++)
+        for (int i = 1; i < GameDefine.MAX_PLAYER; i++)
         {
             long point = 0;
             TilesPowerCalculation maxPower = null;

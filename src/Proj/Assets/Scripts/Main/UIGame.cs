@@ -28,8 +28,8 @@ public class UIGame : UIBase
         {
             if (players == null)
             {
-                players = new UI_Player[4];
-                for (int i = 0; i < 4; i++)
+                players = new UI_Player[GameDefine.MAX_PLAYER];
+                for (int i = 0; i < GameDefine.MAX_PLAYER; i++)
                 {
                     players[i] = transform.Find("Player/Player" + i.ToString()).GetComponent<UI_Player>();
                 }
@@ -61,8 +61,8 @@ public class UIGame : UIBase
         {
             if (uIDaJiao == null)
             {
-                uIDaJiao = new UISprite[4];
-                for (int i = 0; i < 4; i++)
+                uIDaJiao = new UISprite[GameDefine.MAX_PLAYER];
+                for (int i = 0; i < GameDefine.MAX_PLAYER; i++)
                 {
                     uIDaJiao[i] = transform.Find("Player/Player" + i.ToString() + "/uIDaJiao").GetComponent<UISprite>();
                 }
@@ -77,8 +77,8 @@ public class UIGame : UIBase
         {
             if (uITuiShui == null)
             {
-                uITuiShui = new UISprite[4];
-                for (int i = 0; i < 4; i++)
+                uITuiShui = new UISprite[GameDefine.MAX_PLAYER];
+                for (int i = 0; i < GameDefine.MAX_PLAYER; i++)
                 {
                     uITuiShui[i] = transform.Find("Player/Player" + i.ToString() + "/uITuiShui").GetComponent<UISprite>();
                 }
@@ -92,8 +92,8 @@ public class UIGame : UIBase
         {
             if (uIHuaZhu == null)
             {
-                uIHuaZhu = new UISprite[4];
-                for (int i = 0; i < 4; i++)
+                uIHuaZhu = new UISprite[GameDefine.MAX_PLAYER];
+                for (int i = 0; i < GameDefine.MAX_PLAYER; i++)
                 {
                     uIHuaZhu[i] = transform.Find("Player/Player" + i.ToString() + "/uIHuaZhu").GetComponent<UISprite>();
                 }
@@ -118,7 +118,7 @@ public class UIGame : UIBase
 
     internal void ChangePlayerRight(int nextPlayer)
     {
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < GameDefine.MAX_PLAYER; i++)
         {
             if (i == nextPlayer)
             {
@@ -170,15 +170,15 @@ public class UIGame : UIBase
         {
             padTween.ResetToBeginning();
         }
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < GameDefine.MAX_PLAYER; i++)
         {
             UIDaJiao[i].gameObject.SetActive(false);
         }
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < GameDefine.MAX_PLAYER; i++)
         {
             UITuiShui[i].gameObject.SetActive(false);
         }
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < GameDefine.MAX_PLAYER; i++)
         {
             UIHuaZhu[i].gameObject.SetActive(false);
         }
@@ -415,7 +415,7 @@ public class UIGame : UIBase
     #region 测试
     public void NewRound()
     {
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < GameDefine.MAX_PLAYER; i++)
         {
             UI_Players[i].NewRound();
         }

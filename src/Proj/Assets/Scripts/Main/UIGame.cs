@@ -16,9 +16,9 @@ public class UIGame : UIBase
     public GameObject freeGoldSign;
     public GameObject btn_TuiJianGame;
     public GameObject freeGoldGameObject;
-    int less;
-    bool isTime;
-    float tempTime;
+    int freeGoldAmount;
+    bool isCountingDown;
+    float secondTimer;
     int myVideoCountDown;
 
     private UI_Player[] players;
@@ -269,15 +269,15 @@ public class UIGame : UIBase
     {
         if (UI_GameResult.Levels == GameLevel.Low)
         {
-            less = bet * 3;
+            freeGoldAmount = bet * 3;
         }
         else if (UI_GameResult.Levels == GameLevel.Mid)
         {
-            less = bet * 2;
+            freeGoldAmount = bet * 2;
         }
         else if (UI_GameResult.Levels == GameLevel.Hgh)
         {
-            less = bet;
+            freeGoldAmount = bet;
         }
 
         btn_FreeGold.SetActive(true);
@@ -287,7 +287,7 @@ public class UIGame : UIBase
         freeGoldTime.gameObject.SetActive(false);
 
         freeGoldGameObject.SetActive(true);
-        isTime = false;
+        isCountingDown = false;
      
     }
 
@@ -303,7 +303,7 @@ public class UIGame : UIBase
     void OnFreeGold(GameObject go)
     {
 
-        if (isTime)
+        if (isCountingDown)
         {
             Debug.Log("正在计时不显示");
             return;
@@ -316,13 +316,13 @@ public class UIGame : UIBase
     {
         if (success)
         {
-            GameSave.WinPoint += less;
+            GameSave.WinPoint += freeGoldAmount;
             UI_GongXiHuoDe gongxi = UIMgr.Instance().OpenUi("UIGongXiHuoDe").GetComponent<UI_GongXiHuoDe>();
             gongxi.Clean();
-            gongxi.ShowItems(string.Empty, less.ToString(), GameDefine.Gold_ICON[0]);
+            gongxi.ShowItems(string.Empty, freeGoldAmount.ToString(), GameDefine.Gold_ICON[0]);
             myVideoCountDown = GameDefine.VIDEO_COUNTDOWN;
-            tempTime = 0f;
-            isTime = true;
+            secondTimer = 0f;
+            isCountingDown = true;
             freeGoldSign.gameObject.SetActive(false);
             freeGoldGameObject.SetActive(false);
             freeGoldTime.gameObject.SetActive(true);
@@ -374,7 +374,7 @@ public class UIGame : UIBase
             PlayerPrefs.DeleteAll();
         }
 
-        if (isTime)
+        if (isCountingDown)
         {
             CountDown();
         }
@@ -383,14 +383,14 @@ public class UIGame : UIBase
 
     private void CountDown()
     {
-        tempTime += Time.deltaTime;
-        if (tempTime >= 1f)
+        secondTimer += Time.deltaTime;
+        if (secondTimer >= 1f)
         {
-            tempTime = 0f;
+            secondTimer = 0f;
             myVideoCountDown--;
             if (myVideoCountDown <= 0)
             {
-                isTime = false;
+                isCountingDown = false;
                 freeGoldSign.gameObject.SetActive(true);
                 freeGoldGameObject.SetActive(true);
                 freeGoldTime.gameObject.SetActive(false);
@@ -402,10 +402,10 @@ public class UIGame : UIBase
         }
     }
 
-    private void ShowTime(int scend)
+    private void ShowTime(int seconds)
     {
-        int minute = scend / 60;
-        int second = scend % 60;
+        int minute = seconds / 60;
+        int second = seconds % 60;
         string minuteStr = minute >= 10 ? minute.ToString() : "0" + minute;
         string secondStr = second >= 10 ? second.ToString() : "0" + second;
 

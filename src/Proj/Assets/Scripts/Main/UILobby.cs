@@ -82,7 +82,7 @@ public class UILobby : UIBase
         bool todaySign = (DateTime.Today - GameSave.CheckTime).Days > 0;
         if (todaySign)
         {
-            GameObject go1 = UIMgr.Instance().OpenUi("UIGameSign");
+            UIMgr.Instance().OpenUi("UIGameSign");
         }
         isOpenWeiChet();
         AndroidSDK.Instance.LobbyEnter();
@@ -277,12 +277,12 @@ public class UILobby : UIBase
     public void InitPlayerDate()
     {
         Debug.Log("初始化金钱和经验、等级、称号");
-        int lv = SetLv();
+        int level = SetLv();
         OnChangeWinPoit();
         transform.Find("HUD/Info/PlayerCase/level/Experience/Label").GetComponent<UILabel>().text =
-            GameSave.Exp.ToString() + "/" + configs[lv].exp.ToString();
+            GameSave.Exp.ToString() + "/" + configs[level].exp.ToString();
 
-        SetExpItem(GameSave.Exp, configs[lv].exp);
+        SetExpItem(GameSave.Exp, configs[level].exp);
 
         bool todaySign = (DateTime.Today - GameSave.CheckTime).Days > 0;
         bool todayTurn = GameSave.FreeLuckDraw > 0;
@@ -428,9 +428,9 @@ public class UILobby : UIBase
     Config[] configs;
 
 
-    public void SetExpItem(int exp1, int exp2)
+    public void SetExpItem(int currentExp, int levelExp)
     {
-        transform.Find("HUD/Info/PlayerCase/level/Experience").GetComponent<UISlider>().value = (1f * exp1) / (1f * exp2);
+        transform.Find("HUD/Info/PlayerCase/level/Experience").GetComponent<UISlider>().value = (1f * currentExp) / (1f * levelExp);
     }
 
     void Update()

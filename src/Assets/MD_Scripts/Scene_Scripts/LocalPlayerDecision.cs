@@ -289,11 +289,11 @@ public partial class LocalPlayerDecision : MonoBehaviour, IGamePlayerDecision, I
         Dictionary<int, List<int>> tilesting = new Dictionary<int, List<int>>();
 
         List<int> tilesArr = new List<int>(tiles);
-        int clac1 = 0;
+        int blankCount = 0;
         for (int i = 0; i < tilesArr.Count; i++)
         {
             //判断需要剔除的牌是否清掉
-            bool isClac = TileTool.GetTileType(tilesArr[i]) == playerInfo.blankTileType;
+            bool isBlank = TileTool.GetTileType(tilesArr[i]) == playerInfo.blankTileType;
 
             List<int> tempTiles = new List<int>();
             tempTiles.AddRange(tilesArr);
@@ -303,7 +303,7 @@ public partial class LocalPlayerDecision : MonoBehaviour, IGamePlayerDecision, I
             List<int> ting = gameinfo.rule.GetHuList(tempTiles.ToArray());
             if (ting != null && ting.Count > 0)
             {
-                if (isClac && clac1 < 1)
+                if (isBlank && blankCount < 1)
                 {
                     tilesting.Clear();
                     tilesting.Add(tilesArr[i], ting);
@@ -315,10 +315,10 @@ public partial class LocalPlayerDecision : MonoBehaviour, IGamePlayerDecision, I
                 }
             }
 
-            if (isClac)
+            if (isBlank)
             {
-                clac1++;
-                if (clac1 > 1)
+                blankCount++;
+                if (blankCount > 1)
                 {
                     tilesting.Clear();
                     break;
@@ -550,7 +550,7 @@ public partial class LocalPlayerDecision : MonoBehaviour, IGamePlayerDecision, I
         Debug.Log(tingDictionary.Count);
         Debug.Log(ignores.Count);
 
-        Dictionary<TileType, Dictionary<int, int>> dictionary = gameinfo.rule.HuListToMap(tingDictionary[tile.ID], ignores);
+        Dictionary<TileType, Dictionary<int, int>> remainCounts = gameinfo.rule.HuListToMap(tingDictionary[tile.ID], ignores);
         Dictionary<TileType, Dictionary<int, int>> powerDictionary = new Dictionary<TileType, Dictionary<int, int>>();
         for (int i = 0; i < tingDictionary[tile.ID].Count; i++)
         {
@@ -578,19 +578,19 @@ public partial class LocalPlayerDecision : MonoBehaviour, IGamePlayerDecision, I
             }
         }
 
-        foreach (var item1 in dictionary.Keys)
+        foreach (var tileType in remainCounts.Keys)
         {
-            if (playerInfo.blankTileType != item1)
+            if (playerInfo.blankTileType != tileType)
             {
-                foreach (var item2 in dictionary[item1].Keys)
+                foreach (var tileNumber in remainCounts[tileType].Keys)
                 {
-                    int count = dictionary[item1][item2];
-                    if (tile.Type == item1 && tile.TypeID == item2)
+                    int count = remainCounts[tileType][tileNumber];
+                    if (tile.Type == tileType && tile.TypeID == tileNumber)
                     {
                         count = count - 1;
                         count = Mathf.Max(count, 0);
                     }
-                    ShowTingTile.Show(item1, item2, powerDictionary[item1][item2], count);
+                    ShowTingTile.Show(tileType, tileNumber, powerDictionary[tileType][tileNumber], count);
                 }
             }
         }
@@ -605,11 +605,11 @@ public partial class LocalPlayerDecision : MonoBehaviour, IGamePlayerDecision, I
 
         ShowTingTile.Clear();
 
-        List<int> arr = new List<int>();
+        List<int> huList = new List<int>();
 
         Dictionary<TileType, Dictionary<int, int>> powerDictionary = new Dictionary<TileType, Dictionary<int, int>>();
 
-        arr = gameinfo.rule.GetHuList(playerInfo.tilesHand.ToArray());
+        huList = gameinfo.rule.GetHuList(playerInfo.tilesHand.ToArray());
 
 
         List<int> ignores = new List<int>();
@@ -624,11 +624,11 @@ public partial class LocalPlayerDecision : MonoBehaviour, IGamePlayerDecision, I
         ignores.AddRange(gameinfo.tilesDiscard);
         ignores.AddRange(gameinfo.tilesWin);
 
-        Dictionary<TileType, Dictionary<int, int>> dictionary = gameinfo.rule.HuListToMap(arr, ignores);
+        Dictionary<TileType, Dictionary<int, int>> remainCounts = gameinfo.rule.HuListToMap(huList, ignores);
 
-        for (int i = 0; i < arr.Count; i++)
+        for (int i = 0; i < huList.Count; i++)
         {
-            int tileId = arr[i];
+            int tileId = huList[i];
             TileType type = TileTool.GetTileType(tileId);
             int number = TileTool.GetTileNumber(tileId);
             
@@ -652,14 +652,14 @@ public partial class LocalPlayerDecision : MonoBehaviour, IGamePlayerDecision, I
             }
 
         }
-        foreach (var item1 in dictionary.Keys)
+        foreach (var tileType in remainCounts.Keys)
         {
-            if (playerInfo.blankTileType != item1)
+            if (playerInfo.blankTileType != tileType)
             {
-                foreach (var item2 in dictionary[item1].Keys)
+                foreach (var tileNumber in remainCounts[tileType].Keys)
                 {
-                    int count = dictionary[item1][item2];//可能胡牌的数量
-                    ShowTingTile.Show(item1, item2, powerDictionary[item1][item2], count);
+                    int count = remainCounts[tileType][tileNumber];//可能胡牌的数量
+                    ShowTingTile.Show(tileType, tileNumber, powerDictionary[tileType][tileNumber], count);
                 }
             }
         }

@@ -219,23 +219,23 @@ public class PlayTileStateMachine : StateMachine
     public Dictionary<int, long> WinWinPoint(Dictionary<int, int> winnerID, int loserID)
     {
         //总算分
-        int totalPowrPoint = 0;
+        int totalPowerPoint = 0;
         Dictionary<int, int> realCountPoint = new Dictionary<int, int>();
         Dictionary<int, long> ret = new Dictionary<int, long>();
 
         foreach (int key in winnerID.Keys)
         {
-            int temp = Mathf.RoundToInt(gameInfo.Bet * Mathf.Pow(2, winnerID[key] - 1));
-            totalPowrPoint += temp;
-            realCountPoint.Add(key, temp);
+            int winnerPoint = Mathf.RoundToInt(gameInfo.Bet * Mathf.Pow(2, winnerID[key] - 1));
+            totalPowerPoint += winnerPoint;
+            realCountPoint.Add(key, winnerPoint);
         }
 
-        long loserPoint = CostPlayerWinPoint(loserID, totalPowrPoint);
+        long loserPoint = CostPlayerWinPoint(loserID, totalPowerPoint);
         ret.Add(loserID, -loserPoint);
 
         foreach (int key in realCountPoint.Keys)
         {
-            int point = Mathf.RoundToInt((float)(realCountPoint[key] / (float)totalPowrPoint) * loserPoint);
+            int point = Mathf.RoundToInt((float)(realCountPoint[key] / (float)totalPowerPoint) * loserPoint);
             ret.Add(key, point);
             AddPlayerWinPoint(key, point);
         }
@@ -258,34 +258,34 @@ public class PlayTileStateMachine : StateMachine
 
             foreach (int key in winnerID.Keys)
             {
-                int temp = Mathf.RoundToInt(gameInfo.Bet * Mathf.Pow(2, winnerID[key].Power - 1));
-                totalPointPower += temp;
-                realCountPoint.Add(key, temp);
+                int winnerPoint = Mathf.RoundToInt(gameInfo.Bet * Mathf.Pow(2, winnerID[key].Power - 1));
+                totalPointPower += winnerPoint;
+                realCountPoint.Add(key, winnerPoint);
             }
             //loser分数细节
-            long totlaLoserPoint = 0;
+            long totalLoserPoint = 0;
             for (int i = 0; i < loserID.Count; i++)
             {
-                long temp = CostPlayerWinPoint(loserID[i], totalPointPower);
+                long loserPoint = CostPlayerWinPoint(loserID[i], totalPointPower);
                 if (!ret.ContainsKey(loserID[i]))
                 {
                     ret.Add(loserID[i], 0);
                 }
-                ret[loserID[i]] += -temp;
-                totlaLoserPoint += temp;
-                Debug.Log(i + "号玩家应该输" + totalPointPower + "实际输了" + totlaLoserPoint);
+                ret[loserID[i]] += -loserPoint;
+                totalLoserPoint += loserPoint;
+                Debug.Log(i + "号玩家应该输" + totalPointPower + "实际输了" + totalLoserPoint);
             }
 
             foreach (int key in realCountPoint.Keys)
             {
-                long temp = Mathf.RoundToInt((float)(realCountPoint[key] / (float)totalPointPower) * totlaLoserPoint);
-                temp = AddPlayerWinPoint(key, temp);
+                long sharePoint = Mathf.RoundToInt((float)(realCountPoint[key] / (float)totalPointPower) * totalLoserPoint);
+                sharePoint = AddPlayerWinPoint(key, sharePoint);
                 if (!ret.ContainsKey(key))
                 {
                     ret.Add(key, 0);
                 }
-                ret[key] += temp;
-                Debug.Log(key + "号玩家赢了" + temp+"钱");
+                ret[key] += sharePoint;
+                Debug.Log(key + "号玩家赢了" + sharePoint+"钱");
             }
         }
         Debug.Log("000000000");

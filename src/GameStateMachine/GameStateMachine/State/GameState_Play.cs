@@ -461,22 +461,22 @@ public class TilePlayState_Dual : ATilePlayState_Base, IGameSetDecision
         }
 
         //是否有补杆
-        int[] pairs = this.StateMachine.gameInfo.rule.BuGang(handList.ToArray(), this.StateMachine.CurrentPlayer.tilesShow);
-        if (pairs != null && pairs.Length > 0)
+        int[] canBuGang = this.StateMachine.gameInfo.rule.BuGang(handList.ToArray(), this.StateMachine.CurrentPlayer.tilesShow);
+        if (canBuGang != null && canBuGang.Length > 0)
         {
             buGang = new Dictionary<int[], int[]>();
-            for (int i = 0; i < pairs.Length; i++)
+            for (int i = 0; i < canBuGang.Length; i++)
             {
                 for (int j = 0; j < this.StateMachine.CurrentPlayer.tilesShow.Count; j++)
                 {
                     List<int> tidList = new List<int>(this.StateMachine.CurrentPlayer.tilesShow[j]);
-                    if (TileTool.GetTileNumber(pairs[i]) == TileTool.GetTileNumber(tidList[0]) && TileTool.GetTileType(pairs[i]) == TileTool.GetTileType(tidList[0]))//注释：牌显示数字大小和种类一致
+                    if (TileTool.GetTileNumber(canBuGang[i]) == TileTool.GetTileNumber(tidList[0]) && TileTool.GetTileType(canBuGang[i]) == TileTool.GetTileType(tidList[0]))//注释：牌显示数字大小和种类一致
                     {
-                        tidList.Add(pairs[i]);
-                        int[] temp = tidList.ToArray();
-                        int[] ba = new int[] { j, pairs[i] };
-                        gangs.Add(temp); 
-                        buGang.Add(temp, ba);
+                        tidList.Add(canBuGang[i]);
+                        int[] buGangTiles = tidList.ToArray();
+                        int[] showIndexAndTile = new int[] { j, canBuGang[i] };
+                        gangs.Add(buGangTiles); 
+                        buGang.Add(buGangTiles, showIndexAndTile);
                         break;
                     }
                 }

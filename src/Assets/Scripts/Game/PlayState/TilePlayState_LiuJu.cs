@@ -15,7 +15,7 @@ public class TilePlayState_LiuJu : ATilePlayState_Base
     }
 
     float timeCount = 2;
-    int i = 0;
+    int tuiShuiPlayer = 0;
     bool mTuiShui;
     bool mChaHuaZhu;
     bool mChaDaJiao;
@@ -273,11 +273,11 @@ public class TilePlayState_LiuJu : ATilePlayState_Base
             if (!mTuiShui)
             {
                  
-                    if (TuiShui(i))
+                    if (TuiShui(tuiShuiPlayer))
                     { timeCount = 0; }
                   
-                i++;
-                if (i >= 4)
+                tuiShuiPlayer++;
+                if (tuiShuiPlayer >= 4)
                     mTuiShui = true;             
             }
             

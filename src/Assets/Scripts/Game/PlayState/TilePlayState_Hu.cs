@@ -156,13 +156,13 @@ public class TilePlayState_Hu:ATilePlayState_Base
             // 天胡地和
             else if (this.StateMachine.gameInfo.tileIndex <= 56)
             {
-                int allshows = 0;
+                int meldCount = 0;
                 for (int i = 0; i < 4; i++)
                 {
-                    allshows += this.StateMachine.gameInfo.playerInfos[i].tilesShow.Count;
+                    meldCount += this.StateMachine.gameInfo.playerInfos[i].tilesShow.Count;
 
                 }
-                if (allshows == 0)
+                if (meldCount == 0)
                 {
                     if (winID == this.StateMachine.gameInfo.DeclarerPlayerID && this.StateMachine.gameInfo.tileIndex <= 53)
                     {
@@ -286,16 +286,16 @@ public class TilePlayState_Hu:ATilePlayState_Base
     void HuRespond(int playerID)
     {
         waitRespond . Add(playerID);
-      bool haverespond=true;
+      bool allResponded=true;
         foreach(int i in playerIDs)
         {
             if (!waitRespond.Contains(i))
             {
-                haverespond = false;
+                allResponded = false;
                 break;
             }
         }
-       if(haverespond)
+       if(allResponded)
         {
             HuFinish();
         }
@@ -308,14 +308,14 @@ public class TilePlayState_Hu:ATilePlayState_Base
         //从玩家位置开始，向上找，第一个有胡牌的玩家
         for (int i = 0; i < 4; i++)
         {
-            int lastplyer = currentPlayer - 1 - i;
-            if (lastplyer < 0)
+            int lastPlayer = currentPlayer - 1 - i;
+            if (lastPlayer < 0)
             {
-                lastplyer += 4;
+                lastPlayer += 4;
             }
-            if (playerIDs.Contains(lastplyer))
+            if (playerIDs.Contains(lastPlayer))
             {
-                currentPlayer = lastplyer;
+                currentPlayer = lastPlayer;
                 break;
             }
         }

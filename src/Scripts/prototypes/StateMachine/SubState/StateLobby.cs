@@ -111,10 +111,10 @@ public class StateLobby : IState
         uilobby.OpenStartCoroutine(false);
         room.SetActive(false);
     }
-    private void StartTheGame(int i)
+    private void StartTheGame(int roomNumber)
     {
         //血战血流换三张
-        if(i>3)
+        if(roomNumber>3)
         {
             if(playerSelect==GameModel.XueLiu)
             {
@@ -126,9 +126,9 @@ public class StateLobby : IState
                 playerSelect = GameModel.XueZhanChange3;
                 UI_GameResult.Model= GameModel.XueZhanChange3;
             }
-            i -= 3;
+            roomNumber -= 3;
         }
-        else if (i > 0)
+        else if (roomNumber > 0)
         {
             if (playerSelect == GameModel.XueLiuChange3)
             {
@@ -142,38 +142,38 @@ public class StateLobby : IState
             }
         }
 
-        switch (i)
+        switch (roomNumber)
         {
             case 0:
-                int j = 0;
+                int autoRoom = 0;
                 //自动进入场次
                 
                 if (GameSave.WinPoint >= GameDefine.HghMin)
                 {
-                    j = 3;
+                    autoRoom = 3;
                     if(playerSelect==GameModel.XueZhanChange3 || playerSelect == GameModel.XueLiuChange3)
                     {
-                        j += 3;
+                        autoRoom += 3;
                     }
-                    StartTheGame(j);
+                    StartTheGame(autoRoom);
                 }
                 else if (GameSave.WinPoint >= GameDefine.MidMin)
                 {
-                    j = 2;
+                    autoRoom = 2;
                     if (playerSelect == GameModel.XueZhanChange3 || playerSelect == GameModel.XueLiuChange3)
                     {
-                        j += 3;
+                        autoRoom += 3;
                     }
-                    StartTheGame(j);
+                    StartTheGame(autoRoom);
                 }
                 else if (GameSave.WinPoint >= GameDefine.LowMin)
                 {
-                    j = 1;
+                    autoRoom = 1;
                     if (playerSelect == GameModel.XueZhanChange3 || playerSelect == GameModel.XueLiuChange3)
                     {
-                        j += 3;
+                        autoRoom += 3;
                     }
-                    StartTheGame(j);
+                    StartTheGame(autoRoom);
                 }
                 else
                 {

@@ -92,9 +92,9 @@ public class GameStart : GameStateBase
     private void ShowADDRelieveMoney()
     {
         myMachine.gameInfo.playerInfos[0].WinPoint += 4000;
-        UI_GongXiHuoDe iTem_Mat = UIMgr.Instance().OpenUi("UIGongXiHuoDe").GetComponent<UI_GongXiHuoDe>();
-        iTem_Mat.Clean();
-        iTem_Mat.ShowItems(string.Empty, "4000", GameDefine.Gold_ICON[0]);
+        UI_GongXiHuoDe rewardUI = UIMgr.Instance().OpenUi("UIGongXiHuoDe").GetComponent<UI_GongXiHuoDe>();
+        rewardUI.Clean();
+        rewardUI.ShowItems(string.Empty, "4000", GameDefine.Gold_ICON[0]);
         GameSave.RellieveTime++;
 
         UIMgr.Instance().GetUI("UILobby").GetComponent<UILobby>().InitPlayerDate();
@@ -150,9 +150,9 @@ public class GameStart : GameStateBase
 
         isEnoughMoney = false;
         myMachine.gameInfo.playerInfos[0].WinPoint += 3000;
-        UI_GongXiHuoDe iTem_Mat = UIMgr.Instance().OpenUi("UIGongXiHuoDe").GetComponent<UI_GongXiHuoDe>();
-        iTem_Mat.Clean();
-        iTem_Mat.ShowItems(string.Empty, "3000", GameDefine.Gold_ICON[0]);
+        UI_GongXiHuoDe rewardUI = UIMgr.Instance().OpenUi("UIGongXiHuoDe").GetComponent<UI_GongXiHuoDe>();
+        rewardUI.Clean();
+        rewardUI.ShowItems(string.Empty, "3000", GameDefine.Gold_ICON[0]);
     }
 
     void ChangeNextState()

@@ -771,14 +771,14 @@ public class TilePlayState_Gang : ATilePlayState_Base
             List<int> bePlayers = new List<int>();
             bePlayers.Add(this.StateMachine.LastPlayer);
 
-            Dictionary<int, long> wins2 = this.StateMachine.WinWinPoint(this.StateMachine.PlayerID, bePlayers.ToArray(), 2);
-            if (wins2.ContainsKey(0))
+            Dictionary<int, long> wins = this.StateMachine.WinWinPoint(this.StateMachine.PlayerID, bePlayers.ToArray(), 2);
+            if (wins.ContainsKey(0))
             {
-                GameWinRateRecord.Instance.RecordWinRate(wins2[0]);
+                GameWinRateRecord.Instance.RecordWinRate(wins[0]);
             }
 
             this.StateMachine.gameInfo.Action.Add(
-                PlayerGameAction_Gang.Gang(wins2, PlayerGameAction_Gang.GangType.MingGang));
+                PlayerGameAction_Gang.Gang(wins, PlayerGameAction_Gang.GangType.MingGang));
 
         }
 

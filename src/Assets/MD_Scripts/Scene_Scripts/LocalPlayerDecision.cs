@@ -763,7 +763,7 @@ public partial class LocalPlayerDecision : MonoBehaviour, IGamePlayerDecision, I
 
         UIEventListener.Get(btn_ChooseTiles).onClick = (GameObject obj) =>
         {
-            List<int> tempList = new List<int>();
+            List<int> chosenTileIDs = new List<int>();
             if (selectTiles.Count != 3)
             {
                 UI_Message.ShowFlowMessage("请选择三张相同花色的牌");
@@ -771,9 +771,9 @@ public partial class LocalPlayerDecision : MonoBehaviour, IGamePlayerDecision, I
             }
             foreach (var item in selectTiles)
             {
-                tempList.Add(item.ID);
+                chosenTileIDs.Add(item.ID);
             }
-            setPlayerChooseTiles.SetPlayerChooseTiles(playerInfo.id, tempList);
+            setPlayerChooseTiles.SetPlayerChooseTiles(playerInfo.id, chosenTileIDs);
             selectTiles.Clear();
             Is_MultiselectTiles = false;
             btn_ChooseTiles.SetActive(false);

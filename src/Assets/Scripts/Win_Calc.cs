@@ -28,9 +28,9 @@ internal class DoubleTypeTool : ITilesPower
                 return false;
             }
         }
-        foreach (int[] who in downlist)
+        foreach (int[] meld in downlist)
         {
-            if (TileTool.GetTileType(who[0]) != type)
+            if (TileTool.GetTileType(meld[0]) != type)
             {
                 return false;
             }
@@ -40,9 +40,9 @@ internal class DoubleTypeTool : ITilesPower
 
     private bool JudgeDoubleDouble(List<int> uplist, List<int[]> downlist)
     {
-        foreach (int[] who in downlist)
+        foreach (int[] meld in downlist)
         {
-            if (TileTool.GetTileNumber(who[0]) != TileTool.GetTileNumber(who[1]) || TileTool.GetTileType(who[0]) != TileTool.GetTileType(who[1]))
+            if (TileTool.GetTileNumber(meld[0]) != TileTool.GetTileNumber(meld[1]) || TileTool.GetTileType(meld[0]) != TileTool.GetTileType(meld[1]))
             {
                 return false;
             }
@@ -66,8 +66,8 @@ internal class DoubleTypeTool : ITilesPower
             dir[type][number]++;
         }
 
-        int count = 0;
-        int count_n = 0;
+        int pairCount = 0;
+        int singleCount = 0;
         foreach (TileType type in dir.Keys)
         {
             foreach( int number in dir[type].Keys)
@@ -75,16 +75,16 @@ internal class DoubleTypeTool : ITilesPower
                 switch (dir[type][number])
                 {
                     case 2:
-                        count++;
+                        pairCount++;
                         break;
                     case 1:
-                        count_n++;
+                        singleCount++;
                         break;
                 }
             }
         }
 
-        if(count > 1 || count_n > 0)
+        if(pairCount > 1 || singleCount > 0)
         {
             return false;
         }
@@ -114,9 +114,9 @@ internal class DoubleTypeTool : ITilesPower
     {
         int count = 0;
         count += uplist.Count;
-        foreach (int[] array in downlist)
+        foreach (int[] meld in downlist)
         {
-            count += array.Length;
+            count += meld.Length;
         }
         if (count == 18)
         {
@@ -179,11 +179,11 @@ internal class DoubleTypeTool : ITilesPower
         {
             list.Add(item);
         }
-        foreach (int[] array in downlist)
+        foreach (int[] meld in downlist)
         {
-            foreach (int item2 in array)
+            foreach (int tile in meld)
             {
-                list.Add(item2);
+                list.Add(tile);
             }
         }
         return list;
@@ -200,26 +200,26 @@ internal class DoubleTypeTool : ITilesPower
             return false;
         }
 
-        int[] array = new int[3];
-        int num = 0;
-        int num2 = -1;
-        num = 0;
-        num2++;
-        array[num] = cList[num2];
+        int[] shun = new int[3];
+        int lastIndex = 0;
+        int cursor = -1;
+        lastIndex = 0;
+        cursor++;
+        shun[lastIndex] = cList[cursor];
 
-        for (int j = num2; j < cList.Count; j++)
+        for (int j = cursor; j < cList.Count; j++)
         {
-            if (TileTool.GetTileType(array[num]) == TileTool.GetTileType(cList[j]) && TileTool.GetTileNumber(array[num]) + 1 == TileTool.GetTileNumber(cList[j]))
+            if (TileTool.GetTileType(shun[lastIndex]) == TileTool.GetTileType(cList[j]) && TileTool.GetTileNumber(shun[lastIndex]) + 1 == TileTool.GetTileNumber(cList[j]))
             {
-                num++;
-                array[num] = cList[j];
-                if (num == 2)
+                lastIndex++;
+                shun[lastIndex] = cList[j];
+                if (lastIndex == 2)
                 {
-                    if (TileTool.GetTileNumber(array[0]) == 1 || TileTool.GetTileNumber(array[0]) == 7)
+                    if (TileTool.GetTileNumber(shun[0]) == 1 || TileTool.GetTileNumber(shun[0]) == 7)
                     {
-                        for (int k = 0; k < array.Length; k++)
+                        for (int k = 0; k < shun.Length; k++)
                         {
-                            cList.Remove(array[k]);
+                            cList.Remove(shun[k]);
                         }
                         return RemoveShun(cList);
                     }
@@ -234,8 +234,8 @@ internal class DoubleTypeTool : ITilesPower
     {
         foreach (int curTileID in uplist)
         {
-            int num = TileTool.GetTileNumber(curTileID);
-            switch (num)
+            int number = TileTool.GetTileNumber(curTileID);
+            switch (number)
             {
                 case 2:
                     continue;
@@ -246,10 +246,10 @@ internal class DoubleTypeTool : ITilesPower
             }
             return false;
         }
-        foreach (int[] array in downlist)
+        foreach (int[] meld in downlist)
         {
-            int num2 = TileTool.GetTileNumber(array[0]);
-            switch (num2)
+            int number = TileTool.GetTileNumber(meld[0]);
+            switch (number)
             {
                 case 2:
                     continue;
@@ -265,24 +265,24 @@ internal class DoubleTypeTool : ITilesPower
 
     private bool JudgeFour(List<int> uplist)
     {
-        int num = 0;
-        int num2 = 0;
+        int sameCount = 0;
+        int fourCount = 0;
         foreach (int id in uplist)
         {
-            num = 0;
+            sameCount = 0;
             foreach (int id2 in uplist)
             {
                 if (TileTool.GetTileType(id).Equals(TileTool.GetTileType(id2)) && TileTool.GetTileNumber(id) == TileTool.GetTileNumber(id2))
                 {
-                    num++;
+                    sameCount++;
                 }
-                if (num == 4)
+                if (sameCount == 4)
                 {
-                    num2++;
+                    fourCount++;
                 }
             }
         }
-        if (num2 > 0)
+        if (fourCount > 0)
         {
             return true;
         }
@@ -424,12 +424,12 @@ internal class DoubleTypeTool : ITilesPower
 
     public TilesPowerCalculation GetPower_Gang(TilesPowerCalculation powerCalculation, List<int> uplist, int mingGang, int anGang)
     {
-        int num = 0;
+        int fourBonus = 0;
         if (JudgeFour(uplist))
         {
-            num++;
+            fourBonus++;
         }
-        powerCalculation.AddPower(mingGang + anGang * 2 + num);
+        powerCalculation.AddPower(mingGang + anGang * 2 + fourBonus);
         return powerCalculation;
     }
 

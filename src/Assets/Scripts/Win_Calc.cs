@@ -384,21 +384,21 @@ internal class DoubleTypeTool : ITilesPower
                     break;
                 case PlayTile_Special_Timing.TianHu:
                     powerCalculation.AddPower(6);
-                    powerCalculation.c = 1;
+                    powerCalculation.timingTitle = 1;
                     break;
                 case PlayTile_Special_Timing.DiHu:
                     powerCalculation.AddPower(6);
-                    powerCalculation.c = 2;
+                    powerCalculation.timingTitle = 2;
                     break;
                 case PlayTile_Special_Timing.HaiDiLao:
                     powerCalculation.AddPower(1);
-                    powerCalculation.c = 3;
+                    powerCalculation.timingTitle = 3;
                     break;
             }
             if (behaviors.Contains(PlayTile_Player_behavior.ZiMoGangKai))
             {
                 powerCalculation.AddPower(1);
-                powerCalculation.d = 4;
+                powerCalculation.gangTitle = 4;
             }
         }
         else
@@ -406,12 +406,12 @@ internal class DoubleTypeTool : ITilesPower
             if (behaviors.Contains(PlayTile_Player_behavior.OtherPlayer_GangShangPao))
             {
                 powerCalculation.AddPower(1);
-                powerCalculation.d = 5;
+                powerCalculation.gangTitle = 5;
             }
             if (behaviors.Contains(PlayTile_Player_behavior.OtherPlayer_QiangGang))
             {
                 powerCalculation.AddPower(1);
-                powerCalculation.d = 6;
+                powerCalculation.gangTitle = 6;
             }
         }
         return powerCalculation;

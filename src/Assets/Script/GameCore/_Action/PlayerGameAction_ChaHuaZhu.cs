@@ -72,8 +72,8 @@ public class TilesPowerCalculation
     public int singleTile;
     public bool ZiMo;
 
-    public int c;
-    public int d;
+    public int timingTitle;
+    public int gangTitle;
 
     int power;
 
@@ -84,7 +84,7 @@ public class TilesPowerCalculation
     {
         get
         {
-            switch (c)
+            switch (timingTitle)
             {
                 case 1:
                     return PlayTile_Special_Title.TianHu;
@@ -96,7 +96,7 @@ public class TilesPowerCalculation
                     break;
             }
 
-            switch (d)
+            switch (gangTitle)
             {
                 case 4:
                     return PlayTile_Special_Title.GangShangKaiHua;

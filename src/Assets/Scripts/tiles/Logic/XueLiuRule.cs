@@ -26,7 +26,7 @@ class XueLiuRule : ITileRuleLogic
     public List<int[]> AnGang(int[] holdTiles)
     {
         List<int> holdTileAdd = new List<int>(holdTiles);
-        List<int[]> Lists = new List<int[]>();
+        List<int[]> gangs = new List<int[]>();
 
         while (holdTileAdd.Count > 0)
         {
@@ -42,7 +42,7 @@ class XueLiuRule : ITileRuleLogic
                     holdTileAdd.RemoveAt(i);
                     if (gang.Count >= 4)
                     {
-                        Lists.Add(gang.ToArray());
+                        gangs.Add(gang.ToArray());
                         break;
                     }
                 }
@@ -51,8 +51,8 @@ class XueLiuRule : ITileRuleLogic
                 }
             }
         }
-        if (Lists.Count > 0)
-            return Lists;
+        if (gangs.Count > 0)
+            return gangs;
         return null;
     }
 
@@ -63,12 +63,12 @@ class XueLiuRule : ITileRuleLogic
         {
             if (arr.Length == 3 && TileTool.GetTileNumber(arr[0]) == TileTool.GetTileNumber(arr[1]))
             {
-                foreach (int hintan in holdTiles)
+                foreach (int holdTile in holdTiles)
                 {
-                    if (TileTool.GetTileNumber(arr[0]) == TileTool.GetTileNumber(hintan)
-                        && TileTool.GetTileType(arr[0]) == TileTool.GetTileType(hintan))
+                    if (TileTool.GetTileNumber(arr[0]) == TileTool.GetTileNumber(holdTile)
+                        && TileTool.GetTileType(arr[0]) == TileTool.GetTileType(holdTile))
                     {
-                        canBuGang.Add(hintan);
+                        canBuGang.Add(holdTile);
                         break;
                     }
                 }
@@ -76,11 +76,11 @@ class XueLiuRule : ITileRuleLogic
         }
         if (canBuGang.Count == 0)
             return null;
-        int[] barr = new int[canBuGang.Count];
+        int[] result = new int[canBuGang.Count];
         for (int i = 0; i < canBuGang.Count; i++)
-            barr[i] = canBuGang[i];
+            result[i] = canBuGang[i];
 
-        return barr;
+        return result;
 
     }
 
@@ -242,22 +242,22 @@ class XueLiuRule : ITileRuleLogic
         }
 
         int[] target = new int[3]; //筛子 只含顺序牌的数组
-        int num = 0;               // 0表示判断起始值，1,2判断顺序，3判断分值
+        int lastIndex = 0;               // 0表示判断起始值，1,2判断顺序，3判断分值
         int cursor = -1;             //集合游标
 
 
         //遍历
-        num = 0;
+        lastIndex = 0;
         cursor++;     //每次递归游标都进一 为了遍历每个元素以判断1 9
-        target[num] = cList[cursor];
+        target[lastIndex] = cList[cursor];
         for (int i = cursor; i < cList.Count; i++)
         {
-            if (TileTool.GetTileType(target[num]) == TileTool.GetTileType(cList[i]) &&
-                TileTool.GetTileNumber(target[num]) + 1 == TileTool.GetTileNumber(cList[i]))
+            if (TileTool.GetTileType(target[lastIndex]) == TileTool.GetTileType(cList[i]) &&
+                TileTool.GetTileNumber(target[lastIndex]) + 1 == TileTool.GetTileNumber(cList[i]))
             {
-                num++;
-                target[num] = cList[i];
-                if (num == 2)
+                lastIndex++;
+                target[lastIndex] = cList[i];
+                if (lastIndex == 2)
                 {
                     for (int j = 0; j < target.Length; j++)
                     {
@@ -279,31 +279,31 @@ class XueLiuRule : ITileRuleLogic
         }
 
         int[] xuanzi_dui = new int[3];  //筛子 只含对子的牌
-        int num = 0;               //计个数 num=2 成功  num < 2 未成功  筛子下标
-        xuanzi_dui[num] = clist[0]; // 第一张牌
+        int lastIndex = 0;               //计个数 lastIndex=2 成功  lastIndex < 2 未成功  筛子下标
+        xuanzi_dui[lastIndex] = clist[0]; // 第一张牌
 
         //判断
         for (int i = 0; i < clist.Count; i++)
         {
-            if (TileTool.GetTileType(clist[i]) == TileTool.GetTileType(xuanzi_dui[num]) &&
-                TileTool.GetTileNumber(clist[i]) == TileTool.GetTileNumber(xuanzi_dui[num])
-                && xuanzi_dui[num] != clist[i])
+            if (TileTool.GetTileType(clist[i]) == TileTool.GetTileType(xuanzi_dui[lastIndex]) &&
+                TileTool.GetTileNumber(clist[i]) == TileTool.GetTileNumber(xuanzi_dui[lastIndex])
+                && xuanzi_dui[lastIndex] != clist[i])
             {
-                num++;
-                xuanzi_dui[num] = clist[i];
-                if (num == 2)
+                lastIndex++;
+                xuanzi_dui[lastIndex] = clist[i];
+                if (lastIndex == 2)
                 {
                     break;
                 }
             }
             else
             {
-                num = 0;
-                xuanzi_dui[num] = clist[i];
+                lastIndex = 0;
+                xuanzi_dui[lastIndex] = clist[i];
             }
         }
 
-        if (num < 2)
+        if (lastIndex < 2)
         {
             return false;
         }
@@ -333,20 +333,20 @@ class XueLiuRule : ITileRuleLogic
 
         int[] target = new int[3]; //筛子 只含顺序牌的数组
 
-        int num = 0;               // 0表示判断起始值，1,2判断顺序，3判断分值
+        int lastIndex = 0;               // 0表示判断起始值，1,2判断顺序，3判断分值
         int cursor = -1;             //集合游标
                                      //遍历
-        num = 0;
+        lastIndex = 0;
         cursor++;     //每次递归游标都进一 为了遍历每个元素以判断1 9
-        target[num] = cList[cursor];
+        target[lastIndex] = cList[cursor];
         for (int i = cursor; i < cList.Count; i++)
         {
-            if (TileTool.GetTileType(target[num]) == TileTool.GetTileType(cList[i]) &&
-                TileTool.GetTileNumber(target[num]) + 1 == TileTool.GetTileNumber(cList[i]))
+            if (TileTool.GetTileType(target[lastIndex]) == TileTool.GetTileType(cList[i]) &&
+                TileTool.GetTileNumber(target[lastIndex]) + 1 == TileTool.GetTileNumber(cList[i]))
             {
-                num++;
-                target[num] = cList[i];
-                if (num == 2)
+                lastIndex++;
+                target[lastIndex] = cList[i];
+                if (lastIndex == 2)
                 {
                     for (int j = 0; j < target.Length; j++)
                     {
@@ -378,31 +378,31 @@ class XueLiuRule : ITileRuleLogic
         }
 
         int[] xuanzi_dui = new int[3];  //筛子 只含对子的牌
-        int num = 0;               //计个数 num=2 成功  num < 2 未成功  筛子下标
-        xuanzi_dui[num] = clist[0]; // 第一张牌
+        int lastIndex = 0;               //计个数 lastIndex=2 成功  lastIndex < 2 未成功  筛子下标
+        xuanzi_dui[lastIndex] = clist[0]; // 第一张牌
 
         //判断
         for (int i = 0; i < clist.Count; i++)
         {
-            if (TileTool.GetTileType(clist[i]) == TileTool.GetTileType(xuanzi_dui[num]) &&
-               TileTool.GetTileNumber(clist[i]) == TileTool.GetTileNumber(xuanzi_dui[num])
-               && xuanzi_dui[num] != clist[i])
+            if (TileTool.GetTileType(clist[i]) == TileTool.GetTileType(xuanzi_dui[lastIndex]) &&
+               TileTool.GetTileNumber(clist[i]) == TileTool.GetTileNumber(xuanzi_dui[lastIndex])
+               && xuanzi_dui[lastIndex] != clist[i])
             {
-                num++;
-                xuanzi_dui[num] = clist[i];
-                if (num == 2)
+                lastIndex++;
+                xuanzi_dui[lastIndex] = clist[i];
+                if (lastIndex == 2)
                 {
                     break;
                 }
             }
             else
             {
-                num = 0;
-                xuanzi_dui[num] = clist[i];
+                lastIndex = 0;
+                xuanzi_dui[lastIndex] = clist[i];
             }
         }
 
-        if (num < 2)
+        if (lastIndex < 2)
         {
             return false;
         }
@@ -424,7 +424,7 @@ class XueLiuRule : ITileRuleLogic
     /// 判断缺那种牌  不带风牌
     /// </summary>
     /// <param name="cardList">手牌</param>
-    public TileType[] MissingTyep(int[] cardList)
+    public TileType[] MissingType(int[] cardList)
     {
         List<TileType> list = new List<TileType>() { TileType.Wan, TileType.Tiao, TileType.Tong };
         foreach (int curCard in cardList)
@@ -437,7 +437,7 @@ class XueLiuRule : ITileRuleLogic
     /// <summary>
     /// 是否统一花色
     /// </summary> 
-    public bool AllOneTyep(int[] cardList)
+    public bool AllOneType(int[] cardList)
     {
         TileType type = TileTool.GetTileType(cardList[0]);
         foreach (int a in cardList)
@@ -453,7 +453,7 @@ class XueLiuRule : ITileRuleLogic
     /// <summary>
     /// 皇七对 新疆流行
     /// </summary>
-    public bool SevenLicenses(int[] cardList) {
+    public bool SevenPairs(int[] cardList) {
         List<int[]> list = GetDuiList(new List<int>(cardList));
         if (list != null && list.Count == 7)
             return true;
@@ -524,7 +524,7 @@ class XueLiuRule : ITileRuleLogic
     /// </summary>
     public List<int> GetChooseTilesRecommend(PlayerInfo pi)
     {
-        List<int> temp = new List<int>();
+        List<int> recommend = new List<int>();
         //wan,tong,tiao
         List<List<int>> list = new List<List<int>>() { new List<int>(), new List<int>(), new List<int>() };
 
@@ -545,22 +545,22 @@ class XueLiuRule : ITileRuleLogic
         }
         list.Sort((x, y) => { return x.Count.CompareTo(y.Count); });
 
-        List<int> ties = null;
+        List<int> suitTiles = null;
 
         for (int i = 0; i < list.Count; i++)
         {
             if (list[i].Count > 2)
             {
 
-                ties = list[i];
+                suitTiles = list[i];
                 break;
             }
         }
         for (int i = 0; i < 3; i++)
         {
-            temp.Add(ties[i]);
+            recommend.Add(suitTiles[i]);
         }
 
-        return temp;
+        return recommend;
     }
 }

@@ -9,10 +9,10 @@ public class AIPlayer:IGamePlayerDecision,IGetPlayerChooseTiles
     private const int AI_LEVEL_FIVE = 5;
     private const int AI_LEVEL_SIX = 6;
 
-    int i = 0;
+    int initCount = 0;
     private PlayerInfo my;
     private GameInfo desk;
-    List<CardInf> cradDtateList = new List<CardInf>();
+    List<CardInf> handCardList = new List<CardInf>();
     List<CardInf> ulockCardList = new List<CardInf>();
 
     public AIPlayer()
@@ -22,7 +22,7 @@ public class AIPlayer:IGamePlayerDecision,IGetPlayerChooseTiles
     public void Init(PlayerInfo info)
     {
         my = info;
-        i++;
+        initCount++;
     }
 
     public void Init(PlayerInfo info, GameInfo gameinfo)
@@ -33,14 +33,14 @@ public class AIPlayer:IGamePlayerDecision,IGetPlayerChooseTiles
 
     public void InitCardList()
     {
-        cradDtateList.Clear();
+        handCardList.Clear();
         ulockCardList.Clear();
         List<int> tile = new List<int>(my.tilesHand);
         tile.Sort();
         foreach (int ID in tile)
         {
             CardInf ci = new CardInf(ID);
-            cradDtateList.Add(ci);
+            handCardList.Add(ci);
             ulockCardList.Add(ci);
         }
     }
@@ -48,7 +48,7 @@ public class AIPlayer:IGamePlayerDecision,IGetPlayerChooseTiles
     public void BaseAI()
     {
         InitCardList();
-        LockABC(cradDtateList);
+        LockABC(handCardList);
         LockDDD();
         SetEELv();
         Find_AC_and_AB_SetLv();
@@ -115,7 +115,7 @@ public class AIPlayer:IGamePlayerDecision,IGetPlayerChooseTiles
     }
     public void LockDDD()
     {
-        foreach (CardInf ci in cradDtateList)
+        foreach (CardInf ci in handCardList)
         {
             if (!ci.is_lock)
             {
@@ -151,7 +151,7 @@ public class AIPlayer:IGamePlayerDecision,IGetPlayerChooseTiles
     }
     public void SetEELv()
     {
-        foreach (CardInf ci in cradDtateList)
+        foreach (CardInf ci in handCardList)
         {
             if (!ci.is_lock)
                 SetEEFromUnlock(ci);

@@ -128,7 +128,7 @@ class MaJiangCheat_SiChan : AMaJiangCheat
         {
             playerGetTiles.Add(it, new List<int>());
             Dictionary<TileType, List<int>> playerHad = new Dictionary<TileType, List<int>>();
-            TileType palyerzgh = TileType.None;
+            TileType fillType = TileType.None;
             for (int i = 0; i < 13; i++)
             {
                 Tile result = null;
@@ -178,11 +178,11 @@ class MaJiangCheat_SiChan : AMaJiangCheat
                             if (sameType[jt].Count >= maxTemp)
                             {
                                 maxTemp = sameType[jt].Count;
-                                palyerzgh = jt;
+                                fillType = jt;
                             }
                         }
                     }
-                    result = sameType[palyerzgh][UnityEngine.Random.Range(0, sameType[palyerzgh].Count)];
+                    result = sameType[fillType][UnityEngine.Random.Range(0, sameType[fillType].Count)];
 
 
                 }
@@ -214,28 +214,28 @@ class MaJiangCheat_SiChan : AMaJiangCheat
             int Playeri = i % 16;
             int Round = (i - Playeri) / 16;
 
-            int type = 0;
-            int playerI = 0;
+            int seatOffset = 0;
+            int tileID = 0;
             if (Round < 3)
             {
-                type = (Playeri - Rank) / 4;
+                seatOffset = (Playeri - Rank) / 4;
             }
             else
             {
-                type = Rank;
+                seatOffset = Rank;
             }
-            int needID = (DeclarerPlayerID + type) % 4;
+            int needID = (DeclarerPlayerID + seatOffset) % 4;
             if (playerGetTiles.ContainsKey(needID))
             {
-                playerI = playerGetTiles[needID][UnityEngine.Random.Range(0, playerGetTiles[needID].Count)];
-                playerGetTiles[needID].Remove(playerI);
+                tileID = playerGetTiles[needID][UnityEngine.Random.Range(0, playerGetTiles[needID].Count)];
+                playerGetTiles[needID].Remove(tileID);
             }
             else
             {
-                playerI = tileTemp[UnityEngine.Random.Range(0, tileTemp.Count)];
-                tileTemp.Remove(playerI);
+                tileID = tileTemp[UnityEngine.Random.Range(0, tileTemp.Count)];
+                tileTemp.Remove(tileID);
             }
-            tilesWall.Add(playerI);
+            tilesWall.Add(tileID);
         }
         while (tileTemp.Count > 0)
         {

@@ -24,34 +24,34 @@ class GameWinRateRecord
 
     public List<long> GetLatelyWinRateRecord()
     {
-        string[] Temp = PlayerPrefs.GetString("LatelyWinRateRecord", (-GameDefine.BEGINNER_WINRATE_POINT).ToString()).Split('_');
+        string[] parts = PlayerPrefs.GetString("LatelyWinRateRecord", (-GameDefine.BEGINNER_WINRATE_POINT).ToString()).Split('_');
         List<long> val = new List<long>();
-        for (int i = 0; i < Temp.Length; i++)
+        for (int i = 0; i < parts.Length; i++)
         {
-            string it = Temp[i];
-            int temp ;
-            if (int.TryParse(it , out temp))
+            string it = parts[i];
+            int parsed ;
+            if (int.TryParse(it , out parsed))
             {
-                val.Add(temp);
+                val.Add(parsed);
             }
         }
         return val;
     }
     void SetLatelyWinRateRecord(long Change)
     {
-        string Temp = string.Empty;
+        string record = string.Empty;
 
-        List<long> temp = GetLatelyWinRateRecord();
-        temp.Add(Change);
-        for (int i = 0, iMax = Mathf.Min(GameDefine.LATELY_WINRATE_COUNT , temp.Count); i < iMax; i++)
+        List<long> changes = GetLatelyWinRateRecord();
+        changes.Add(Change);
+        for (int i = 0, iMax = Mathf.Min(GameDefine.LATELY_WINRATE_COUNT , changes.Count); i < iMax; i++)
         {
             if (i > 0)
             {
-                Temp += "_";
+                record += "_";
             }
-            Temp += temp[temp.Count - iMax + i];
+            record += changes[changes.Count - iMax + i];
         }
-        PlayerPrefs.SetString("LatelyWinRateRecord", Temp);
+        PlayerPrefs.SetString("LatelyWinRateRecord", record);
         PlayerPrefs.Save();
     }
     /// <summary>

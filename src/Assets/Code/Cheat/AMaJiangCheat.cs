@@ -41,23 +41,23 @@ abstract class AMaJiangCheat
     {
         float win = 0;
         float lose = 0;
-        List<long> Temp;
+        List<long> records;
 
-        Temp = GameWinRateRecord.Instance.GetLatelyWinRateRecord();
-        for (int i = 0; i < Temp.Count; i++)
+        records = GameWinRateRecord.Instance.GetLatelyWinRateRecord();
+        for (int i = 0; i < records.Count; i++)
         {
-            var it = Temp[i];
+            var it = records[i];
             if (it > 0)
             {
-                win += (float)(1L * it);
+                win += it;
             }
             else
             {
-                lose += (float)(-1L * it);
+                lose -= it;
             }
         }
 
-        float val = (float)(win / Mathf.Max(1L, lose));
+        float val = win / Mathf.Max(1L, lose);
 
         Debug.LogWarning("玩家近期的胜率 :  win/lose:" + win + "/" + lose + "=" + val);
 
@@ -69,8 +69,8 @@ abstract class AMaJiangCheat
         float val;
 
 
-        float Lately = (float)Mathf.Min(1 ,(1 - GetPlayerLatelyWinRate())) *GameDefine.LATELY_WINRATE_EFFECT;
-        float Record = (float)Mathf.Min(1, (1 - GetPlayerWinRate())) * (1 - GameDefine.LATELY_WINRATE_EFFECT);
+        float Lately = Mathf.Min(1 ,(1 - GetPlayerLatelyWinRate())) *GameDefine.LATELY_WINRATE_EFFECT;
+        float Record = Mathf.Min(1, (1 - GetPlayerWinRate())) * (1 - GameDefine.LATELY_WINRATE_EFFECT);
 
         val = Record + Lately;
 
@@ -94,8 +94,8 @@ abstract class AMaJiangCheat
     {
         float val;
 
-        float Lately = (float)GetPlayerLatelyWinRate() * GameDefine.LATELY_WINRATE_EFFECT;
-        float Record = (float)GetPlayerWinRate() * (1 - GameDefine.LATELY_WINRATE_EFFECT);
+        float Lately = GetPlayerLatelyWinRate() * GameDefine.LATELY_WINRATE_EFFECT;
+        float Record = GetPlayerWinRate() * (1 - GameDefine.LATELY_WINRATE_EFFECT);
 
         val = Record + Lately;
 
@@ -171,10 +171,10 @@ abstract class AMaJiangCheat
                 }
                 while (TableRandom.Count > 0)
                 {
-                    int temp = TableRandom[UnityEngine.Random.Range(0 , TableRandom.Count)];
-                    CheatPlayerID.Add(temp, new GameEvent<float, bool>(this.NeedAICheat));
-                    TableRandom.Remove(temp);
-                    Debug.LogWarning(temp + " Ai 作弊");
+                    int playerID = TableRandom[UnityEngine.Random.Range(0 , TableRandom.Count)];
+                    CheatPlayerID.Add(playerID, new GameEvent<float, bool>(this.NeedAICheat));
+                    TableRandom.Remove(playerID);
+                    Debug.LogWarning(playerID + " Ai 作弊");
                     if (!NeedAICheat(4f*CheatPlayerID.Count))
                     {
                         break;

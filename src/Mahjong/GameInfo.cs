@@ -106,9 +106,9 @@ public class GameInfo
         rule = XueLiuRule.Instance();
         winType = DoubleTypeTool.GetDoubleType();
         //玩家数据
-        eastPlayer = UnityEngine.Random.Range(0, 4);//初始庄家位置随机
+        eastPlayer = UnityEngine.Random.Range(0, GameDefine.MAX_PLAYER);//初始庄家位置随机
         mDeclarerPlayerID = eastPlayer;//定缺起始位置为庄家
-        playerInfos = new PlayerInfo[4];
+        playerInfos = new PlayerInfo[GameDefine.MAX_PLAYER];
         betLevel = gameBetLevel;
         Debug.Log("保存我的游戏低分++++++++++" + Bet);
         for (int i = 0; i < playerInfos.Length; i++)
@@ -370,7 +370,7 @@ new int[]{
     public void ChangeDeclarerPlayer()
     {
         mDeclarerPlayerID++;
-        if (mDeclarerPlayerID >= 4)
+        if (mDeclarerPlayerID >= GameDefine.MAX_PLAYER)
             mDeclarerPlayerID = 0;
     }
 }

@@ -224,7 +224,7 @@ class MaJiangCheat_SiChan : AMaJiangCheat
             {
                 seatOffset = Rank;
             }
-            int needID = (DeclarerPlayerID + seatOffset) % 4;
+            int needID = (DeclarerPlayerID + seatOffset) % GameDefine.MAX_PLAYER;
             if (playerGetTiles.ContainsKey(needID))
             {
                 tileID = playerGetTiles[needID][UnityEngine.Random.Range(0, playerGetTiles[needID].Count)];

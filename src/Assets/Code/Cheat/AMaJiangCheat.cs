@@ -165,7 +165,7 @@ abstract class AMaJiangCheat
             if (NeedAICheat(1))
             {
                 List<int> TableRandom = new List<int>();
-                for (int i = 1; i < 4; i++)
+                for (int i = 1; i < GameDefine.MAX_PLAYER; i++)
                 {
                     TableRandom.Add(i);
                 }

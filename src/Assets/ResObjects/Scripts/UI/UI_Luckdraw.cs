@@ -128,23 +128,23 @@ public class UI_Luckdraw : UIBase
     }
     private class Prize
     {
-        public Prize(string name, float rank, float ang1, float ang2, int tag,int tag2)
+        public Prize(string name, float weight, float minAngle, float maxAngle, int tag,int index)
         {
             ItemName = name;
-            ItemRank = rank;
-            MinAngle = ang1;
-            MaxAngle = ang2;
+            Weight = weight;
+            MinAngle = minAngle;
+            MaxAngle = maxAngle;
             Tag = tag;
-            Tag2 = tag2;
+            Index = index;
 
         }
 
         public string ItemName { get; set; }
-        public float ItemRank { get; set; }
+        public float Weight { get; set; }
         public float MaxAngle { get; set; }
         public float MinAngle { get; set; }
         public int Tag { get; set; }
-        public int Tag2 { get; set; }
+        public int Index { get; set; }
     }
     /// <summary>
     /// 退出
@@ -179,13 +179,13 @@ public class UI_Luckdraw : UIBase
         {
 
             float pick = UnityEngine.Random.Range(0, maxChance);
-            if (pick <= item.ItemRank)
+            if (pick <= item.Weight)
             {
 
                 result = item.ItemName;
                
-                float a = 45 * item.Tag2;
-                Angles = UnityEngine.Random.Range(5, 7) * 360 + a;
+                float sectorAngle = 45 * item.Index;
+                Angles = UnityEngine.Random.Range(5, 7) * 360 + sectorAngle;
                 roll.from = roll.transform.localEulerAngles;
                 roll.to = -Vector3.forward * Angles;
 
@@ -207,7 +207,7 @@ public class UI_Luckdraw : UIBase
             }
             else
             {
-                maxChance = maxChance - item.ItemRank;
+                maxChance = maxChance - item.Weight;
             }
         }
         return "抽奖结果为:" + result;
@@ -218,10 +218,10 @@ public class UI_Luckdraw : UIBase
         zhongle.SetActive(true);
         foreach (var item in GH)
         {
-            foreach (var tt in item.gameObject.GetComponents<UITweener>())
+            foreach (var tween in item.gameObject.GetComponents<UITweener>())
             {
-                tt.ResetToBeginning();
-                tt.PlayForward();
+                tween.ResetToBeginning();
+                tween.PlayForward();
             }
         }
         transform.Find("Luck/draw/Zhao").gameObject.SetActive(true);
@@ -233,11 +233,11 @@ public class UI_Luckdraw : UIBase
     {
         
         UIMgr.Instance().GetUI("UILobby").GetComponent<UILobby>().InitPlayerDate();
-        var w = UIMgr.Instance().OpenUi("UIGongXiHuoDe").GetComponent<UI_GongXiHuoDe>();
-        w.Clean();
-        w.ShowItems(string.Empty, current.ItemName, configs[current.Tag2].icon);
+        var gongXi = UIMgr.Instance().OpenUi("UIGongXiHuoDe").GetComponent<UI_GongXiHuoDe>();
+        gongXi.Clean();
+        gongXi.ShowItems(string.Empty, current.ItemName, configs[current.Index].icon);
         GameObject.Find("UILuckdraw/Luck/draw/free").transform.gameObject.GetComponent<BoxCollider>().enabled = true;
-        F5();
+        HidePrize();
     }
     void Update()
     {
@@ -265,7 +265,7 @@ public class UI_Luckdraw : UIBase
             }
         }
     }
-    void F5()
+    void HidePrize()
     {
         GangHuan.gameObject.SetActive(false);
         transform.Find("Luck/draw/Zhao").gameObject.SetActive(false);

@@ -108,9 +108,9 @@ public class UI_SettingSwich : UIBase
         switchindex = switchindex.Replace("Switch", string.Empty);
         int index = int.Parse(switchindex);
 
-        bool[] ddd = gameSetting.SettingBool;
-        ddd[index] = !ddd[index];
-        gameSetting.SettingBool = ddd;
+        bool[] settings = gameSetting.SettingBool;
+        settings[index] = !settings[index];
+        gameSetting.SettingBool = settings;
         Switch(go, gameSetting.SettingBool[index]);
         Debug.Log(go + switchindex + gameSetting.SettingBool[index]);
 

@@ -125,10 +125,10 @@ public class UI_Sign : UIBase
         AdditionalSignOnClick();
         Debug.Log("7天额外奖励的次数 " + GameSave.ContinuousRewardCount);
     }
-    private void SetDay7Obj(bool v, GameObject Root, int index)
+    private void SetDay7Obj(bool isSigned, GameObject dayItem, int index)
     {
-        Root.transform.Find("Right").gameObject.SetActive(v);
-        Root.transform.Find("LabelMoney").GetComponent<UILabel>().text = string.Empty + configs[index].money;
+        dayItem.transform.Find("Right").gameObject.SetActive(isSigned);
+        dayItem.transform.Find("LabelMoney").GetComponent<UILabel>().text = string.Empty + configs[index].money;
     }
     /// <summary>
     /// 初始化数据
@@ -236,8 +236,8 @@ public class UI_Sign : UIBase
     /// </summary>
     public void ShowReward(int money, string name)
     {
-        UI_GongXiHuoDe temp = UIMgr.Instance().OpenUi("UIGongXiHuoDe").GetComponent<UI_GongXiHuoDe>();
-        temp.onClose = () =>
+        UI_GongXiHuoDe gongXi = UIMgr.Instance().OpenUi("UIGongXiHuoDe").GetComponent<UI_GongXiHuoDe>();
+        gongXi.onClose = () =>
         {
             if (!UIMgr.Instance().IsOpened("UIGameSign")
                 && GameDefine.IsPopUpWeiChet 
@@ -248,10 +248,10 @@ public class UI_Sign : UIBase
                 GameSave.NowWeiXinTime = System.DateTime.Now;
                 GameDefine.IsPopUpWeiChet = false;
             }
-            temp.onClose = null;
+            gongXi.onClose = null;
         };
-        temp.Clean();
-        temp.ShowItems(string.Empty, money.ToString(), name);
+        gongXi.Clean();
+        gongXi.ShowItems(string.Empty, money.ToString(), name);
         gameObject.SetActive(false);
     }
 
@@ -260,8 +260,8 @@ public class UI_Sign : UIBase
     /// </summary>
     public void ShowCumulativeReward(int money, string name)
     {
-        UI_GongXiHuoDe temp = UIMgr.Instance().OpenUi("UIGongXiHuoDe").GetComponent<UI_GongXiHuoDe>();
-        temp.ShowItems(string.Empty, money.ToString(), name);
+        UI_GongXiHuoDe gongXi = UIMgr.Instance().OpenUi("UIGongXiHuoDe").GetComponent<UI_GongXiHuoDe>();
+        gongXi.ShowItems(string.Empty, money.ToString(), name);
     }
     /// <summary>
     /// 累计签到7天奖励
@@ -292,9 +292,9 @@ public class UI_Sign : UIBase
     /// 领取奖励按钮变暗
     /// </summary>
     /// <param name="img"></param>
-    /// <param name="flag"></param>
-    private void SwitchBtnGetRewardColor(UISprite img,bool flag) {
-        if (flag)
+    /// <param name="active"></param>
+    private void SwitchBtnGetRewardColor(UISprite img,bool active) {
+        if (active)
         {
             img.spriteName = "H_Btn";
         }
@@ -306,10 +306,10 @@ public class UI_Sign : UIBase
     ///  签到变暗
     /// </summary>
     /// <param name="img"></param>
-    /// <param name="flag"></param>
-    private void SwitchBtngetSignColor(UISprite img, bool flag)
+    /// <param name="active"></param>
+    private void SwitchBtngetSignColor(UISprite img, bool active)
     {
-        if (flag)
+        if (active)
         {
             img.spriteName = "Btn_LV";
         }

@@ -109,9 +109,9 @@ public class UI_Weal : UIBase
         if (succ)
         {
             GameSave.WinPoint += 4000;
-            UI_GongXiHuoDe temp = UIMgr.Instance().OpenUi("UIGongXiHuoDe").GetComponent<UI_GongXiHuoDe>();
-            temp.Clean();
-            temp.ShowItems(string.Empty, "4000", GameDefine.Gold_ICON[0]);
+            UI_GongXiHuoDe gongXi = UIMgr.Instance().OpenUi("UIGongXiHuoDe").GetComponent<UI_GongXiHuoDe>();
+            gongXi.Clean();
+            gongXi.ShowItems(string.Empty, "4000", GameDefine.Gold_ICON[0]);
             GameSave.RellieveTime++;
             UIMgr.Instance().GetUI("UILobby").GetComponent<UILobby>().InitPlayerDate();
         }
@@ -131,9 +131,9 @@ public class UI_Weal : UIBase
     private void ADDMoney() {
 
         GameSave.WinPoint += 3000;
-        UI_GongXiHuoDe temp = UIMgr.Instance().OpenUi("UIGongXiHuoDe").GetComponent<UI_GongXiHuoDe>();
-        temp.Clean();
-        temp.ShowItems(string.Empty, "3000", GameDefine.Gold_ICON[0]);
+        UI_GongXiHuoDe gongXi = UIMgr.Instance().OpenUi("UIGongXiHuoDe").GetComponent<UI_GongXiHuoDe>();
+        gongXi.Clean();
+        gongXi.ShowItems(string.Empty, "3000", GameDefine.Gold_ICON[0]);
         UIMgr.Instance().GetUI("UILobby").GetComponent<UILobby>().InitPlayerDate();
     }
     private void OnClose(GameObject go) {

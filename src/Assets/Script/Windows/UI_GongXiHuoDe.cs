@@ -12,7 +12,7 @@ public class UI_GongXiHuoDe : MonoBehaviour
     public UILabel showMoney;
     private bool isUpdateMoney;
     private int increaseMoney;
-    private float increaseScend;
+    private float displayedMoney;
     private long gameWinPoint;
 
     public System.Action onClose;
@@ -59,9 +59,9 @@ public class UI_GongXiHuoDe : MonoBehaviour
         items.GetComponent<UIGrid>().Reposition();
         gameWinPoint = GameSave.WinPoint;
         increaseMoney = int.Parse(text);
-        increaseScend = GameSave.WinPoint - increaseMoney;
+        displayedMoney = GameSave.WinPoint - increaseMoney;
 
-        showMoney.text = increaseScend.ToString();
+        showMoney.text = displayedMoney.ToString();
         showMoney.transform.parent.GetComponent<TweenPosition>().ResetToBeginning();
         showMoney.transform.parent.GetComponent<TweenPosition>().PlayForward();
         showMoney.transform.parent.GetComponent<TweenPosition>().SetOnFinished(delegate
@@ -98,8 +98,8 @@ public class UI_GongXiHuoDe : MonoBehaviour
     {
         if (isUpdateMoney)
         {
-            increaseScend = Mathf.Lerp(increaseScend, gameWinPoint, 5 * Time.deltaTime);
-            showMoney.text = System.Math.Ceiling(increaseScend).ToString();
+            displayedMoney = Mathf.Lerp(displayedMoney, gameWinPoint, 5 * Time.deltaTime);
+            showMoney.text = System.Math.Ceiling(displayedMoney).ToString();
         }
     }
 }

@@ -124,7 +124,7 @@ public class ServiceTests
     {
         Play.Boot();
         AudioSource music = GameObject.Find("SoundManager").GetComponent<AudioSource>();
-        FieldInfo pausedAt = typeof(AppliactionMain).GetField("dt", BindingFlags.Instance | BindingFlags.NonPublic);
+        FieldInfo pausedAt = typeof(AppliactionMain).GetField("pauseTime", BindingFlags.Instance | BindingFlags.NonPublic);
         Action longPause = () =>
         {
             Play.Do("pause");

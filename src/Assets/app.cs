@@ -6,7 +6,7 @@ public class AppliactionMain : MonoBehaviour
 
     AppStateMachine app;
 
-    DateTime dt;
+    DateTime pauseTime;
 
     private void Start()
     {
@@ -19,7 +19,7 @@ public class AppliactionMain : MonoBehaviour
 
         if (pause)
         {
-            dt = DateTime.Now;
+            pauseTime = DateTime.Now;
         }
         else
         {
@@ -28,7 +28,7 @@ public class AppliactionMain : MonoBehaviour
                 GameDefine.PauseBackIsShowInterstitial = true;
                 return;
             }
-            if ((DateTime.Now - dt).TotalSeconds > 5)
+            if ((DateTime.Now - pauseTime).TotalSeconds > 5)
             {
                 AndroidSDK.Instance.CAll_ShowInterstitialAd(null);
             }

@@ -5,9 +5,9 @@ public class UI_ChoosePlayerIcon : UI_Popups {
 	/// <summary>
 	/// 当前选择的正确图标
 	/// </summary>
-	GameObject nowIcon;
+	GameObject shownCheckMark;
 
-	List<GameObject> currentIcon = new List<GameObject>();
+	List<GameObject> checkMarks = new List<GameObject>();
 	/// <summary>
 	/// 当前选择的头像ID
 	/// </summary>
@@ -21,18 +21,18 @@ public class UI_ChoosePlayerIcon : UI_Popups {
 		Transform rootIcons = transform.Find("Root/Icons");
 		for(int i = 0; i< rootIcons.childCount;i++)
 		{
-			Transform tmpChild = rootIcons.GetChild(i);
+			Transform icon = rootIcons.GetChild(i);
 
 			//设置所有图标的点击事件
-			UIEventListener.Get(tmpChild.gameObject).onClick = OnChoose;
+			UIEventListener.Get(icon.gameObject).onClick = OnChoose;
 
-			GameObject tmpCurrent = tmpChild.Find("QueDing").gameObject;
-			currentIcon.Add(tmpCurrent);
-			tmpCurrent.SetActive(false);
+			GameObject checkMark = icon.Find("QueDing").gameObject;
+			checkMarks.Add(checkMark);
+			checkMark.SetActive(false);
 		}
 		//显示当前的头像
-		nowIcon = currentIcon[GameSave.IconID];
-		nowIcon.SetActive(true);
+		shownCheckMark = checkMarks[GameSave.IconID];
+		shownCheckMark.SetActive(true);
 
 		//设置确定按钮
 		UIEventListener.Get(transform.Find("Root/Btn_OK").gameObject).onClick = ConfirmChooseIcon; 
@@ -41,9 +41,9 @@ public class UI_ChoosePlayerIcon : UI_Popups {
 	protected override void OnEnable()
 	{
 		base.OnEnable();//让父类也执行
-		nowIcon.SetActive(false);
-		nowIcon = currentIcon[GameSave.IconID];
-		nowIcon.SetActive(true);
+		shownCheckMark.SetActive(false);
+		shownCheckMark = checkMarks[GameSave.IconID];
+		shownCheckMark.SetActive(true);
 		iconID = GameSave.IconID;
 
 		if(UIMgr.Instance().IsOpened("UILobby"))
@@ -64,12 +64,12 @@ public class UI_ChoosePlayerIcon : UI_Popups {
 	/// <param name="go"></param>
 	void OnChoose(GameObject go)
 	{
-		string name = go.name.Replace("Icon_",string.Empty);
-		if(int.TryParse(name,out iconID))
+		string idText = go.name.Replace("Icon_",string.Empty);
+		if(int.TryParse(idText,out iconID))
 		{
-			nowIcon.SetActive(false);
-			nowIcon = currentIcon[iconID];
-			nowIcon.SetActive(true);
+			shownCheckMark.SetActive(false);
+			shownCheckMark = checkMarks[iconID];
+			shownCheckMark.SetActive(true);
 		}
 	}
 	/// <summary>

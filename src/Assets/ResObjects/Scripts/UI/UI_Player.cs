@@ -49,7 +49,7 @@ public class UI_Player : MonoBehaviour
         winPointLabel.text = string.Empty;
         Flash(false);
 
-        foreach (var item in GetComponent<Transform>().GetComponent<Transform>().transform.Find("PointChange").gameObject.GetComponents<UITweener>())
+        foreach (var item in transform.Find("PointChange").gameObject.GetComponents<UITweener>())
         {
             item.enabled = false;
             item.ResetToBeginning();
@@ -96,13 +96,13 @@ public class UI_Player : MonoBehaviour
 
     }
 
-    internal void Flash(bool v)
+    internal void Flash(bool on)
     {
         if (flashIcon == null)
         {
             flashIcon = transform.Find("Icons/Info").GetComponent<TweenAlpha>();
         }
-        if (v)
+        if (on)
         {
             flashIcon.enabled = true;
         }
@@ -139,7 +139,7 @@ public class UI_Player : MonoBehaviour
             mLabelAdd.gameObject.SetActive(false);
             mLabelCost.gameObject.SetActive(true);
         }
-        foreach (var item in GetComponent<Transform>().GetComponent<Transform>().transform.Find("PointChange").gameObject.GetComponents<UITweener>())
+        foreach (var item in transform.Find("PointChange").gameObject.GetComponents<UITweener>())
         {
             item.ResetToBeginning();
             item.PlayForward();

@@ -17,7 +17,7 @@ public class UI_RainEffect : MonoBehaviour
         {
             time = Random.Range(0.2f, 1f);
             if (transform.childCount < max)
-                ReBorn((GameObject)Instantiate(sprite, transform));
+                ReBorn(Instantiate(sprite, transform));
         }
         if (index < transform.childCount)
         {
@@ -33,9 +33,9 @@ public class UI_RainEffect : MonoBehaviour
         }
 
     }
-    void ReBorn(GameObject obj)
+    void ReBorn(GameObject drop)
     {
-        obj.transform.localPosition = new Vector3((Random.value - 0.5f) * Screen.width * weight, Screen.height * 0.5f + 100f, 0);
-        obj.GetComponent<Rigidbody>().velocity = Vector3.zero;
+        drop.transform.localPosition = new Vector3((Random.value - 0.5f) * Screen.width * weight, Screen.height * 0.5f + 100f, 0);
+        drop.GetComponent<Rigidbody>().velocity = Vector3.zero;
     }
 }

@@ -4,7 +4,7 @@ public class UI_Animator : MonoBehaviour {
 
 	Animation animation;
 	public float time;//持续的队列时间都一样
-	private float temp;
+	private float elapsed;
 	
 	// Use this for initialization
 	void Start () {
@@ -13,10 +13,10 @@ public class UI_Animator : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		temp += Time.deltaTime;
-		if(temp >= time)
+		elapsed += Time.deltaTime;
+		if(elapsed >= time)
 		{
-			temp = 0;
+			elapsed = 0;
 			animation.Play();
 		}
 	}

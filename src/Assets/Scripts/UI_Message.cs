@@ -65,10 +65,10 @@ public class UI_Message : MonoBehaviour
 
     public static void CloseAllDir()
     {
-        var temp = Instance.transform.Find("FlowMessages/Label/Container");
-        for (int i = 0; i < temp.childCount; i++)
+        var container = Instance.transform.Find("FlowMessages/Label/Container");
+        for (int i = 0; i < container.childCount; i++)
         {
-            temp.GetChild(i).gameObject.SetActive(false);
+            container.GetChild(i).gameObject.SetActive(false);
         }
     }
 

@@ -15,8 +15,8 @@ public class UI_ComputerResultInfo : MonoBehaviour {
 		}
 		else
 		{
-			ComputerClose(computerPoint);
-			Close();
+			ComputerLose(computerPoint);
+			Lose();
 		}
 
 	}
@@ -25,7 +25,7 @@ public class UI_ComputerResultInfo : MonoBehaviour {
 	{
 		winLabel.text = "+"+computerPoint.ToString();
 	}
-	void ComputerClose(long computerPoint)
+	void ComputerLose(long computerPoint)
 	{
 		closeLabel.text = computerPoint.ToString();
 	}
@@ -35,7 +35,7 @@ public class UI_ComputerResultInfo : MonoBehaviour {
 		winLabel.gameObject.SetActive(true);
 		closeLabel.gameObject.SetActive(false);
 	}
-	void Close()
+	void Lose()
 	{
 		winLabel.gameObject.SetActive(false);
 		closeLabel.gameObject.SetActive(true);

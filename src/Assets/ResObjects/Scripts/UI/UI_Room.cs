@@ -78,16 +78,16 @@ public class UI_Room : UIBase
     /// <summary>
     /// 正反
     /// </summary>
-    /// <param name="rositiveAndNegative"></param>
-   public void PositiveAndNegative(bool rositiveAndNegative)
+    /// <param name="forward"></param>
+   public void PositiveAndNegative(bool forward)
     {
-        if(rositiveAndNegative)
+        if(forward)
         {
             left.ResetToBeginning();
             left.PlayForward();
             right.ResetToBeginning();
             right.PlayForward();
-            right.AddOnFinished(new EventDelegate.Callback(OpenClooide));
+            right.AddOnFinished(new EventDelegate.Callback(OpenCollide));
         }else
         {
             left.PlayReverse();
@@ -97,7 +97,7 @@ public class UI_Room : UIBase
             Collide(false);
         }
     }
-    private void OpenClooide()
+    private void OpenCollide()
     {
         Collide(true);
     }

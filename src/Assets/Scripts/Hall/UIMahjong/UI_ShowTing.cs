@@ -51,10 +51,10 @@ public class UI_ShowTing : MonoBehaviour {
         }
     }
 
-    internal GameObject Show(Vector3 vector3) {
+    internal GameObject Show(Vector3 position) {
         isClean = false;
         gameObject.SetActive(true);
-        vector3 = UICamera.mainCamera.ScreenToWorldPoint(vector3);
+        position = UICamera.mainCamera.ScreenToWorldPoint(position);
 
         GameObject item;
         if (cloneIndex < clone.Count) {
@@ -67,7 +67,7 @@ public class UI_ShowTing : MonoBehaviour {
         }
         cloneIndex++;
         item.SetActive(true);
-        item.transform.position = vector3;
+        item.transform.position = position;
         show.Add(item);
         return item;
     }

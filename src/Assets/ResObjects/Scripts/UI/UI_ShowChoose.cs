@@ -32,24 +32,24 @@ public class UI_ShowChoose : MonoBehaviour {
         int count = 0;
         for (int i = 0; i < tiles.Count;i++)
         {
-            var obj = GameObject.Instantiate(item, transform);
-            items.Add(obj, tiles[i]);
-            obj.SetActive(true);
+            var choice = GameObject.Instantiate(item, transform);
+            items.Add(choice, tiles[i]);
+            choice.SetActive(true);
             count = tiles[i].Length;
-            for (int j= 0; j < obj.transform.childCount;j++)
+            for (int j= 0; j < choice.transform.childCount;j++)
             {
                 if(j<tiles[i].Length)
                 {
-                    obj.transform.GetChild(j).GetComponent<UISprite>().spriteName = TileTool.GetTile(tiles[i][j]).Sprite;
+                    choice.transform.GetChild(j).GetComponent<UISprite>().spriteName = TileTool.GetTile(tiles[i][j]).Sprite;
                 }
                 else
                 {
-                    obj.transform.GetChild(j).gameObject.SetActive(false);
+                    choice.transform.GetChild(j).gameObject.SetActive(false);
                 }
             }
-            obj.GetComponent<UIGrid>().Reposition();
-            obj.GetComponent<UIWidget>().width = (int)(count * 85f);
-            UIEventListener.Get(obj).onClick += OnChoose;
+            choice.GetComponent<UIGrid>().Reposition();
+            choice.GetComponent<UIWidget>().width = (int)(count * 85f);
+            UIEventListener.Get(choice).onClick += OnChoose;
         }
         grid.cellWidth = count * 85 + 50;
         grid.Reposition();

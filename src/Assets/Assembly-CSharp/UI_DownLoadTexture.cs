@@ -32,11 +32,11 @@ public class UI_DownLoadTexture : MonoBehaviour
         StartCoroutine(DownLoad(Path.Combine(Application.persistentDataPath, pathName), url, showTexture));
     }
 
-    private void LoadingDownLoad(string sspath, UITexture showTexture)
+    private void LoadingDownLoad(string savePath, UITexture showTexture)
     {
-        if (File.Exists(sspath))
+        if (File.Exists(savePath))
         {
-            GetNativeFile(sspath, showTexture);
+            GetNativeFile(savePath, showTexture);
             return;
         }
 
@@ -48,35 +48,35 @@ public class UI_DownLoadTexture : MonoBehaviour
     /// <summary>
     /// 下载图片
     /// </summary>
-    /// <param name="sspath"></param>
+    /// <param name="savePath"></param>
     /// <param name="url"></param>
     /// <param name="showTexture"></param>
     /// <returns></returns>
-    private IEnumerator DownLoad(string sspath, string url, UITexture showTexture)
+    private IEnumerator DownLoad(string savePath, string url, UITexture showTexture)
     {
         WWW downTexture = new WWW(url);
         yield return downTexture;
 
         if (downTexture.error != null)
         {
-            LoadingDownLoad(sspath, showTexture);
+            LoadingDownLoad(savePath, showTexture);
             yield break;
         }
         Debug.Log(downTexture.texture.width + "*" + downTexture.texture.height);
         downTexture.texture.Apply();
         byte[] bytes = downTexture.texture.EncodeToPNG();
-        SaveNativeFile(sspath, bytes, showTexture);
+        SaveNativeFile(savePath, bytes, showTexture);
     }
 
 
 
-    public void SaveNativeFile(string sspath, byte[] bytes, UITexture showTexture)
+    public void SaveNativeFile(string savePath, byte[] bytes, UITexture showTexture)
     {
-            FileStream files = new FileStream(sspath, FileMode.Create);
+            FileStream files = new FileStream(savePath, FileMode.Create);
             files.Write(bytes, 0, bytes.Length);
             files.Flush();
             files.Close();
-            GetNativeFile(sspath, showTexture);
+            GetNativeFile(savePath, showTexture);
     }
     /// <summary>
     /// 读取存储图片
@@ -86,8 +86,7 @@ public class UI_DownLoadTexture : MonoBehaviour
     private void GetNativeFile(string pathName, UITexture myTexture)
     {
         string gamePath = Path.Combine(Application.persistentDataPath, pathName);
-        string path = gamePath;
-        byte[] bytes = ReadFile(path);
+        byte[] bytes = ReadFile(gamePath);
         int width = myTexture.width;
         int height = myTexture.height;
 
